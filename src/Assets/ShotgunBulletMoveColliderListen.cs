@@ -1,0 +1,28 @@
+using UnityEngine;
+
+namespace Assets
+{
+	internal class ShotgunBulletMoveColliderListen : MonoBehaviour
+	{
+		public Weapon FromWeapon;
+
+		private void OnTriggerEnter(Collider collider)
+		{
+			if (ColliderTest.IsEnemyCollider(collider))
+			{
+				// The prefab must carry ShotgunBulletColliderListen. Parenting it to the hit
+				// collider makes it follow the zombie.
+				GameObject obj = (GameObject)Object.Instantiate(Resources.Load("weapons/WeaponHelper/ShotgunBox"));
+				obj.GetComponent<ShotgunBulletColliderListen>().FromWeapon = FromWeapon;
+				obj.transform.parent = collider.transform;
+				obj.transform.localPosition = Vector3.zero;
+				// Destroy is deferred, so the thrown-item check below still runs in this call.
+				Object.Destroy(base.gameObject);
+			}
+			if (collider.tag == "ZombieThrowItem")
+			{
+				collider.GetComponent<ZombieThrowItemControl>().Hurt();
+			}
+		}
+	}
+}
