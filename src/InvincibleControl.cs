@@ -34,7 +34,7 @@ public class InvincibleControl : MonoBehaviour {
         if (collider.tag == "Enemy")
         {
             SZombieMuscle zm = collider.transform.GetComponent<SZombieMuscle>();
-            ColliderType type = zm.GetCurType();
+            ActorType type = zm.GetCurType();
 
             zm.Parent.Invincible(false);
         }

@@ -19,7 +19,7 @@ class WeaponHelper : MonoBehaviour
 
         weapon.TrySetReloadPos();
         addOneAmmoIndex++;
-        weapon.AddAmmo();
+        weapon.AddAmmo(1);
         SAudio.Instance().PlayEffect("OGG/multiply_reload.ogg", pitch);
     }
 

@@ -60,17 +60,17 @@ public class ZombieData : MonoBehaviour
     }
 
     //如果是飞行类型的速度提升
-    public double Speed
+    public float Speed
     {
         get
         {
             // Type 3 reads at twice the stored speed. The setter stores the value unchanged.
             if (actorType == 3)
             {
-                return speed * 2;
+                return (float)(speed * 2);
             }
             else {
-                return speed;
+                return (float)speed;
             }
         }
         set { speed = value; }

@@ -1,0 +1,9 @@
+/// <summary>
+/// Which zombie controller a ZombieControl or SZombieMuscle forwards to.
+/// </summary>
+public enum ActorType
+{
+    Normal,
+    Fly,
+    Bomb
+}
