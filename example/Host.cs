@@ -16,6 +16,10 @@ public static class Host
         EngineHost.PersistentDataPath = dataPath;
         Scenes.Register();
         EngineHost.PrefabFactory = Prefabs.Build;
+        MenuScene.RegisterPrefabs();
+        WeaponListScene.RegisterPrefabs();
+        HudScene.RegisterPrefabs();
+        BattleScenes.RegisterPrefabs();
         EngineHost.LoadScene("Loading");
         RunUntil(() => SceneManager.GetActiveScene().name == "MainScene", 10);
         EngineHost.Run(0.5f);

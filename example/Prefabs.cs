@@ -8,11 +8,11 @@ using UnityEngine;
 /// </summary>
 public static class Prefabs
 {
-    static readonly Dictionary<string, Func<GameObject>> builders = new Dictionary<string, Func<GameObject>>();
+    public static readonly Dictionary<string, Func<GameObject>> Builders = new Dictionary<string, Func<GameObject>>();
 
     public static GameObject Build(string path)
     {
         Func<GameObject> build;
-        return builders.TryGetValue(path, out build) ? build() : null;
+        return Builders.TryGetValue(path, out build) ? build() : null;
     }
 }

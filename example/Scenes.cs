@@ -11,6 +11,7 @@ public static class Scenes
     {
         EngineHost.Scenes["Loading"] = BuildLoading;
         EngineHost.Scenes["MainScene"] = BuildMainScene;
+        BattleScenes.Register();
     }
 
     static void BuildLoading()
@@ -21,11 +22,16 @@ public static class Scenes
         new GameObject("Loading").AddComponent<Loading>();
     }
 
+    // The root GameCamera (kept across loads by SceneControl) holds the Canvas with every panel:
+    // the menu's, the weapon slots and list, and the battle HUD.
     static void BuildMainScene()
     {
         GameObject gameCamera = new GameObject("GameCamera");
         gameCamera.AddComponent<Camera>();
         gameCamera.AddComponent<SceneControl>();
-        SceneKit.Node(gameCamera, "Canvas");
+        GameObject canvas = SceneKit.Node(gameCamera, "Canvas");
+        MenuScene.Build(canvas);
+        WeaponListScene.Build(canvas);
+        HudScene.Build(canvas);
     }
 }
