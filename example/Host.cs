@@ -39,16 +39,30 @@ public static class Host
         return condition();
     }
 
-    /// <summary>Clicks the active Button at path, as the player would; false if there is none.</summary>
+    /// <summary>Taps the Button at path, as the player would, and runs one frame; false if there is none or it
+    /// takes no tap (inactive, not interactable).</summary>
     public static bool Click(string path)
     {
-        GameObject go = GameObject.Find(path);
+        GameObject go = Find(path);
         Button button = go == null ? null : go.GetComponent<Button>();
-        if (button == null || !button.interactable)
+        if (button == null || !button.Click())
         {
             return false;
         }
-        button.onClick.Invoke();
+        EngineHost.Step();
+        return true;
+    }
+
+    /// <summary>Drags the active Slider at path to value, as the player would, and runs one frame.</summary>
+    public static bool Slide(string path, float value)
+    {
+        GameObject go = Find(path);
+        Slider slider = go == null ? null : go.GetComponent<Slider>();
+        if (slider == null || !slider.isActiveAndEnabled || !slider.interactable)
+        {
+            return false;
+        }
+        slider.value = value;
         EngineHost.Step();
         return true;
     }
@@ -56,9 +70,30 @@ public static class Host
     /// <summary>The text of the active Text at path, or null.</summary>
     public static string Text(string path)
     {
-        GameObject go = GameObject.Find(path);
+        GameObject go = Find(path);
         Text text = go == null ? null : go.GetComponent<Text>();
         return text == null ? null : text.text;
+    }
+
+    /// <summary>The active object at path (GameObject.Find); a segment "#n" stands for the n-th child, for rows
+    /// that share one name (e.g. "Content/#1/Gun").</summary>
+    public static GameObject Find(string path)
+    {
+        int hash = path.IndexOf("/#", StringComparison.Ordinal);
+        if (hash < 0)
+        {
+            return GameObject.Find(path);
+        }
+        GameObject parent = GameObject.Find(path.Substring(0, hash));
+        string[] rest = path.Substring(hash + 2).Split(new[] { '/' }, 2);
+        int index = int.Parse(rest[0]);
+        if (parent == null || index >= parent.transform.childCount)
+        {
+            return null;
+        }
+        Transform child = parent.transform.GetChild(index);
+        child = rest.Length > 1 ? child.Find(rest[1]) : child;
+        return child != null && child.gameObject.activeInHierarchy ? child.gameObject : null;
     }
 
     public static string Status()
@@ -84,6 +119,11 @@ public static class Host
             case "wait":
                 EngineHost.Run(float.Parse(arg));
                 break;
+            case "slide":
+                string[] slide = arg.Split(' ');
+                string sliderPath = string.Join(" ", slide, 0, slide.Length - 1);
+                output.WriteLine(Slide(sliderPath, float.Parse(slide[slide.Length - 1])) ? "slid " + sliderPath : "no active slider at " + sliderPath);
+                break;
             case "text":
                 output.WriteLine(Text(arg) ?? "no active text at " + arg);
                 break;
@@ -93,7 +133,7 @@ public static class Host
             case "quit":
                 return false;
             default:
-                output.WriteLine("commands: click PATH, wait SECONDS, text PATH, status, quit");
+                output.WriteLine("commands: click PATH, slide PATH VALUE, wait SECONDS, text PATH, status, quit (a path segment #n is the n-th child)");
                 break;
         }
         return true;

@@ -137,7 +137,7 @@ public class GameDataManager
         this.IsFixedPerspective = gameSaveData.IsFixedPerspective;
         this.IsAssessOver = gameSaveData.IsAssessOver;
         this.LastShowRateTime = gameSaveData.LastShowRateTime;
-        if (LastShowRateTime.Day != DateTime.Now.Day)
+        if (LastShowRateTime.Date != DateTime.Now.Date)
         {
             this.TodayShowRateCount = 0;
         }
@@ -237,7 +237,7 @@ public class GameDataManager
         gameSaveData.SecondaryIsUnlock = false;
         gameSaveData.LanguageSelect = 0;
         gameSaveData.FirstLoginTime = System.DateTime.Now;
-        gameSaveData.LastLoginTime = FirstLoginTime;
+        gameSaveData.LastLoginTime = gameSaveData.FirstLoginTime;
         gameSaveData.LoginDataIndex = 0;
         gameSaveData.EarningReward = 0;
         gameSaveData.CurSelectWeaponType = 1;

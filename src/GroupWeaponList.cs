@@ -1543,7 +1543,7 @@ public class GroupWeaponList : MonoBehaviour{
                 foreach (Transform child in rt){
                     child.Find("ImgEquipped").gameObject.SetActive(false);
                     child.Find("ImgUsed").gameObject.SetActive(false);
-                    child.Find("GunInfo/AniGunBg").GetComponent<Animation>().Play();
+                    child.Find("GunInfo/AniGunBg").GetComponent<Animation>().Stop();
                 }
                 rt.GetChild(CurSelectItemIndex).Find("GunInfo/AniGunBg").GetComponent<Animation>().Play();
                 rt.GetChild(CurSelectItemIndex).Find("ImgEquipped").gameObject.SetActive(true);

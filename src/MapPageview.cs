@@ -75,7 +75,9 @@ public class MapPageview : MonoBehaviour, IBeginDragHandler, IEndDragHandler {
        
 
         // Defaults to the first page, then jumps to the first map whose unlock and clear range
-        // contains the player's level.
+        // contains the player's level. The page is reset first so its labels are refilled even
+        // when it stays the same (after a language change).
+        currentPageIndex = -1;
         pageTo(0);
         for (int i = 0; i < SceneInfoManager.Instance.sceneDataArr.Count; ++i)
         {

@@ -64,11 +64,9 @@ public class MenuPanel : MonoBehaviour
 
         if (GameDataManager.Instance.LoginDataIndex<7 && GameDataManager.Instance.Level>3)
         {
-            // Only day-of-month values are compared, so two dates with the same day number in
-            // different months count as the same day.
-            if ((GameDataManager.Instance.FirstLoginTime.Day == GameDataManager.Instance.LastLoginTime.Day &&
+            if ((GameDataManager.Instance.FirstLoginTime.Date == GameDataManager.Instance.LastLoginTime.Date &&
                 GameDataManager.Instance.LoginDataIndex == 0) ||
-                GameDataManager.Instance.SignTime.Day!=System.DateTime.Now.Day)
+                GameDataManager.Instance.SignTime.Date!=System.DateTime.Now.Date)
             {
                 var param = "login"+GameDataManager.Instance.LoginDataIndex;
                 // The key "login" + index must exist in LoginData, or the indexer throws. Index
@@ -99,10 +97,9 @@ public class MenuPanel : MonoBehaviour
         
         
         
-        // Offline idle earnings. TimeSpan.Seconds is only the seconds component (0-59), not total
-        // seconds, so an absence of 1 minute 5 seconds adds just 5 ticks' worth.
+        // Offline idle earnings: one tick's worth for every whole second away.
         var elapsedTime = System.DateTime.Now - GameDataManager.Instance.LastLoginTime;
-        var curElapsedTime = elapsedTime.Seconds;
+        var curElapsedTime = (int)elapsedTime.TotalSeconds;
         // Cap and per-tick rate scale with the scene index. With scene index 1 the cap is 2 *
         // 21600 = 43200 coins and each tick adds 2 * 5 = 10.
         limitReward = (curSecneIndex+1) * 21600;

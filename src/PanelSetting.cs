@@ -69,12 +69,12 @@ public class PanelSetting : MonoBehaviour
         // A value already on a tenth keeps that tenth, and any other value is first rounded up to
         // the next tenth, so the 0.1 step lands on the grid: 1.25 becomes 1.3 and then 1.2, while
         // 1.3 becomes 1.2.
-        var temp = (int)double.Parse((sensitivity * 100).ToString()) % 10 == 0 ? (int)double.Parse((sensitivity * 10).ToString()) / 10d : (int)double.Parse(System.Math.Ceiling(sensitivity * 10).ToString()) / 10d;
+        var temp = (int)double.Parse((sensitivity * 100).ToString("G7")) % 10 == 0 ? (int)double.Parse((sensitivity * 10).ToString("G7")) / 10d : (int)double.Parse(System.Math.Ceiling(sensitivity * 10).ToString("G7")) / 10d;
         sensitivity = float.Parse(temp.ToString());
         sensitivity -= 0.1f;
         GameDataManager.Instance.Sensitivity = sensitivity;
         transform.Find("SliderTouchMoveFactor").GetComponent<Slider>().value = GameDataManager.Instance.Sensitivity * 100;
-        transform.Find("SliderTouchMoveFactor/Handle Slide Area/Handle/Text (3)").GetComponent<Text>().text = GameDataManager.Instance.Sensitivity.ToString();
+        transform.Find("SliderTouchMoveFactor/Handle Slide Area/Handle/Text (3)").GetComponent<Text>().text = GameDataManager.Instance.Sensitivity.ToString("G7");
     }
     /// <summary>
     /// 触屏灵敏度+
@@ -89,12 +89,12 @@ public class PanelSetting : MonoBehaviour
         }
         // Here the value is truncated to a tenth before stepping up, so 1.25 becomes 1.2 and then
         // 1.3.
-        var temp = (int)double.Parse((sensitivity * 10).ToString()) / 10d;
+        var temp = (int)double.Parse((sensitivity * 10).ToString("G7")) / 10d;
         sensitivity = float.Parse(temp.ToString());
         sensitivity += 0.1f;
         GameDataManager.Instance.Sensitivity = sensitivity;
         transform.Find("SliderTouchMoveFactor").GetComponent<Slider>().value = GameDataManager.Instance.Sensitivity * 100;
-        transform.Find("SliderTouchMoveFactor/Handle Slide Area/Handle/Text (3)").GetComponent<Text>().text = GameDataManager.Instance.Sensitivity.ToString();
+        transform.Find("SliderTouchMoveFactor/Handle Slide Area/Handle/Text (3)").GetComponent<Text>().text = GameDataManager.Instance.Sensitivity.ToString("G7");
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -58,7 +59,12 @@ public abstract class GameTest : IDisposable
             }
             if (type.TypeInitializer != null)
             {
-                type.TypeInitializer.Invoke(null, null);
+                // Reflection's Invoke of a type initializer does nothing once it has run; a call from IL runs it again.
+                DynamicMethod rerun = new DynamicMethod("Rerun" + type.Name, null, Type.EmptyTypes, type.Module, true);
+                ILGenerator il = rerun.GetILGenerator();
+                il.Emit(OpCodes.Call, type.TypeInitializer);
+                il.Emit(OpCodes.Ret);
+                ((Action)rerun.CreateDelegate(typeof(Action)))();
             }
         }
     }

@@ -95,7 +95,29 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public virtual float value { get; set; }
+        // Unity's is UnityEvent<float>; the scene's wiring here calls a method without arguments.
+        public class SliderEvent : UnityEvent
+        {
+        }
+
+        private float valueField;
+
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+
+        // A new value runs onValueChanged, as in Unity (from code too).
+        public virtual float value
+        {
+            get { return valueField; }
+            set
+            {
+                if (valueField == value)
+                {
+                    return;
+                }
+                valueField = value;
+                onValueChanged.Invoke();
+            }
+        }
     }
 
     public class LayoutGroup : MonoBehaviour
