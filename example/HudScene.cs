@@ -1,4 +1,6 @@
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 /// <summary>
 /// The battle HUD in MainScene's Canvas (inactive until a level starts) and its win, lose and pause panels.
@@ -7,10 +9,117 @@ public static class HudScene
 {
     public static void Build(GameObject canvas)
     {
+        GameObject hud = SceneKit.Node(canvas, "HUD");
+        HUD h = hud.AddComponent<HUD>();
+        LevelGroup(hud, "HUDTitle/ImgLevelGroup");
+        SceneKit.Add<Image>(hud, "BtnGenSui");
+        Button(hud, "BtnGenSui", h.ButtonGenSuiClick);
+        SceneKit.Add<Image>(hud, "BtnGenSui/Image");
+        SceneKit.Add<Image>(hud, "GroupLife");
+        SceneKit.Add<Image>(hud, "GroupLife/Life/Image");
+        SceneKit.Node(hud, "GroupLife/midPoint");
+        EnemyRemain(hud);
+        SceneKit.Node(hud, "GroupEnemyRemain/Zombie");
+        Button(hud, "BtnThrowSlot", h.ButtonThrowSlotClick);
+        SceneKit.Add<Image>(hud, "BtnThrowSlot/ImgBack");
+        SceneKit.Add<Image>(hud, "BtnThrowSlot/ImgIcon");
+        SceneKit.Add<Text>(hud, "BtnThrowSlot/TextRemain");
+        SceneKit.Add<Image>(hud, "BtnReloadWeapon");
+        Button(hud, "BtnReloadWeapon", h.ButtonReloadWeaponClick);
+        SceneKit.Add<Text>(hud, "BtnReloadWeapon/Ammo");
+        SceneKit.Add<Image>(hud, "BossWarning/Image");
+        SceneKit.Node(hud, "BossWarning").SetActive(false);
+        SceneKit.Add<Image>(hud, "BtnAUTOFire");
+        Button(hud, "BtnAUTOFire", h.ButtonAutoFireClick);
+        SceneKit.Add<Image>(hud, "BtnAUTOFire/BtnAUTOFire").gameObject.SetActive(false);
+        SceneKit.Add<Text>(hud, "BtnAUTOFire/Text");
+        foreach (string buff in new[] { "InfinityAmmo", "RapidReload", "Fence" })
+        {
+            string group = "BuffTimerGroup/" + buff + "Group";
+            SceneKit.Add<Text>(hud, group + "/Text" + buff);
+            SceneKit.Add<Image>(hud, group + "/PB" + buff);
+            SceneKit.Node(hud, group).SetActive(false);
+        }
+        Button(hud, "BtnTempWeaponSlot", h.ButtonThrowAway);
+        SceneKit.Add<Animation>(hud, "BtnTempWeaponSlot");
+        SceneKit.Add<CanvasGroup>(hud, "BtnTempWeaponSlot");
+        SceneKit.Add<Text>(hud, "BtnTempWeaponSlot/Text");
+        SceneKit.Add<CanvasGroup>(hud, "GroupHeadShot").alpha = 0;
+        SceneKit.Add<Text>(hud, "GroupHeadShot/Image/Text");
+        SceneKit.Add<Text>(hud, "GroupHeadShot/Image/TextCoin");
+        SceneKit.Add<Text>(hud, "GroupHeadShot2/Text");
+        SceneKit.Add<Image>(hud, "GroupBroKenScreen/Image");
+        SceneKit.Add<Image>(hud, "GroupSplashScreen/Image");
+        SceneKit.Add<Animation>(hud, "GroupClawMark");
+        SceneKit.Add<Animation>(hud, "GroupReload");
+        SceneKit.Add<Image>(hud, "GroupReload/Image/Image");
+        SceneKit.Add<Image>(hud, "GroupReload/BG");
+        SceneKit.Add<Text>(hud, "GroupReload/Text");
+        SceneKit.Add<Animation>(hud, "ImgHurt");
+        SceneKit.Add<Animation>(hud, "HurtSupLife");
+        Button(hud, "BtnSuperFire", h.ButtonSuperFireClick);
+        Button(hud, "BtnBack", h.ButtonBackClick);
+        SceneKit.Add<Text>(hud, "BackPanel/ImageBG/TextTitle");
+        SceneKit.Add<Text>(hud, "BackPanel/ImageBG/TextDesc");
+        Button(hud, "BackPanel/ImageBG/BtnStay", h.ButtonStayClick);
+        SceneKit.Add<Text>(hud, "BackPanel/ImageBG/BtnStay/Text");
+        Button(hud, "BackPanel/ImageBG/BtnQuit", h.ButtonQuitClick);
+        SceneKit.Add<Text>(hud, "BackPanel/ImageBG/BtnQuit/Text");
+        SceneKit.Node(hud, "BackPanel").SetActive(false);
+        hud.SetActive(false);
+
+        GameObject win = SceneKit.Node(canvas, "WinPanel");
+        Button(win, "Next", h.ButtonWinPanelContinue);
+        SceneKit.Add<Text>(win, "Next");
+        Button(win, "BtnSpinWheel", h.ButtonWinPanelStartWheel);
+        SceneKit.Add<Image>(win, "BtnSpinWheel/ImgBtn");
+        SceneKit.Add<Image>(win, "ImgLife/ImgLife");
+        foreach (string count in new[] { "DiamondGroup/TextDiamondCount", "HeadKillGroup/TextHeadKillCoinCount",
+            "NormalKillGroup/TextNormlKillCoinCount", "TotalGroup/TextTotalDiamondCount", "TotalGroup/TextTotalCoinCount" })
+        {
+            SceneKit.Add<Text>(win, "GroupRecordShow/" + count);
+            SceneKit.Add<Text>(win, "GroupRecordShow/" + count.Split('/')[0]);
+        }
+        LevelGroup(win, "ImgLevelGroup");
+        win.SetActive(false);
+
+        GameObject lose = SceneKit.Node(canvas, "LosePanel");
+        SceneKit.Add<Animation>(lose, "");
+        SceneKit.Add<Image>(lose, "ImgDie");
+        SceneKit.Add<Text>(lose, "Image/Text");
+        Button(lose, "BtnContinue", h.ButtonLosePanelRevive);
+        SceneKit.Add<Animation>(lose, "BtnContinue");
+        SceneKit.Add<Text>(lose, "BtnContinue/Text");
+        Button(lose, "Retry", h.ButtonLosePanelRetry);
+        SceneKit.Add<Text>(lose, "Retry/Text");
+        SceneKit.Add<Text>(lose, "ImgLevelGroup/TextCurrentLevel");
+        EnemyRemain(lose);
+        lose.SetActive(false);
+
+        // Where collected supply drops fly to (DropItemControl).
+        SceneKit.Node(canvas, "outOfScreenPoint");
     }
 
     /// <summary>Adds this part's prefab stand-ins to Prefabs.Builders, by Resources path.</summary>
     public static void RegisterPrefabs()
     {
+    }
+
+    static void LevelGroup(GameObject root, string path)
+    {
+        SceneKit.Add<Text>(root, path + "/TextCurrentLevel");
+        SceneKit.Add<Text>(root, path + "/ImgLastLevel/TextLastLevel");
+        SceneKit.Add<Text>(root, path + "/ImgNextLevel/TextLastLevel");
+    }
+
+    static void EnemyRemain(GameObject root)
+    {
+        SceneKit.Add<Image>(root, "GroupEnemyRemain/ImgRemain");
+        SceneKit.Add<Text>(root, "GroupEnemyRemain/TextRemain");
+    }
+
+    static void Button(GameObject root, string path, UnityAction click)
+    {
+        SceneKit.Add<Button>(root, path).onClick.AddPersistentListener(click);
     }
 }

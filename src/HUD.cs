@@ -1011,10 +1011,6 @@ public class HUD : MonoBehaviour
         WeaponManager.Instance.TryWeaponType = -1;
         WeaponManager.Instance.CanTryWeapon = false;
         GameDataManager.Instance.SaveData();
-        // The true flag is passed only at level end, when collected coins and diamonds are
-        // committed.
-        CoinAndDiamondGroup.instance.RefreshCoinData(this.curLevelHeadKillCoins + this.curLevelNormlKillCoins, "+", true);
-        CoinAndDiamondGroup.instance.RefreshDiamondData(curLevelDropDiamonds, "+", true);
         Weapon.CurUseWeapon.OnGameOver();
     }
 
@@ -1088,8 +1084,6 @@ public class HUD : MonoBehaviour
         StartCoroutine(Play(panelTrans.Find("BtnContinue").GetComponent<Animation>(), "BtnScale", false, null));
         StartCoroutine(Play(MainCanvas.transform.Find("HUD/HurtSupLife").GetComponent<Animation>(), "HPLost", false, null));
         StartCoroutine(Play(MainCanvas.transform.Find("HUD/GroupClawMark").GetComponent<Animation>(), "ClawMark", false, null));
-        CoinAndDiamondGroup.instance.RefreshCoinData(this.curLevelHeadKillCoins + this.curLevelNormlKillCoins, "+", true);
-        CoinAndDiamondGroup.instance.RefreshDiamondData(curLevelDropDiamonds, "+", true);
         Weapon.CurUseWeapon.OnGameOver();
     }
 

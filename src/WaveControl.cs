@@ -818,11 +818,11 @@ public class WaveControl : MonoBehaviour {
         dataList = new ArrayList();
         var res = Resources.Load("datas/Waves") as TextAsset;
         JsonData wavesDatas = JsonMapper.ToObject(res.text);
+        int rrr = Random.Range(1, 6);
         foreach (JsonData data in wavesDatas)
         {
             if (gameControl.Level > 5)
             {
-                int rrr = Random.Range(1, 6);
                 if ((int)data["Level"] == rrr)
                 {
                     dataList.Add(data);

@@ -466,6 +466,7 @@ public class Weapon : MonoBehaviour
             this.isShotGun = true;
         }
         this.aimControl = base.gameObject.AddComponent<AimControl>();
+        base.gameObject.AddComponent<ColliderTest>();
         Transform transform2 = base.transform.Find("AimNode");
         if (transform2 == null)
         {

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's physics components (no Unity here): colliders and rigidbodies keep their fields.
+// Stand-in for UnityEngine's physics components (no Unity here): rigidbodies keep their fields;
+// colliders take part in TriggerPhysics.
 namespace UnityEngine
 {
     public enum ForceMode

@@ -14,6 +14,8 @@ namespace UnityEngine
         public static string PersistentDataPath = Path.Combine(Path.GetTempPath(), "unity-standin-data");
         public static Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
         public static Func<string, GameObject> PrefabFactory;
+        // Resources path -> type of the asset stored there when it is no prefab (e.g. a Texture2D), for untyped loads.
+        public static Dictionary<string, Type> AssetTypes = new Dictionary<string, Type>();
         public static List<Action> FrameHooks = new List<Action>();
         public static List<string> Errors = new List<string>();
         public static TextWriter Log;
@@ -117,6 +119,7 @@ namespace UnityEngine
                 Lifecycle.RunStart(mb);
             }
             RunMessage(t => t.FixedUpdate);
+            TriggerPhysics.Step();
             Coroutines.Run(Coroutines.WaitKind.FixedUpdate);
             RunMessage(t => t.Update);
             Coroutines.Run(Coroutines.WaitKind.NextFrame);

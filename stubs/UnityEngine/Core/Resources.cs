@@ -47,7 +47,7 @@ namespace UnityEngine
         public static Object Load(string path, Type systemTypeInstance)
         {
             Type type = systemTypeInstance;
-            if (type == null || type == typeof(Object))
+            if ((type == null || type == typeof(Object)) && (path == null || !EngineHost.AssetTypes.TryGetValue(path, out type)))
             {
                 type = TextFile(path) != null ? typeof(TextAsset) : typeof(GameObject);
             }
