@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using LitJson;
 using UnityEngine;
 
@@ -25,10 +27,11 @@ public static class BattleScenes
         }
     }
 
-    // The battle camera stands behind the police tape (z 0) and looks down the street (-z), where the zombies come from.
+    // The battle camera stands behind the police tape (z 0), 4 m up, and looks down the street (-z), where the zombies
+    // come from; at rest the aim line meets the street 20 m ahead, and a grenade leaves the hand above it.
     static void BuildBattleScene()
     {
-        GameObject cam = Go(null, "Main Camera", 4.5f, 2.5f, 0);
+        GameObject cam = Go(null, "Main Camera", 4.5f, 4, 0);
         cam.tag = "MainCamera";
         cam.transform.eulerAngles = new Vector3(10, 180, 0);
         cam.AddComponent<Camera>();
@@ -36,7 +39,8 @@ public static class BattleScenes
         GameObject fence = Go(null, "Prop_Fence_01", 5.37f, -0.19f, -21.35f);
         fence.AddComponent<FenceItemControl>();
         Go(fence, "zhuzi").SetActive(false);
-        Go(null, "Ground", 4.5f, -0.5f, -20).AddComponent<BoxCollider>().size = new Vector3(40, 1, 60);
+        // The street to the end of a shot's flight (200 ahead), where bullets that miss come down.
+        Go(null, "Ground", 4.5f, -0.5f, -100).AddComponent<BoxCollider>().size = new Vector3(60, 1, 220);
     }
 
     /// <summary>Adds this part's prefab stand-ins to Prefabs.Builders, by Resources path.</summary>
@@ -71,17 +75,38 @@ public static class BattleScenes
         RegisterWeapons();
     }
 
-    // Every gun of the weapon table (the loadout, the drops and the special weapons), the aim line and the crosshair.
+    // Every gun of the weapon table (the loadout, the drops and the special weapons) and its projectile, the aim line,
+    // the crosshair, the shots that fly without a target, the blasts, the bottles zombies throw.
     static void RegisterWeapons()
     {
         JsonData weapons = JsonMapper.ToObject(File.ReadAllText(Path.Combine(EngineHost.ResourcesFolder, "datas", "Weapons.json")));
         foreach (JsonData weapon in weapons)
         {
+            string id = weapon["ID"].ToString();
             if (weapon.ContainsKey("PrefabName"))
             {
                 string name = weapon["PrefabName"].ToString();
-                Prefabs.Builders["weapons/" + name] = () => Gun(name);
+                float reload = weapon.ContainsKey("ReloadDuration") ? (float)(double)weapon["ReloadDuration"] : 1;
+                Prefabs.Builders["weapons/" + name] = () => Gun(id, name, reload);
             }
+            if (weapon.ContainsKey("BulletName"))
+            {
+                string path = weapon["BulletName"].ToString();
+                Prefabs.Builders[path] = () => Projectile(id, path.Substring(path.LastIndexOf('/') + 1));
+            }
+        }
+        Prefabs.Builders["weapons/WeaponHelper/FalseBullet"] = () => Trigger(Go(null, "FalseBullet", Game("Assets.FalseBulletColliderListen")), 0.2f, 0.2f, 1);
+        // The pellets' spread: every body part inside takes a hit.
+        Prefabs.Builders["weapons/WeaponHelper/ShotgunBox"] = () => Trigger(Go(null, "ShotgunBox", Game("Assets.ShotgunBulletColliderListen")), 2, 2, 2);
+        Prefabs.Builders["effects/hits/Explode"] = () => Blast("Explode", 2.5f);
+        Prefabs.Builders["effects/hits/GroundBlast"] = () => Blast("GroundBlast", 2.5f);
+        Prefabs.Builders["effects/rawarts/common/effects_gas_03"] = () => Blast("effects_gas_03", 2.5f);
+        // The flamethrower sets zombies on fire: the burn's flame and hit effects.
+        Prefabs.Builders["effects/rawarts/pp/effects_FireMuzzle"] = () => With(Go(null, "effects_FireMuzzle"), "FireMuzzle", typeof(ParticleSystem));
+        Prefabs.Builders["effects/rawarts/pp/effects_FireHit"] = () => With(Go(null, "effects_FireHit"), "YellowFireImpactV2", typeof(ParticleSystem));
+        foreach (string bottle in new[] { "GasBottleRigidBody", "BloodBullet" })
+        {
+            Prefabs.Builders["projectiles/" + bottle] = () => With(Blast(bottle, 0.3f, typeof(ZombieThrowItemControl)), "midPoint");
         }
         Prefabs.Builders["weapons/WeaponHelper/TakeAimHelpLine"] = AimLine;
         Prefabs.Builders["weapons/Aims/AimNode"] = AimNode;
@@ -129,15 +154,19 @@ public static class BattleScenes
         anim.SetClip("Zombie_Walk", 1f, null, true);
         anim.runtimeAnimatorController.name = "Zombies_5.0";
         Go(root, "Head", typeof(MeshRenderer));
-        GameObject hips = Go(Go(root, "SA_Character"), "Hips_jnt", 0, 1, 0, typeof(Rigidbody), typeof(BoxCollider));
+        // Hit boxes about a body's size: the feet at 0..0.2, the legs up to 0.85, the hips to 1.15, the trunk to 1.6, the
+        // head at 1.65..1.95.
+        GameObject hips = Box(Go(Go(root, "SA_Character"), "Hips_jnt", 0, 1, 0, typeof(Rigidbody), typeof(BoxCollider)), 0.45f, 0.3f, 0.3f);
         foreach (string side in new[] { "Left", "Right" })
         {
-            GameObject lower = Go(Go(hips, "UpperLeg_" + side + "_jnt"), "LowerLeg_" + side + "_jnt");
-            Go(lower, "Foot_" + side + "_jnt", 0, -0.9f, 0, typeof(Rigidbody), typeof(BoxCollider));
+            GameObject upper = Leg(Go(hips, "UpperLeg_" + side + "_jnt", side == "Left" ? 0.12f : -0.12f, -0.15f, 0, typeof(Rigidbody), typeof(BoxCollider)));
+            GameObject lower = Leg(Go(upper, "LowerLeg_" + side + "_jnt", 0, -0.35f, 0, typeof(Rigidbody), typeof(BoxCollider)));
+            Box(Go(lower, "Foot_" + side + "_jnt", 0, -0.4f, 0, typeof(Rigidbody), typeof(BoxCollider)), 0.2f, 0.2f, 0.3f);
         }
-        GameObject spine = Go(hips, "Spine_jnt", 0, 0.3f, 0, typeof(Rigidbody), typeof(BoxCollider));
+        GameObject spine = Box(Go(hips, "Spine_jnt", 0, 0.3f, 0, typeof(Rigidbody), typeof(BoxCollider)), 0.5f, 0.45f, 0.3f);
+        spine.GetComponent<BoxCollider>().center = new Vector3(0, 0.075f, 0);
         GameObject neck = Go(Go(Go(spine, "Spine_jnt 1"), "Chest_jnt"), "Neck_jnt", 0, 0.3f, 0);
-        Go(neck, "Head_jnt", 0, 0.2f, 0, typeof(Rigidbody), typeof(BoxCollider));
+        Box(Go(neck, "Head_jnt", 0, 0.2f, 0, typeof(Rigidbody), typeof(BoxCollider)), 0.3f, 0.3f, 0.3f);
         return root;
     }
 
@@ -166,24 +195,108 @@ public static class BattleScenes
         return root;
     }
 
-    static GameObject Gun(string id)
+    // A kinematic rigidbody makes the gun one body with the aim line Init hangs on it, so the line's trigger contacts
+    // reach the gun's ColliderTest. The Reload clip (which the code gives its OnReloadEnd event) returns to Idle; a
+    // round-by-round gun's adds a round at the end of each step (WeaponHelper) and closes with Reload Close.
+    static GameObject Gun(string id, string name, float reload)
     {
-        GameObject root = Go(null, id, typeof(Animator));
-        Go(Go(Go(root, "Armature"), "weapon"), "Components", typeof(Animation));
+        bool byRound = Weapon.MULTIPLE_RELOAD_IDS.Contains(id);
+        GameObject root = Go(null, name, byRound ? new[] { typeof(Animator), typeof(Rigidbody), Game("WeaponHelper") } : new[] { typeof(Animator), typeof(Rigidbody) });
+        root.GetComponent<Rigidbody>().isKinematic = true;
+        Animator anim = root.GetComponent<Animator>();
+        GameObject components = Go(Go(Go(root, "Armature"), "weapon"), "Components", typeof(Animation));
+        if (byRound)
+        {
+            List<float> steps = Weapon.TryFindValueWithDic(Weapon.MULTIPLY_RELOAD_TIMES, id, null);
+            AnimationClip clip = anim.SetClip("Reload", steps.Sum(), "Reload Close");
+            clip.AddEvent(new AnimationEvent { time = 0, functionName = "BeginAddOneAmmo" });
+            for (int i = 1; i <= steps.Count; i++)
+            {
+                clip.AddEvent(new AnimationEvent { time = steps.Take(i).Sum(), functionName = "AddOneAmmo" });
+            }
+            anim.SetClip("Reload Close", 0.5f, "Idle");
+        }
+        else
+        {
+            anim.SetClip("Reload", reload, "Idle");
+        }
+        if (id == "1081")
+        {
+            Go(Go(Go(components, "effects_1081_02"), "effect"), "FlamethrowerCartoonyFire", typeof(ParticleSystem));
+            // The flame's reach, off until the trigger is held.
+            Trigger(Go(components, "Collder", 0, 0, 6, Game("Assets.FireBulletColliderListen")), 1.5f, 1.5f, 10).SetActive(false);
+        }
         return root;
+    }
+
+    // A projectile: its trigger box (its depth bounds a step of the flight) and the part a ground hit hides; a
+    // wait-boom charge also has a solid body below that comes to rest on the ground first.
+    static GameObject Projectile(string id, string name)
+    {
+        GameObject root = Trigger(Go(null, name), 0.3f, 0.3f, 1);
+        if (id == "1062" || id == "1071")
+        {
+            root.AddComponent<MeshRenderer>();
+        }
+        else
+        {
+            Go(root, id == "1091" || id == "1093" ? "GameObject" : "effect", typeof(MeshRenderer));
+        }
+        if (Weapon.WAIT_BOOM_BULLET_IDS.Contains(id))
+        {
+            Box(Go(root, "charge", 0, -0.5f, 0, Game("Assets.BulletWaitColliderListen"), typeof(BoxCollider), typeof(Rigidbody)), 0.3f, 0.3f, 0.3f);
+        }
+        return root;
+    }
+
+    // A trigger sphere: a blast's reach, a thrown bottle.
+    static GameObject Blast(string name, float radius, params Type[] components)
+    {
+        GameObject root = Go(null, name, components);
+        SphereCollider sphere = root.AddComponent<SphereCollider>();
+        sphere.radius = radius;
+        sphere.isTrigger = true;
+        return root;
+    }
+
+    static GameObject Trigger(GameObject go, float x, float y, float z)
+    {
+        BoxCollider box = go.AddComponent<BoxCollider>();
+        box.size = new Vector3(x, y, z);
+        box.isTrigger = true;
+        return go;
+    }
+
+    // A leg bone's box, hanging 0.35 below the joint.
+    static GameObject Leg(GameObject go)
+    {
+        Box(go, 0.18f, 0.35f, 0.18f).GetComponent<BoxCollider>().center = new Vector3(0, -0.175f, 0);
+        return go;
+    }
+
+    static GameObject Box(GameObject go, float x, float y, float z)
+    {
+        go.GetComponent<BoxCollider>().size = new Vector3(x, y, z);
+        return go;
+    }
+
+    // A game type the example cannot name (internal to the game's assembly).
+    static Type Game(string name)
+    {
+        return typeof(HUD).Assembly.GetType(name, true);
     }
 
     static GameObject AimLine()
     {
         GameObject root = Go(null, "TakeAimHelpLine");
-        Go(root, "Line", typeof(BoxCollider)).GetComponent<BoxCollider>().isTrigger = true;
+        Trigger(Go(root, "Line"), 1, 1, 1);
         return root;
     }
 
     static GameObject AimNode()
     {
         GameObject root = SceneKit.Root("AimNode");
-        GameObject aim = Go(root, "Aim", typeof(SpriteRenderer), typeof(Animator), typeof(HUD).Assembly.GetType("AimHelper"));
+        GameObject aim = Go(root, "Aim", typeof(SpriteRenderer), typeof(Animator), Game("AimHelper"));
         Go(Go(aim, "KillEffect", typeof(Animation)), "Image", typeof(SpriteRenderer));
         return root;
     }

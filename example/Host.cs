@@ -96,6 +96,72 @@ public static class Host
         return child != null && child.gameObject.activeInHierarchy ? child.gameObject : null;
     }
 
+    static Vector3 touch = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+
+    /// <summary>Puts a finger down at (x, y) (screen pixels, from the bottom left) and runs one frame.</summary>
+    public static void TouchDown(float x, float y)
+    {
+        touch = new Vector3(x, y, 0);
+        EngineHost.SetMouse(touch, true);
+        EngineHost.Step();
+    }
+
+    /// <summary>Slides the finger held down to (x, y), 20 pixels a frame.</summary>
+    public static void Drag(float x, float y)
+    {
+        Vector3 from = touch;
+        int frames = Math.Max(1, (int)Math.Ceiling(Vector3.Distance(from, new Vector3(x, y, 0)) / 20));
+        for (int i = 1; i <= frames; i++)
+        {
+            touch = Vector3.Lerp(from, new Vector3(x, y, 0), (float)i / frames);
+            EngineHost.SetMouse(touch, true);
+            EngineHost.Step();
+        }
+    }
+
+    /// <summary>Lifts the finger and runs one frame.</summary>
+    public static void TouchUp()
+    {
+        EngineHost.SetMouse(touch, false);
+        EngineHost.Step();
+    }
+
+    /// <summary>Presses the key for one frame, then lets it go.</summary>
+    public static void Key(KeyCode key)
+    {
+        EngineHost.SetKey(key, true);
+        EngineHost.Step();
+        EngineHost.SetKey(key, false);
+        EngineHost.Step();
+    }
+
+    /// <summary>What the battle screen shows of the aim: the crosshair's colour and place, the ammo, and where the
+    /// zombies' heads are on the screen.</summary>
+    public static string Look()
+    {
+        if (Weapon.CurUseWeapon == null || Camera.main == null)
+        {
+            return "no battle";
+        }
+        Transform aim = Weapon.CurUseWeapon.aimControl.aimPoint;
+        string look = "crosshair " + (aim.Find("Aim").GetComponent<SpriteRenderer>().color.g == 0 ? "red" : "white") + " at " +
+            OnScreen(aim.position) + ", ammo " + Text("Canvas/HUD/GroupReload/Text").Replace("\n", " ") + ", zombies:";
+        foreach (Transform wave in GameObject.Find("zombiePanel").transform)
+        {
+            foreach (Transform zombie in wave)
+            {
+                look += zombie.gameObject.activeSelf ? " " + OnScreen(zombie.position + new Vector3(0, 1.8f, 0)) : "";
+            }
+        }
+        return look;
+    }
+
+    static string OnScreen(Vector3 world)
+    {
+        Vector3 p = Camera.main.WorldToViewportPoint(world);
+        return "(" + (int)(p.x * Screen.width) + "," + (int)(p.y * Screen.height) + ")";
+    }
+
     public static string Status()
     {
         return "scene " + SceneManager.GetActiveScene().name +
@@ -127,13 +193,37 @@ public static class Host
             case "text":
                 output.WriteLine(Text(arg) ?? "no active text at " + arg);
                 break;
+            case "down":
+            case "drag":
+                string[] xy = arg.Split(' ');
+                if (parts[0] == "down")
+                {
+                    TouchDown(float.Parse(xy[0]), float.Parse(xy[1]));
+                }
+                else
+                {
+                    Drag(float.Parse(xy[0]), float.Parse(xy[1]));
+                }
+                output.WriteLine(Look());
+                break;
+            case "up":
+                TouchUp();
+                output.WriteLine(Look());
+                break;
+            case "look":
+                output.WriteLine(Look());
+                break;
+            case "key":
+                Key((KeyCode)Enum.Parse(typeof(KeyCode), arg));
+                break;
             case "status":
                 output.WriteLine(Status());
                 break;
             case "quit":
                 return false;
             default:
-                output.WriteLine("commands: click PATH, slide PATH VALUE, wait SECONDS, text PATH, status, quit (a path segment #n is the n-th child)");
+                output.WriteLine("commands: click PATH, slide PATH VALUE, wait SECONDS, text PATH, status, quit (a path segment #n is the n-th child); " +
+                    "in battle: down X Y (touch), drag X Y (move the touch), up, look (aim, ammo, zombies on screen), key NAME");
                 break;
         }
         return true;

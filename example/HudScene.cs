@@ -81,6 +81,7 @@ public static class HudScene
             SceneKit.Add<Text>(win, "GroupRecordShow/" + count.Split('/')[0]);
         }
         LevelGroup(win, "ImgLevelGroup");
+        DoubleReward(win);
         win.SetActive(false);
 
         GameObject lose = SceneKit.Node(canvas, "LosePanel");
@@ -103,6 +104,32 @@ public static class HudScene
     /// <summary>Adds this part's prefab stand-ins to Prefabs.Builders, by Resources path.</summary>
     public static void RegisterPrefabs()
     {
+        // A coin of the double-reward wheel's shower.
+        Prefabs.Builders["uiprefab/coinSpineAnim"] = () => SceneKit.Root("coinSpineAnim").AddComponent<CoinSpineAnimControl>().gameObject;
+    }
+
+    // The double-reward wheel (inactive until the reward ad ends): the wallet counters, the three reels, the bonus label.
+    static void DoubleReward(GameObject win)
+    {
+        GameObject reward = SceneKit.Node(win, "doubleReward");
+        DoubleRewardControl control = reward.AddComponent<DoubleRewardControl>();
+        foreach (string text in new[] { "CoinGroup/TextCount", "CoinGroup/TextAdd", "DiamondGroup/TextCount", "DiamondGroup/TextAdd", "lab_bonus" })
+        {
+            SceneKit.Add<Text>(reward, text);
+        }
+        SceneKit.Add<Spine.Unity.SkeletonGraphic>(reward, "anim_ba");
+        SceneKit.Add<Image>(reward, "BtnStart");
+        Button(reward, "BtnStart", control.ClickUse);
+        SceneKit.Node(reward, "coinPos");
+        // Each reel's images stand 200 apart, bottom to top x2, x1, x3: the order the reel's wrap-around keeps.
+        for (int reel = 1; reel <= 3; reel++)
+        {
+            for (int x = 1; x <= 3; x++)
+            {
+                SceneKit.Add<Image>(reward, "img_nei/node_" + reel + "/img_x" + x).transform.localPosition = new Vector3(0, x == 1 ? 0 : x == 2 ? -200 : 200, 0);
+            }
+        }
+        reward.SetActive(false);
     }
 
     static void LevelGroup(GameObject root, string path)

@@ -10,73 +10,8 @@ using Xunit;
 /// A battle from the menu's Play button: the level is set up, the waves come, zombies walk to the line, the level
 /// is lost or won.
 /// </summary>
-public class BattleTests : GameTest
+public class BattleTests : BattleTest
 {
-    const string Hud = "Canvas/HUD/";
-
-    static GameDataManager Data
-    {
-        get { return GameDataManager.Instance; }
-    }
-
-    /// <summary>Taps Play and runs until the HUD is open and the first zombies are out.</summary>
-    static void StartBattle()
-    {
-        // The waves are drawn from a fixed seed.
-        Random.InitState(1);
-        Assert.True(Host.Click("Canvas/MenuPanel/BtnPlay"));
-        Assert.True(Host.RunUntil(() => Host.Find("Canvas/HUD") != null && Weapon.CurUseWeapon != null && Revealed().Count > 0, 5));
-    }
-
-    /// <summary>Starts the battle; the first level's tutorial pages (the game stands still on them) are tapped away.</summary>
-    static void Play()
-    {
-        if (GameObject.Find("zombiePanel") == null)
-        {
-            StartBattle();
-        }
-        if (Data.Level == 1)
-        {
-            Assert.True(Host.RunUntil(() => Host.Find("Canvas/Teaching/Teaching3") != null, 3));
-            Assert.True(Host.Click("Canvas/Teaching/Teaching3/img_continue"));
-            Assert.True(Host.Click("Canvas/Teaching/Teaching4/img_continue"));
-        }
-    }
-
-    /// <summary>The zombies still in the waves, hidden ones too.</summary>
-    static List<Transform> Zombies(params int[] waves)
-    {
-        List<Transform> list = new List<Transform>();
-        foreach (int wave in waves.Length == 0 ? new[] { 1, 2, 3 } : waves)
-        {
-            list.AddRange(GameObject.Find("zombiePanel/Wave" + wave).transform.Cast<Transform>());
-        }
-        return list;
-    }
-
-    static List<Transform> Revealed(params int[] waves)
-    {
-        return Zombies(waves).Where(z => z.gameObject.activeSelf).ToList();
-    }
-
-    /// <summary>Shoots the revealed zombies in the body, as a bullet hitting their spine would.</summary>
-    static void Shoot(IEnumerable<Transform> zombies)
-    {
-        foreach (Transform zombie in zombies.ToList())
-        {
-            SZombieMuscle spine = zombie.GetComponentsInChildren<SZombieMuscle>().FirstOrDefault(m => m.Info.Type == SZombieMuscle.MuscleType.Spine);
-            if (spine != null)
-            {
-                spine.Hurt(Weapon.CurUseWeapon);
-            }
-        }
-    }
-
-    static string Lang(string id)
-    {
-        return LanguageManager.Instance.GetStringForId(id);
-    }
-
     [Fact]
     public void PlayStartsTheLevelOfTheSceneWithTheFirstWeaponAndTheHudOpen()
     {
