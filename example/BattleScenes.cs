@@ -70,9 +70,11 @@ public static class BattleScenes
         Prefabs.Builders["props/Prop_01"] = () => SceneKit.Root("Prop_01").AddComponent<CoinPrefabControl>().gameObject;
         Prefabs.Builders["props/Prop_02"] = () => SceneKit.Root("Prop_02").AddComponent<DiamondPrefabControl>().gameObject;
         Prefabs.Builders["props/CoinNoRigidbody"] = () => SceneKit.Root("CoinNoRigidbody").AddComponent<CoinPrefabControl>().gameObject;
-        Prefabs.Builders["props/Prop_03"] = () => Go(null, "Prop_03", typeof(DropItemControl));
-        Prefabs.Builders["props/Prop_04"] = () => With(Go(null, "Prop_04", typeof(DropItemControl), typeof(ZombieThrowItemControl)), "midPoint");
+        // The supply drops, crates to be shot (the bomb crate also a thrown item).
+        Prefabs.Builders["props/Prop_03"] = () => Crate(Go(null, "Prop_03", typeof(DropItemControl)));
+        Prefabs.Builders["props/Prop_04"] = () => Crate(With(Go(null, "Prop_04", typeof(DropItemControl), typeof(ZombieThrowItemControl)), "midPoint"));
         RegisterWeapons();
+        SpecialZombies.RegisterPrefabs();
     }
 
     // Every gun of the weapon table (the loadout, the drops and the special weapons) and its projectile, the aim line,
@@ -95,9 +97,10 @@ public static class BattleScenes
                 Prefabs.Builders[path] = () => Projectile(id, path.Substring(path.LastIndexOf('/') + 1));
             }
         }
-        Prefabs.Builders["weapons/WeaponHelper/FalseBullet"] = () => Trigger(Go(null, "FalseBullet", Game("Assets.FalseBulletColliderListen")), 0.2f, 0.2f, 1);
+        // The shots carry a Rigidbody: a trigger meets the static street only through one (as in Unity).
+        Prefabs.Builders["weapons/WeaponHelper/FalseBullet"] = () => Trigger(Go(null, "FalseBullet", Game("Assets.FalseBulletColliderListen"), typeof(Rigidbody)), 0.2f, 0.2f, 1);
         // The pellets' spread: every body part inside takes a hit.
-        Prefabs.Builders["weapons/WeaponHelper/ShotgunBox"] = () => Trigger(Go(null, "ShotgunBox", Game("Assets.ShotgunBulletColliderListen")), 2, 2, 2);
+        Prefabs.Builders["weapons/WeaponHelper/ShotgunBox"] = () => Trigger(Go(null, "ShotgunBox", Game("Assets.ShotgunBulletColliderListen"), typeof(Rigidbody)), 2, 2, 2);
         Prefabs.Builders["effects/hits/Explode"] = () => Blast("Explode", 2.5f);
         Prefabs.Builders["effects/hits/GroundBlast"] = () => Blast("GroundBlast", 2.5f);
         Prefabs.Builders["effects/rawarts/common/effects_gas_03"] = () => Blast("effects_gas_03", 2.5f);
@@ -233,7 +236,7 @@ public static class BattleScenes
     // wait-boom charge also has a solid body below that comes to rest on the ground first.
     static GameObject Projectile(string id, string name)
     {
-        GameObject root = Trigger(Go(null, name), 0.3f, 0.3f, 1);
+        GameObject root = Trigger(Go(null, name, typeof(Rigidbody)), 0.3f, 0.3f, 1);
         if (id == "1062" || id == "1071")
         {
             root.AddComponent<MeshRenderer>();
@@ -264,6 +267,13 @@ public static class BattleScenes
         BoxCollider box = go.AddComponent<BoxCollider>();
         box.size = new Vector3(x, y, z);
         box.isTrigger = true;
+        return go;
+    }
+
+    // A supply crate's 1 m box, its pivot on the ground.
+    static GameObject Crate(GameObject go)
+    {
+        go.AddComponent<BoxCollider>().center = new Vector3(0, 0.5f, 0);
         return go;
     }
 

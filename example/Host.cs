@@ -136,7 +136,7 @@ public static class Host
     }
 
     /// <summary>What the battle screen shows of the aim: the crosshair's colour and place, the ammo, and where the
-    /// zombies' heads are on the screen.</summary>
+    /// zombies' heads and a supply crate are on the screen.</summary>
     public static string Look()
     {
         if (Weapon.CurUseWeapon == null || Camera.main == null)
@@ -152,6 +152,12 @@ public static class Host
             {
                 look += zombie.gameObject.activeSelf ? " " + OnScreen(zombie.position + new Vector3(0, 1.8f, 0)) : "";
             }
+        }
+        // A supply crate the plane dropped (the middle of its box).
+        foreach (string crate in new[] { "Prop_03(Clone)", "Prop_04(Clone)" })
+        {
+            GameObject drop = GameObject.Find(crate);
+            look += drop != null ? ", crate at " + OnScreen(drop.transform.position + new Vector3(0, 0.5f, 0)) : "";
         }
         return look;
     }

@@ -19,7 +19,6 @@ public class BalloonControl : SZombieMuscle
 
     void Start()
     {
-        flyType = "";
         // The balloon has its own 10 hp, separate from the zombie's.
         hp = 10;
         // The zombie must be a child of this balloon, or Start throws on parent_.gameObject.

@@ -69,6 +69,8 @@ public class DropItemControl : MonoBehaviour {
 
     public void GetItem(Action<int> Callback)
     {
+        if (canMove) return;
+        canMove = true;
         if (id != 10000){
             gameObject.tag = "Untagged";
         }

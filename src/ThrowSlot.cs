@@ -64,13 +64,13 @@ public class ThrowSlot : MonoBehaviour
             // The item is acted on only while at least one is left.
             if (GameDataManager.Instance.CurSpecialWeaponId!=null && GameDataManager.Instance.CurSpecialWeaponNum>0)
             {
-                // Item 1098 is consumed and calls RefreshLife with 5. Item 1099 triggers PlaneBoom
+                // Item 1098 is consumed and adds 5 lives. Item 1099 triggers PlaneBoom
                 // and is then consumed. Any other id is equipped as a weapon rather than consumed
                 // here.
                 if (GameDataManager.Instance.CurSpecialWeaponId=="1098")
                 {
                     WeaponManager.Instance.UsedSpecialWeapon(GameDataManager.Instance.CurSpecialWeaponId);
-                    HUD.instance.RefreshLife(5);
+                    HUD.instance.RefreshLife(5, "+");
                 }
                 else if (GameDataManager.Instance.CurSpecialWeaponId == "1099")
                 {

@@ -17,10 +17,10 @@ public abstract class BattleTest : GameTest
     }
 
     /// <summary>Taps Play and runs until the HUD is open and the first zombies are out.</summary>
-    protected static void StartBattle()
+    protected static void StartBattle(int seed = 1)
     {
-        // The waves are drawn from a fixed seed.
-        Random.InitState(1);
+        // The supply drops and the waves are drawn from a fixed seed.
+        Random.InitState(seed);
         Assert.True(Host.Click("Canvas/MenuPanel/BtnPlay"));
         Assert.True(Host.RunUntil(() => Host.Find("Canvas/HUD") != null && Weapon.CurUseWeapon != null && Revealed().Count > 0, 5));
     }
@@ -70,7 +70,7 @@ public abstract class BattleTest : GameTest
     {
         foreach (Transform zombie in zombies.ToList())
         {
-            SZombieMuscle muscle = zombie.GetComponentsInChildren<SZombieMuscle>().FirstOrDefault(m => m.Info.Type == part);
+            SZombieMuscle muscle = zombie.GetComponentsInChildren<SZombieMuscle>().FirstOrDefault(m => m.Info != null && m.Info.Type == part);
             if (muscle != null)
             {
                 muscle.Hurt(Weapon.CurUseWeapon);
@@ -89,6 +89,61 @@ public abstract class BattleTest : GameTest
             return Zombies().Count == 0;
         }, 120));
         Assert.True(Host.RunUntil(() => Host.Find("Canvas/WinPanel") != null, 6));
+    }
+
+    /// <summary>With the finger held down, drags (at most 40 pixels a frame) until the aim line runs through the point,
+    /// as a player drags the crosshair onto a target; false if it is not there within the seconds.</summary>
+    protected static bool AimAt(System.Func<Vector3> point, float seconds = 3)
+    {
+        return AimAt(point, null, seconds);
+    }
+
+    /// <summary>Keeps the aim line on the point (as a player follows a walking zombie) until the condition holds.</summary>
+    protected static bool AimAt(System.Func<Vector3> point, System.Func<bool> until, float seconds)
+    {
+        if (!Input.GetMouseButton(0))
+        {
+            Host.TouchDown(Screen.width / 2, Screen.height / 2);
+        }
+        // Degrees the line turns for a pixel of drag: the gun by 0.3 and the camera by 0.15 of the scaled drag (the
+        // camera alone by 0.5 when the camera aims).
+        float k = (Data.IsFixedPerspective || Weapon.CurUseWeapon.IsSnipe || Weapon.CurUseWeapon.Id == "1081" ? 0.5f : 0.45f) * 0.05f * Data.Sensitivity;
+        return Host.RunUntil(() =>
+        {
+            Transform line = Weapon.CurUseWeapon.transform.Find("TakeAimHelpLine(Clone)/Line");
+            Vector3 forward = line.forward;
+            Vector3 to = point() - (line.position - forward * 100);
+            float yaw = ((Angle(to.x, to.z) - Angle(forward.x, forward.z)) % 360 + 540) % 360 - 180;
+            float pitch = Angle(forward.y, Flat(forward)) - Angle(to.y, Flat(to));
+            // Close enough when the line passes within 5 cm of the point.
+            bool on = (to - forward * (to.x * forward.x + to.y * forward.y + to.z * forward.z)).magnitude < 0.05f;
+            if (until == null ? on : until())
+            {
+                return true;
+            }
+            Vector3 at = Input.mousePosition + new Vector3(System.Math.Clamp(yaw / k, -40, 40), System.Math.Clamp(-pitch / k, -40, 40), 0);
+            if (at.x < 0 || at.x > Screen.width || at.y < 0 || at.y > Screen.height)
+            {
+                // At the screen's edge the finger is lifted and put down again in the middle.
+                Host.TouchUp();
+                Host.TouchDown(Screen.width / 2, Screen.height / 2);
+            }
+            else
+            {
+                Host.Drag(at.x, at.y);
+            }
+            return false;
+        }, seconds);
+    }
+
+    static float Angle(float y, float x)
+    {
+        return (float)(System.Math.Atan2(y, x) * 180 / System.Math.PI);
+    }
+
+    static float Flat(Vector3 v)
+    {
+        return (float)System.Math.Sqrt(v.x * v.x + v.z * v.z);
     }
 
     protected static string Lang(string id)

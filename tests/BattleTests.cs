@@ -31,7 +31,7 @@ public class BattleTests : BattleTest
         // Every wave holds one of the level's templates (four zombies); wave 3 leads with a giant.
         Assert.All(new[] { 1, 2, 3 }, wave => Assert.True(Zombies(wave).Count >= 4));
         Assert.Contains("_big_boss", Zombies(3)[0].name);
-        Assert.All(Zombies(1, 2), z => Assert.Contains(z.GetComponent<ZombieData>().ZombieId, new[] { "111", "112" }));
+        Assert.All(Zombies(1, 2), z => Assert.Contains(z.GetComponent<ZombieData>().ZombieId, new[] { "111", "112", "113" }));
         Assert.Equal(Lang("1050") + "100%", Host.Text(Hud + "GroupEnemyRemain/TextRemain"));
         Assert.Empty(EngineHost.Errors);
     }
@@ -154,7 +154,7 @@ public class BattleTests : BattleTest
         Assert.Equal("Scenes_06", SceneManager.GetActiveScene().name);
         Assert.Equal(6, Camera.main.GetComponent<GameControl>().Level);
         // The template level is the middle digit of the actor ids (111..152); giants (30x) are left out.
-        List<string> ids = Zombies().Select(z => z.GetComponent<ZombieData>().ZombieId).Where(id => !id.StartsWith("30")).ToList();
+        List<string> ids = Zombies().SelectMany(z => z.GetComponentsInChildren<ZombieData>(true)).Select(d => d.ZombieId).Where(id => !id.StartsWith("30")).ToList();
         Assert.NotEmpty(ids);
         Assert.Single(ids.Select(id => id[1]).Distinct());
         Assert.Empty(EngineHost.Errors);

@@ -20,11 +20,6 @@ public class WeaponBattleTests : BattleTest
         get { return Host.Text(Hud + "GroupReload/Text"); }
     }
 
-    static Transform Line
-    {
-        get { return Gun.transform.Find("TakeAimHelpLine(Clone)/Line"); }
-    }
-
     static Transform Part(Transform zombie, string name)
     {
         return zombie.GetComponentsInChildren<Transform>().First(t => t.name == name);
@@ -53,60 +48,6 @@ public class WeaponBattleTests : BattleTest
         Assert.True(Host.Click("Canvas/MenuPanel/BtnPlay"));
         Assert.True(Host.RunUntil(() => Host.Find("Canvas/HUD") != null && Gun != null && Revealed().Count > 0, 5));
         Play();
-    }
-
-    /// <summary>With the finger held down, drags (at most 40 pixels a frame) until the aim line runs through the point,
-    /// as a player drags the crosshair onto a target; false if it is not there within the seconds.</summary>
-    static bool AimAt(Func<Vector3> point, float seconds = 3)
-    {
-        return AimAt(point, null, seconds);
-    }
-
-    /// <summary>Keeps the aim line on the point (as a player follows a walking zombie) until the condition holds.</summary>
-    static bool AimAt(Func<Vector3> point, Func<bool> until, float seconds)
-    {
-        if (!Input.GetMouseButton(0))
-        {
-            Host.TouchDown(Screen.width / 2, Screen.height / 2);
-        }
-        // Degrees the line turns for a pixel of drag: the gun by 0.3 and the camera by 0.15 of the scaled drag (the
-        // camera alone by 0.5 when the camera aims).
-        float k = (Data.IsFixedPerspective || Gun.IsSnipe || Gun.Id == "1081" ? 0.5f : 0.45f) * 0.05f * Data.Sensitivity;
-        return Host.RunUntil(() =>
-        {
-            Vector3 forward = Line.forward;
-            Vector3 to = point() - (Line.position - forward * 100);
-            float yaw = ((Angle(to.x, to.z) - Angle(forward.x, forward.z)) % 360 + 540) % 360 - 180;
-            float pitch = Angle(forward.y, Flat(forward)) - Angle(to.y, Flat(to));
-            // Close enough when the line passes within 5 cm of the point.
-            bool on = (to - forward * (to.x * forward.x + to.y * forward.y + to.z * forward.z)).magnitude < 0.05f;
-            if (until == null ? on : until())
-            {
-                return true;
-            }
-            Vector3 at = Input.mousePosition + new Vector3(Math.Clamp(yaw / k, -40, 40), Math.Clamp(-pitch / k, -40, 40), 0);
-            if (at.x < 0 || at.x > Screen.width || at.y < 0 || at.y > Screen.height)
-            {
-                // At the screen's edge the finger is lifted and put down again in the middle.
-                Host.TouchUp();
-                Host.TouchDown(Screen.width / 2, Screen.height / 2);
-            }
-            else
-            {
-                Host.Drag(at.x, at.y);
-            }
-            return false;
-        }, seconds);
-    }
-
-    static float Angle(float y, float x)
-    {
-        return (float)(Math.Atan2(y, x) * 180 / Math.PI);
-    }
-
-    static float Flat(Vector3 v)
-    {
-        return (float)Math.Sqrt(v.x * v.x + v.z * v.z);
     }
 
     /// <summary>Lowers the crosshair onto a part from above (up over the street ahead, across above the zombie, down), so
@@ -377,7 +318,7 @@ public class WeaponBattleTests : BattleTest
         {
             data.CurSpecialWeaponId = "1091";
             data.CurSpecialWeaponNum = 2;
-        }, 9);
+        }, 11);
         Assert.Equal("X2", Host.Text(Hud + "BtnThrowSlot/TextRemain"));
         Assert.True(Host.Click(Hud + "BtnThrowSlot"));
         Assert.Equal("1091", Gun.Id);

@@ -322,7 +322,7 @@ namespace Assets
                 }
                 agent.enabled = true;
                 anim.speed = speedTemp * 1.2f;
-                curState = State.NORMAL;
+                if (curState == State.AWAKE) curState = State.NORMAL;
             }
             else if (index == 1)
             {
@@ -340,7 +340,7 @@ namespace Assets
                 }
                 agent.enabled = true;
                 anim.speed = speedTemp * 1.2f;
-                curState = State.NORMAL;
+                if (curState == State.AWAKE) curState = State.NORMAL;
             }
             else if (index == 2)
             {
@@ -358,7 +358,7 @@ namespace Assets
                 }
                 agent.enabled = true;
                 anim.speed = speedTemp * 1.2f;
-                curState = State.NORMAL;
+                if (curState == State.AWAKE) curState = State.NORMAL;
             }
         }
 
@@ -1129,7 +1129,7 @@ namespace Assets
                             curState != State.YUNXUAN &&
                             curState != State.AWAKE)
                         {
-                            agent.speed = 0.5f * zombieData.Speed;
+                            agent.speed = 0.5f * zombieData.Speed * (HaveBuff(Buff.SPEED_UP) || transform.Find("speedUp") != null ? 2 : 1);
                         }
                         hurtDownTime = 0;
                         return;
@@ -1145,7 +1145,7 @@ namespace Assets
                             curState != State.YUNXUAN &&
                             curState != State.AWAKE)
                     {
-                        agent.speed = 0.5f * zombieData.Speed;
+                        agent.speed = 0.5f * zombieData.Speed * (HaveBuff(Buff.SPEED_UP) || transform.Find("speedUp") != null ? 2 : 1);
                     }
                 }
                 

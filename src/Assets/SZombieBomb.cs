@@ -233,7 +233,7 @@ namespace Assets
 						}
 						if (this.curState != SZombie.State.FREEZE && this.curState != SZombie.State.YUNXUAN && this.curState != SZombie.State.AWAKE)
 						{
-							this.agent.speed = 0.5f * (float)this.zombieData.Speed;
+							this.agent.speed = 0.5f * (float)this.zombieData.Speed * (this.HaveBuff(SZombie.Buff.SPEED_UP) || base.transform.Find("speedUp") != null ? 2 : 1);
 						}
 						this.hurtDownTime = 0f;
 						return;
@@ -247,7 +247,7 @@ namespace Assets
 					}
 					if (this.curState != SZombie.State.FREEZE && this.curState != SZombie.State.YUNXUAN && this.curState != SZombie.State.AWAKE)
 					{
-						this.agent.speed = 0.5f * (float)this.zombieData.Speed;
+						this.agent.speed = 0.5f * (float)this.zombieData.Speed * (this.HaveBuff(SZombie.Buff.SPEED_UP) || base.transform.Find("speedUp") != null ? 2 : 1);
 					}
 				}
 			}

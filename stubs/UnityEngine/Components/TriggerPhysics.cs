@@ -1,7 +1,7 @@
 // Stand-in for the engine's trigger physics (no Unity here): colliders as oriented boxes (sphere and
-// capsule by their bounds); each physics step a pair that starts or stops overlapping, one of them a trigger,
-// sends OnTriggerEnter/OnTriggerExit to both objects (and to their Rigidbody's objects); two solid
-// colliders with a moving Rigidbody between them send OnCollisionEnter.
+// capsule by their bounds); each physics step a pair that starts or stops overlapping, one of them a trigger
+// and one of them with a Rigidbody (as in Unity), sends OnTriggerEnter/OnTriggerExit to both objects (and to
+// their Rigidbody's objects); two solid colliders with a moving Rigidbody between them send OnCollisionEnter.
 using System;
 using System.Collections.Generic;
 using NM = System.Numerics.Matrix4x4;
@@ -54,7 +54,7 @@ namespace UnityEngine
                     Collider a = colliders[i], b = colliders[j];
                     bool trigger = a.isTrigger || b.isTrigger;
                     bool moving = (bodies[i] != null && !bodies[i].isKinematic) || (bodies[j] != null && !bodies[j].isKinematic);
-                    if ((!trigger && !moving) || (bodies[i] != null && bodies[i] == bodies[j]) || !Overlap(boxes[i], boxes[j]))
+                    if ((!trigger && !moving) || (bodies[i] == null && bodies[j] == null) || (bodies[i] != null && bodies[i] == bodies[j]) || !Overlap(boxes[i], boxes[j]))
                     {
                         continue;
                     }
