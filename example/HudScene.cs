@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -13,24 +12,24 @@ public static class HudScene
         HUD h = hud.AddComponent<HUD>();
         LevelGroup(hud, "HUDTitle/ImgLevelGroup");
         SceneKit.Add<Image>(hud, "BtnGenSui");
-        Button(hud, "BtnGenSui", h.ButtonGenSuiClick);
+        SceneKit.Wire(hud, "BtnGenSui", h.ButtonGenSuiClick);
         SceneKit.Add<Image>(hud, "BtnGenSui/Image");
         SceneKit.Add<Image>(hud, "GroupLife");
         SceneKit.Add<Image>(hud, "GroupLife/Life/Image");
         SceneKit.Node(hud, "GroupLife/midPoint");
         EnemyRemain(hud);
         SceneKit.Node(hud, "GroupEnemyRemain/Zombie");
-        Button(hud, "BtnThrowSlot", h.ButtonThrowSlotClick);
+        SceneKit.Wire(hud, "BtnThrowSlot", h.ButtonThrowSlotClick);
         SceneKit.Add<Image>(hud, "BtnThrowSlot/ImgBack");
         SceneKit.Add<Image>(hud, "BtnThrowSlot/ImgIcon");
         SceneKit.Add<Text>(hud, "BtnThrowSlot/TextRemain");
         SceneKit.Add<Image>(hud, "BtnReloadWeapon");
-        Button(hud, "BtnReloadWeapon", h.ButtonReloadWeaponClick);
+        SceneKit.Wire(hud, "BtnReloadWeapon", h.ButtonReloadWeaponClick);
         SceneKit.Add<Text>(hud, "BtnReloadWeapon/Ammo");
         SceneKit.Add<Image>(hud, "BossWarning/Image");
         SceneKit.Node(hud, "BossWarning").SetActive(false);
         SceneKit.Add<Image>(hud, "BtnAUTOFire");
-        Button(hud, "BtnAUTOFire", h.ButtonAutoFireClick);
+        SceneKit.Wire(hud, "BtnAUTOFire", h.ButtonAutoFireClick);
         SceneKit.Add<Image>(hud, "BtnAUTOFire/BtnAUTOFire").gameObject.SetActive(false);
         SceneKit.Add<Text>(hud, "BtnAUTOFire/Text");
         foreach (string buff in new[] { "InfinityAmmo", "RapidReload", "Fence" })
@@ -40,7 +39,7 @@ public static class HudScene
             SceneKit.Add<Image>(hud, group + "/PB" + buff);
             SceneKit.Node(hud, group).SetActive(false);
         }
-        Button(hud, "BtnTempWeaponSlot", h.ButtonThrowAway);
+        SceneKit.Wire(hud, "BtnTempWeaponSlot", h.ButtonThrowAway);
         SceneKit.Add<Animation>(hud, "BtnTempWeaponSlot");
         SceneKit.Add<CanvasGroup>(hud, "BtnTempWeaponSlot");
         SceneKit.Add<Text>(hud, "BtnTempWeaponSlot/Text");
@@ -57,21 +56,21 @@ public static class HudScene
         SceneKit.Add<Text>(hud, "GroupReload/Text");
         SceneKit.Add<Animation>(hud, "ImgHurt");
         SceneKit.Add<Animation>(hud, "HurtSupLife");
-        Button(hud, "BtnSuperFire", h.ButtonSuperFireClick);
-        Button(hud, "BtnBack", h.ButtonBackClick);
+        SceneKit.Wire(hud, "BtnSuperFire", h.ButtonSuperFireClick);
+        SceneKit.Wire(hud, "BtnBack", h.ButtonBackClick);
         SceneKit.Add<Text>(hud, "BackPanel/ImageBG/TextTitle");
         SceneKit.Add<Text>(hud, "BackPanel/ImageBG/TextDesc");
-        Button(hud, "BackPanel/ImageBG/BtnStay", h.ButtonStayClick);
+        SceneKit.Wire(hud, "BackPanel/ImageBG/BtnStay", h.ButtonStayClick);
         SceneKit.Add<Text>(hud, "BackPanel/ImageBG/BtnStay/Text");
-        Button(hud, "BackPanel/ImageBG/BtnQuit", h.ButtonQuitClick);
+        SceneKit.Wire(hud, "BackPanel/ImageBG/BtnQuit", h.ButtonQuitClick);
         SceneKit.Add<Text>(hud, "BackPanel/ImageBG/BtnQuit/Text");
         SceneKit.Node(hud, "BackPanel").SetActive(false);
         hud.SetActive(false);
 
         GameObject win = SceneKit.Node(canvas, "WinPanel");
-        Button(win, "Next", h.ButtonWinPanelContinue);
+        SceneKit.Wire(win, "Next", h.ButtonWinPanelContinue);
         SceneKit.Add<Text>(win, "Next");
-        Button(win, "BtnSpinWheel", h.ButtonWinPanelStartWheel);
+        SceneKit.Wire(win, "BtnSpinWheel", h.ButtonWinPanelStartWheel);
         SceneKit.Add<Image>(win, "BtnSpinWheel/ImgBtn");
         SceneKit.Add<Image>(win, "ImgLife/ImgLife");
         foreach (string count in new[] { "DiamondGroup/TextDiamondCount", "HeadKillGroup/TextHeadKillCoinCount",
@@ -88,10 +87,10 @@ public static class HudScene
         SceneKit.Add<Animation>(lose, "");
         SceneKit.Add<Image>(lose, "ImgDie");
         SceneKit.Add<Text>(lose, "Image/Text");
-        Button(lose, "BtnContinue", h.ButtonLosePanelRevive);
+        SceneKit.Wire(lose, "BtnContinue", h.ButtonLosePanelRevive);
         SceneKit.Add<Animation>(lose, "BtnContinue");
         SceneKit.Add<Text>(lose, "BtnContinue/Text");
-        Button(lose, "Retry", h.ButtonLosePanelRetry);
+        SceneKit.Wire(lose, "Retry", h.ButtonLosePanelRetry);
         SceneKit.Add<Text>(lose, "Retry/Text");
         SceneKit.Add<Text>(lose, "ImgLevelGroup/TextCurrentLevel");
         EnemyRemain(lose);
@@ -119,7 +118,7 @@ public static class HudScene
         }
         SceneKit.Add<Spine.Unity.SkeletonGraphic>(reward, "anim_ba");
         SceneKit.Add<Image>(reward, "BtnStart");
-        Button(reward, "BtnStart", control.ClickUse);
+        SceneKit.Wire(reward, "BtnStart", control.ClickUse);
         SceneKit.Node(reward, "coinPos");
         // Each reel's images stand 200 apart, bottom to top x2, x1, x3: the order the reel's wrap-around keeps.
         for (int reel = 1; reel <= 3; reel++)
@@ -143,10 +142,5 @@ public static class HudScene
     {
         SceneKit.Add<Image>(root, "GroupEnemyRemain/ImgRemain");
         SceneKit.Add<Text>(root, "GroupEnemyRemain/TextRemain");
-    }
-
-    static void Button(GameObject root, string path, UnityAction click)
-    {
-        SceneKit.Add<Button>(root, path).onClick.AddPersistentListener(click);
     }
 }

@@ -1,6 +1,5 @@
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using static SceneKit;
 
@@ -225,42 +224,12 @@ public static class MenuScene
         }
     }
 
-    static void Texts(GameObject root, string prefix, params string[] paths)
-    {
-        foreach (string path in paths)
-        {
-            Add<Text>(root, prefix + path);
-        }
-    }
-
-    static void Images(GameObject root, string prefix, params string[] paths)
-    {
-        foreach (string path in paths)
-        {
-            Add<Image>(root, prefix + path);
-        }
-    }
-
     static void Nodes(GameObject root, string prefix, params string[] paths)
     {
         foreach (string path in paths)
         {
             Node(root, prefix + path);
         }
-    }
-
-    static void Off(GameObject root, params string[] paths)
-    {
-        foreach (string path in paths)
-        {
-            Node(root, path).SetActive(false);
-        }
-    }
-
-    // A Button wired in the scene to its handler.
-    static void Wire(GameObject root, string path, UnityAction call)
-    {
-        Add<Button>(root, path).onClick.AddPersistentListener(call);
     }
 
     // A private [SerializeField] reference the scene sets.

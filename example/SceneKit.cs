@@ -1,4 +1,6 @@
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 /// <summary>
 /// Builds the objects of the scene and prefab stand-ins by path, as a scene file would hold them.
@@ -33,5 +35,35 @@ public static class SceneKit
     public static GameObject Root(string name)
     {
         return new GameObject(name, typeof(RectTransform));
+    }
+
+    public static void Texts(GameObject root, string prefix, params string[] paths)
+    {
+        foreach (string path in paths)
+        {
+            Add<Text>(root, prefix + path);
+        }
+    }
+
+    public static void Images(GameObject root, string prefix, params string[] paths)
+    {
+        foreach (string path in paths)
+        {
+            Add<Image>(root, prefix + path);
+        }
+    }
+
+    public static void Off(GameObject root, params string[] paths)
+    {
+        foreach (string path in paths)
+        {
+            Node(root, path).SetActive(false);
+        }
+    }
+
+    /// <summary>A Button wired in the scene to its handler.</summary>
+    public static void Wire(GameObject root, string path, UnityAction call)
+    {
+        Add<Button>(root, path).onClick.AddPersistentListener(call);
     }
 }

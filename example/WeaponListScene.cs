@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using static SceneKit;
 
@@ -133,34 +132,5 @@ public static class WeaponListScene
         Images(row, "GroupNoUnlocked/", "TobeUnlock/SignImg", "TobeUnlock/MoneyInfo/MoneySign", "CanUnlockInfo/MoneySign");
         row.SetActive(false);
         return row;
-    }
-
-    static void Texts(GameObject root, string prefix, params string[] paths)
-    {
-        foreach (string path in paths)
-        {
-            Add<Text>(root, prefix + path);
-        }
-    }
-
-    static void Images(GameObject root, string prefix, params string[] paths)
-    {
-        foreach (string path in paths)
-        {
-            Add<Image>(root, prefix + path);
-        }
-    }
-
-    static void Off(GameObject root, params string[] paths)
-    {
-        foreach (string path in paths)
-        {
-            Node(root, path).SetActive(false);
-        }
-    }
-
-    static void Wire(GameObject root, string path, UnityAction call)
-    {
-        Add<Button>(root, path).onClick.AddPersistentListener(call);
     }
 }

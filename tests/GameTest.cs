@@ -36,6 +36,14 @@ public abstract class GameTest : IDisposable
         Boot();
     }
 
+    /// <summary>Answers the game's last ShowVideoAd as the Java side does when the player watched it to the end.</summary>
+    protected static void WatchAd(int id)
+    {
+        Assert.Equal(id, AndroidJavaObject.LastVideoAdId);
+        AndroidFunc.Instance.VideoRewardEnd(id.ToString());
+        EngineHost.Step();
+    }
+
     public void Dispose()
     {
         EngineHost.Reset();

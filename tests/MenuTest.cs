@@ -60,12 +60,10 @@ public abstract class MenuTest : GameTest
         Assert.False(Active(Box));
     }
 
-    /// <summary>Answers the game's last ShowVideoAd as the Java side does when the player watched it to the end
-    /// (reward, then close).</summary>
-    protected static void WatchAd(int id)
+    /// <summary>Answers the game's last ShowVideoAd as watched to the end (reward, then close).</summary>
+    protected static new void WatchAd(int id)
     {
-        Assert.Equal(id, AndroidJavaObject.LastVideoAdId);
-        AndroidFunc.Instance.VideoRewardEnd(id.ToString());
+        GameTest.WatchAd(id);
         CloseAd(id);
     }
 

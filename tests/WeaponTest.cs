@@ -78,12 +78,4 @@ public abstract class WeaponTest : GameTest
     {
         return WeaponManager.Instance.saveDataDic[weaponId].LV;
     }
-
-    /// <summary>Answers the game's last ShowVideoAd as the Java side does when the player watched it to the end.</summary>
-    protected static void WatchAd(int id)
-    {
-        Xunit.Assert.Equal(id, AndroidJavaObject.LastVideoAdId);
-        AndroidFunc.Instance.VideoRewardEnd(id.ToString());
-        EngineHost.Step();
-    }
 }

@@ -75,7 +75,7 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
     }
 
-    public class Animation : Behaviour
+    public class Animation : Behaviour, ITicked
     {
         private List<AnimationState> states = new List<AnimationState>();
 
@@ -170,21 +170,6 @@ namespace UnityEngine
             return s;
         }
 
-        internal override void OnEngineEnable()
-        {
-            EngineTicker.Add(this);
-        }
-
-        internal override void OnEngineDisable()
-        {
-            EngineTicker.Remove(this);
-        }
-
-        internal override void OnEngineDestroy()
-        {
-            EngineTicker.Remove(this);
-        }
-
         // The clone gets its own states (same clips, same play position).
         internal override void OnEngineCloned(Component source)
         {
@@ -198,7 +183,7 @@ namespace UnityEngine
 
         // Advances each playing state by dt, firing clip events as their time is passed. At the end a Loop
         // state wraps; any other stops and rewinds.
-        internal void Tick(float dt)
+        void ITicked.Tick(float dt)
         {
             if (dt <= 0f)
             {

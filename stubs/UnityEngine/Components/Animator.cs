@@ -62,7 +62,7 @@ namespace UnityEngine
         }
     }
 
-    public class Animator : Behaviour
+    public class Animator : Behaviour, ITicked
     {
         private RuntimeAnimatorController fallback;
         private string currentState;
@@ -156,24 +156,9 @@ namespace UnityEngine
             return new AnimatorClipInfo[] { new AnimatorClipInfo { clipField = Controller.Get(currentState).clip } };
         }
 
-        internal override void OnEngineEnable()
-        {
-            EngineTicker.Add(this);
-        }
-
-        internal override void OnEngineDisable()
-        {
-            EngineTicker.Remove(this);
-        }
-
-        internal override void OnEngineDestroy()
-        {
-            EngineTicker.Remove(this);
-        }
-
         // Advances the current state by dt * speed, firing clip events as their time is passed; at the
         // clip's end: loop, go to the next state, or hold at the end.
-        internal void Tick(float dt)
+        void ITicked.Tick(float dt)
         {
             float step = dt * speed;
             int guard = 0;

@@ -1,61 +1,41 @@
 // Stand-in for the engine's per-frame update of NavMeshAgent, Animator and Animation (no Unity here).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    // One FrameHook for the components that move or play by themselves; they join while enabled and
-    // active in the hierarchy (OnEngineEnable) and leave when disabled or destroyed.
+    // What moves or plays by itself each frame.
+    internal interface ITicked
+    {
+        void Tick(float dt);
+    }
+
+    // Each frame, after LateUpdate, the ticked components that are enabled and active in the hierarchy.
     internal static class EngineTicker
     {
-        private static readonly List<Component> live = new List<Component>();
-
-        static EngineTicker()
-        {
-            EngineHost.FrameHooks.Add(Tick);
-            EngineHost.OnReset += delegate { live.Clear(); };
-        }
-
-        internal static void Add(Component c)
-        {
-            if (!live.Contains(c))
-            {
-                live.Add(c);
-            }
-        }
-
-        internal static void Remove(Component c)
-        {
-            live.Remove(c);
-        }
-
-        private static void Tick()
+        internal static void Step()
         {
             float dt = Time.deltaTime;
-            foreach (Component c in live.ToArray())
+            foreach (GameObject go in EngineHost.LiveObjects())
             {
-                if (c.isDestroyed || !((Behaviour)c).isActiveAndEnabled)
+                if (!go.activeInHierarchy)
                 {
                     continue;
                 }
-                try
+                for (int i = 0; i < go.components.Count; i++)
                 {
-                    if (c is UnityEngine.AI.NavMeshAgent)
+                    Component c = go.components[i];
+                    if (!(c is ITicked) || c.isDestroyed || !((Behaviour)c).isActiveAndEnabled)
                     {
-                        ((UnityEngine.AI.NavMeshAgent)c).Tick(dt);
+                        continue;
                     }
-                    else if (c is Animator)
+                    try
                     {
-                        ((Animator)c).Tick(dt);
+                        ((ITicked)c).Tick(dt);
                     }
-                    else if (c is Animation)
+                    catch (Exception e)
                     {
-                        ((Animation)c).Tick(dt);
+                        EngineHost.RecordException(e, c.GetType().Name + " on '" + c.name + "'");
                     }
-                }
-                catch (Exception e)
-                {
-                    EngineHost.RecordException(e, c.GetType().Name + " on '" + c.name + "'");
                 }
             }
         }

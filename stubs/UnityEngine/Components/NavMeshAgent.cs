@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine.AI
 {
-    public class NavMeshAgent : Behaviour
+    public class NavMeshAgent : Behaviour, ITicked
     {
         private bool hasDestination;
         private Vector3 destinationField;
@@ -43,23 +43,8 @@ namespace UnityEngine.AI
             return true;
         }
 
-        internal override void OnEngineEnable()
-        {
-            EngineTicker.Add(this);
-        }
-
-        internal override void OnEngineDisable()
-        {
-            EngineTicker.Remove(this);
-        }
-
-        internal override void OnEngineDestroy()
-        {
-            EngineTicker.Remove(this);
-        }
-
         // Moves speed*dt toward the destination on x,z (y kept), without overshooting, facing the way it goes.
-        internal void Tick(float dt)
+        void ITicked.Tick(float dt)
         {
             if (!hasDestination || isStopped || speed <= 0f || dt <= 0f)
             {

@@ -125,6 +125,7 @@ namespace UnityEngine
             Coroutines.Run(Coroutines.WaitKind.NextFrame);
             Invokes.Run();
             RunMessage(t => t.LateUpdate);
+            EngineTicker.Step();
             foreach (Action hook in FrameHooks.ToArray())
             {
                 try
