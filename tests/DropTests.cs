@@ -68,6 +68,32 @@ public class DropTests : BattleTest
         Assert.Empty(EngineHost.Errors);
     }
 
+    /// <summary>Runs a collected crate's flight off the screen, the weapon's GetItem coming again every third frame for
+    /// the first `hits`; the frames it takes, once it has paid once.</summary>
+    static int Flight(GameObject drop, int hits)
+    {
+        DropItemControl item = drop.GetComponent<DropItemControl>();
+        int paid = 0, frames = 0;
+        for (; drop != null && frames < 300; frames++)
+        {
+            if (frames < 3 * hits && frames % 3 == 0)
+            {
+                item.GetItem(id => paid++);
+            }
+            EngineHost.Step();
+        }
+        Assert.Equal(1, paid);
+        return frames;
+    }
+
+    [Fact]
+    public void MoreHitsOnACollectedCrateNeitherPayAgainNorRestartItsFlight()
+    {
+        PlayWithDrops(1);
+        Assert.Equal(Flight(CallThePlane(), 1), Flight(CallThePlane(), 3));
+        Assert.Empty(EngineHost.Errors);
+    }
+
     [Fact]
     public void TheBombCrateBlowsUpWhenShotAndTheLifeCrateGivesALife()
     {
