@@ -54,9 +54,12 @@ public static class MenuScene
         Add<Button>(box, "ImageBG/BtnOK");
         Add<Button>(box, "ImageBG/BtnClose");
 
-        // The rate-us prompt: RateUsControl shows its inner Panel.
+        // The rate-us prompt: RateUsControl shows its inner Panel and takes its two answers.
         GameObject comment = Node(canvas, "CommentPanel");
-        Add<RateUsControl>(comment, "").Panel = Node(comment, "Panel");
+        RateUsControl rate = Add<RateUsControl>(comment, "");
+        rate.Panel = Node(comment, "Panel");
+        Wire(comment, "Panel/BtnRate", rate.ButtonRateClick);
+        Wire(comment, "Panel/BtnLater", rate.ButtonLaterClick);
 
         BuildTeaching(canvas);
 
@@ -144,8 +147,11 @@ public static class MenuScene
         Node(root, "ImageBG/ImgBtnsBG/CnLanguage/Select");
         Node(root, "ImageBG/ImgBtnsBG/EnLanguage/Select");
         Wire(root, "ImageBG/BtnClose", settings.ButtonClose);
-        // Sensitivity: the slider (x100) and its -/+ buttons.
-        Add<Slider>(root, "SliderTouchMoveFactor").onValueChanged.AddPersistentListener(settings.SliderEvent);
+        // Sensitivity: the slider (x100, 0.5..3) and its -/+ buttons.
+        Slider slider = Add<Slider>(root, "SliderTouchMoveFactor");
+        slider.minValue = 50;
+        slider.maxValue = 300;
+        slider.onValueChanged.AddPersistentListener(settings.SliderEvent);
         Texts(root, "SliderTouchMoveFactor/", "Text", "Handle Slide Area/Handle/Text (3)");
         Wire(root, "SliderTouchMoveFactor/BtnSub", settings.ButtonSubSensitivity);
         Wire(root, "SliderTouchMoveFactor/BtnAdd", settings.ButtonAddSensitivity);

@@ -40,7 +40,10 @@ public class MenuPanel : MonoBehaviour
 
         LastLevel.transform.parent.gameObject.SetActive(!(GameDataManager.Instance.Level-1 == 0));
         
-        SAudio.Instance().PlayBgm("BGM.ogg");
+        if (GameDataManager.Instance.SoundOpen)
+        {
+            SAudio.Instance().PlayBgm("BGM.ogg");
+        }
 
         InitUfo();
         // RandomTryWeapon == 3 is consumed on this visit. A new-weapon panel takes priority and
@@ -104,9 +107,11 @@ public class MenuPanel : MonoBehaviour
         // 21600 = 43200 coins and each tick adds 2 * 5 = 10.
         limitReward = (curSecneIndex+1) * 21600;
         secendReward = (curSecneIndex+1) * 5;
-        // The offline addition is not clamped to limitReward here, so the stored value can exceed
-        // the cap until the first UpdateEarnings tick clamps it.
         GameDataManager.Instance.EarningReward = GameDataManager.Instance.EarningReward+curElapsedTime * secendReward;
+        if (GameDataManager.Instance.EarningReward>=limitReward)
+        {
+            GameDataManager.Instance.EarningReward = limitReward;
+        }
         Earning.text = GameDataManager.Instance.EarningReward.ToString();
 
         // Both sides are scaled by 100f, which cancels out; the point is float division so the

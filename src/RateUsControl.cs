@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// On GameCamera/Canvas/CommentPanel: shows the rate-us prompt and counts the showing.
+/// On GameCamera/Canvas/CommentPanel: shows the rate-us prompt and counts the showing; its two
+/// answers hide it, and rate marks it answered for good (the store page is outside this program).
 /// </summary>
 public class RateUsControl : MonoBehaviour
 {
@@ -14,5 +15,17 @@ public class RateUsControl : MonoBehaviour
         GameDataManager.Instance.TodayShowRateCount++;
         GameDataManager.Instance.LastShowRateTime = DateTime.Now;
         GameDataManager.Instance.SaveData();
+    }
+
+    public void ButtonRateClick()
+    {
+        GameDataManager.Instance.IsAssessOver = true;
+        GameDataManager.Instance.SaveData();
+        Panel.SetActive(false);
+    }
+
+    public void ButtonLaterClick()
+    {
+        Panel.SetActive(false);
     }
 }

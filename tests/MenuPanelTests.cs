@@ -32,6 +32,7 @@ public class MenuPanelTests : MenuTest
 
         Restart();
         Assert.False(Data.SoundOpen);
+        Assert.Null(SAudio.Instance().CurrentBgm);
         Assert.False(Data.ShockOpen);
         Click(Menu + "BtnSetting");
         Assert.Equal("settings_silence", GameObject.Find(Settings + "ImageBG/ImgBtnsBG/BtnVoice/ImgVoice").GetComponent<Image>().sprite.name);
@@ -69,6 +70,11 @@ public class MenuPanelTests : MenuTest
         Assert.True(Host.Slide(Settings + "SliderTouchMoveFactor", 250));
         Assert.Equal(2.5f, Data.Sensitivity);
         Assert.Equal("2.5", Host.Text(Sensitivity));
+        // The slider stops at its ends.
+        Assert.True(Host.Slide(Settings + "SliderTouchMoveFactor", 1000));
+        Assert.Equal(3f, Data.Sensitivity);
+        Assert.True(Host.Slide(Settings + "SliderTouchMoveFactor", 10));
+        Assert.Equal(0.5f, Data.Sensitivity);
         Assert.Empty(EngineHost.Errors);
     }
 

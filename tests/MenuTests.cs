@@ -61,7 +61,7 @@ public class MenuTests : MenuTest
     }
 
     [Fact]
-    public void OfflineEarningsPayEverySecondAwayAndATickEveryFullSmallBar()
+    public void OfflineEarningsPayEverySecondAwayUpToTheCapAndATickEveryFullSmallBar()
     {
         StartWith(data => data.LastLoginTime = DateTime.Now.AddHours(-1));
         int earned = int.Parse(Host.Text(Earning));
@@ -73,30 +73,17 @@ public class MenuTests : MenuTest
         // The tick saved it.
         Restart();
         Assert.InRange(Data.EarningReward, earned + 5, earned + 10);
-        Assert.Empty(EngineHost.Errors);
-    }
 
-    [Fact]
-    public void OnTheSecondMapEarningsGoTwiceAsFastUpToTwiceTheCap()
-    {
-        StringWriter log = new StringWriter();
-        EngineHost.Log = log;
-        try
+        // Two days away on the third map: the cap, 3 x 21600, at once, and Collect pays it.
+        StartWith(data =>
         {
-            StartWith(data =>
-            {
-                data.Level = 6;
-                data.LastLoginTime = DateTime.Now.AddHours(-2);
-            });
-        }
-        finally
-        {
-            EngineHost.Log = null;
-        }
-        Assert.Contains("name:Scenes_02", log.ToString());
-        Assert.InRange(int.Parse(Host.Text(Earning)), 7200 * 10, 7210 * 10);
-        EngineHost.Run(17);
-        Assert.Equal("43200", Host.Text(Earning));
+            data.Level = 12;
+            data.LastLoginTime = DateTime.Now.AddDays(-2);
+        });
+        Assert.Equal("64800", Host.Text(Earning));
+        Click(Menu + "BtnEarnings");
+        Click("Canvas/MultiplicityEarningPanel/ImgBG/BtnNormalGet");
+        Assert.Equal(64800, Data.Coins);
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -214,6 +201,20 @@ public class MenuTests : MenuTest
             data.isCanShowAd = true;
         });
         Assert.DoesNotContain("ShowFullAd()", AndroidJavaObject.Calls);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TheRateUsPromptClosesOnEitherAnswerAndOnceRatedNeverComesBack()
+    {
+        Boot();
+        Click("Canvas/CommentPanel/Panel/BtnLater");
+        Assert.False(Active("Canvas/CommentPanel/Panel"));
+        StartWith(data => data.LastShowRateTime = DateTime.Now.AddDays(-1));
+        Click("Canvas/CommentPanel/Panel/BtnRate");
+        Assert.False(Active("Canvas/CommentPanel/Panel"));
+        StartWith(data => data.LastShowRateTime = DateTime.Now.AddDays(-1));
+        Assert.False(Active("Canvas/CommentPanel/Panel"));
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -41,6 +41,13 @@ public class SpecialZombieTests : BattleTest
         StartBattle(2);
         Assert.Contains(Zombies(1), z => z.GetComponent<ZombieData>().ZombieId == "113");
         Assert.All(Zombies(), z => Assert.Equal(typeof(SZombie), z.GetComponent<SZombie>().GetType()));
+        // At level 8 the second scene's table brings minis and throwers.
+        Data.Level = 8;
+        Data.SaveData();
+        Restart();
+        StartBattle(2);
+        Assert.Contains(Zombies(), z => z.name.EndsWith("_small"));
+        Assert.Contains(Zombies(), z => z.name.EndsWith("_throwBomb"));
         // At level 40: balloon riders, bomb zombies, minis (half the hp, fast), bottle and blood throwers, and giants by
         // chance besides the boss.
         Data.Level = 40;

@@ -379,7 +379,7 @@ public class WeaponBattleTests : BattleTest
             data.SecondaryIsUnlock = true;
             data.SecondaryWeaponId = "1071";
             data.CurSelectWeaponType = 2;
-        });
+        }, 7);
         Transform zombie = Nearest();
         ZombieData data = zombie.GetComponent<ZombieData>();
         // The rocket leaves the launcher's barrel, half a metre right of the aim line and below it: the crosshair goes
@@ -405,7 +405,7 @@ public class WeaponBattleTests : BattleTest
             data.Level = 10;
             data.SecondaryIsUnlock = true;
             data.CurSelectWeaponType = 2;
-        });
+        }, 7);
         Transform zombie = Nearest();
         ZombieData data = zombie.GetComponent<ZombieData>();
         Assert.True(AimAt(() => Part(zombie, "Spine_jnt").position));

@@ -104,12 +104,17 @@ namespace UnityEngine.UI
 
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
+        // The range the scene sets; a value set is clamped to it.
+        public float minValue { get; set; }
+        public float maxValue { get; set; } = 1;
+
         // A new value runs onValueChanged, as in Unity (from code too).
         public virtual float value
         {
             get { return valueField; }
             set
             {
+                value = Mathf.Clamp(value, minValue, maxValue);
                 if (valueField == value)
                 {
                     return;
