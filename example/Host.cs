@@ -135,8 +135,8 @@ public static class Host
         EngineHost.Step();
     }
 
-    /// <summary>What the battle screen shows of the aim: the crosshair's colour and place, the ammo, and where the
-    /// zombies' heads and a supply crate are on the screen.</summary>
+    /// <summary>What the battle screen shows of the aim: the crosshair's colour and place, the ammo, where the heads of
+    /// the zombies in the waves are on the screen, and where the crosshair takes a supply crate.</summary>
     public static string Look()
     {
         if (Weapon.CurUseWeapon == null || Camera.main == null)
@@ -144,28 +144,47 @@ public static class Host
             return "no battle";
         }
         Transform aim = Weapon.CurUseWeapon.aimControl.aimPoint;
-        string look = "crosshair " + (aim.Find("Aim").GetComponent<SpriteRenderer>().color.g == 0 ? "red" : "white") + " at " +
-            OnScreen(aim.position) + ", ammo " + Text("Canvas/HUD/GroupReload/Text").Replace("\n", " ") + ", zombies:";
+        Color color = aim.Find("Aim").GetComponent<SpriteRenderer>().color;
+        string look = "crosshair " + (color.g > 0 ? "white" : color.r > 0 ? "red" : "black") + " at " +
+            Pixels(OnScreen(aim.position)) + ", ammo " + Text("Canvas/HUD/GroupReload/Text").Replace("\n", " ") + ", zombies:";
+        // The dead and the arrived leave their wave for zombiePanel itself.
         foreach (Transform wave in GameObject.Find("zombiePanel").transform)
         {
+            if (!wave.name.StartsWith("Wave"))
+            {
+                continue;
+            }
             foreach (Transform zombie in wave)
             {
-                look += zombie.gameObject.activeSelf ? " " + OnScreen(zombie.position + new Vector3(0, 1.8f, 0)) : "";
+                look += zombie.gameObject.activeSelf ? " " + Pixels(OnScreen(zombie.position + new Vector3(0, 1.8f, 0))) : "";
             }
         }
-        // A supply crate the plane dropped (the middle of its box).
+        // A supply crate the plane dropped: where the crosshair puts the aim line (which starts off the camera) through
+        // the middle of the crate's box.
+        Transform line = Weapon.CurUseWeapon.transform.Find("TakeAimHelpLine(Clone)/Line");
         foreach (string crate in new[] { "Prop_03(Clone)", "Prop_04(Clone)" })
         {
             GameObject drop = GameObject.Find(crate);
-            look += drop != null ? ", crate at " + OnScreen(drop.transform.position + new Vector3(0, 0.5f, 0)) : "";
+            if (drop != null)
+            {
+                Vector3 middle = drop.transform.position + drop.GetComponent<BoxCollider>().center;
+                Vector3 to = middle - line.position, f = line.forward;
+                Vector3 onLine = line.position + f * (to.x * f.x + to.y * f.y + to.z * f.z);
+                look += ", crate at " + Pixels(OnScreen(aim.position) + OnScreen(middle) - OnScreen(onLine));
+            }
         }
         return look;
     }
 
-    static string OnScreen(Vector3 world)
+    static Vector3 OnScreen(Vector3 world)
     {
         Vector3 p = Camera.main.WorldToViewportPoint(world);
-        return "(" + (int)(p.x * Screen.width) + "," + (int)(p.y * Screen.height) + ")";
+        return new Vector3(p.x * Screen.width, p.y * Screen.height, 0);
+    }
+
+    static string Pixels(Vector3 screen)
+    {
+        return "(" + (int)screen.x + "," + (int)screen.y + ")";
     }
 
     public static string Status()

@@ -1,4 +1,4 @@
-// Stand-in for BzKovSoft Active Ragdoll (no physics ragdoll here): keeps its settings; ragdolling moves SA_Character/Hips_jnt under SA_Character/ragdollRoot.
+// Stand-in for BzKovSoft Active Ragdoll (no physics ragdoll here): keeps its settings; ragdolling moves RagdollRigid (the hips) under a ragdollRoot made beside it, and back.
 using UnityEngine;
 
 namespace BzKovSoft.ActiveRagdoll
@@ -15,8 +15,8 @@ namespace BzKovSoft.ActiveRagdoll
         public float JointSpringAttach { get; set; }
         public float JointSpring { get; set; }
 
-        // true: the skeleton (and everything attached to its joints) is re-parented to
-        // SA_Character/ragdollRoot/Hips_jnt, the path the game looks up once ragdolled; false moves it back.
+        // true: the hips (and everything attached to the joints below) go under a "ragdollRoot" made under the hips'
+        // parent; false moves them back to that parent.
         public bool IsRagdolled
         {
             get { return ragdolled; }
@@ -27,32 +27,24 @@ namespace BzKovSoft.ActiveRagdoll
                     return;
                 }
                 ragdolled = value;
-                Transform character = transform.Find("SA_Character");
-                if (character == null)
+                if (RagdollRigid == null)
                 {
                     return;
                 }
-                Transform root = character.Find("ragdollRoot");
+                Transform hips = RagdollRigid.transform;
                 if (value)
                 {
-                    Transform hips = character.Find("Hips_jnt");
+                    Transform root = hips.parent.Find("ragdollRoot");
                     if (root == null)
                     {
                         root = new GameObject("ragdollRoot").transform;
-                        root.SetParent(character, false);
+                        root.SetParent(hips.parent, false);
                     }
-                    if (hips != null)
-                    {
-                        hips.SetParent(root, true);
-                    }
+                    hips.SetParent(root, true);
                 }
-                else if (root != null)
+                else if (hips.parent.name == "ragdollRoot")
                 {
-                    Transform hips = root.Find("Hips_jnt");
-                    if (hips != null)
-                    {
-                        hips.SetParent(character, true);
-                    }
+                    hips.SetParent(hips.parent.parent, true);
                 }
             }
         }

@@ -15,14 +15,4 @@ namespace RiseSdk
 public static class RiseSdkListener
 {
     public static event Action<RiseSdk.AdEventType, int, string, int> OnAdEvent;
-
-    // Host/tests: deliver an ad event the way the plugin would.
-    public static void Raise(RiseSdk.AdEventType type, int rewardId, string tag, int adType)
-    {
-        Action<RiseSdk.AdEventType, int, string, int> handler = OnAdEvent;
-        if (handler != null)
-        {
-            handler(type, rewardId, tag, adType);
-        }
-    }
 }

@@ -1,22 +1,10 @@
-// Stand-in for Spine's Unity runtime (no Spine here): SkeletonGraphic keeps the animation names set per track, draws nothing.
-using System.Collections.Generic;
-
+// Stand-in for Spine's Unity runtime (no Spine here): SkeletonGraphic takes the animations set per track, plays and draws nothing.
 namespace Spine
 {
     public class AnimationState
     {
-        readonly Dictionary<int, string> current = new Dictionary<int, string>();
-
         public void SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            current[trackIndex] = animationName;
-        }
-
-        // Host/tests: the animation last set on the track (null if none).
-        public string CurrentName(int trackIndex)
-        {
-            string name;
-            return current.TryGetValue(trackIndex, out name) ? name : null;
         }
     }
 }

@@ -82,21 +82,7 @@ namespace UnityEngine
         // Host: the clip Play() plays (Unity's default clip); it is also a state under its own name.
         public AnimationClip clip { get; set; }
 
-        // Host: adds `clip` as state `newName`.
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            AnimationState s = Find(newName);
-            if (s == null)
-            {
-                states.Add(new AnimationState(newName, clip));
-            }
-            else
-            {
-                s.clip = clip;
-            }
-        }
-
-        // A name nobody added plays a 1 s placeholder clip of that name.
+        // A name other than the clip's plays a 1 s placeholder clip of that name.
         public AnimationState this[string name]
         {
             get { return State(name); }

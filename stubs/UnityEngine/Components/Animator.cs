@@ -108,15 +108,10 @@ namespace UnityEngine
             return s.clip;
         }
 
-        // Host/tests: the state that plays now (null before the first Play) and its time in seconds.
+        // Host/tests: the state that plays now (null before the first Play).
         public string CurrentState
         {
             get { return currentState; }
-        }
-
-        public float CurrentStateTime
-        {
-            get { return stateTime; }
         }
 
         // Like Unity's default normalizedTime: a state that already plays goes on from where it is.

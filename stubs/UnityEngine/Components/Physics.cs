@@ -46,8 +46,6 @@ namespace UnityEngine
 
         public bool isKinematic { get; set; }
 
-        public bool useGravity { get; set; } = true;
-
         // Only VelocityChange exists here: the velocity changes by `force` (a kinematic body ignores it).
         public void AddForce(Vector3 force, ForceMode mode)
         {

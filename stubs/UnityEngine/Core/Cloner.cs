@@ -111,7 +111,6 @@ namespace UnityEngine
             map[src] = dst;
             dst.activeSelfField = src.activeSelfField;
             dst.tagField = src.tagField;
-            dst.layer = src.layer;
             Transform dt = dst.transformField;
             map[st] = dt;
             sources.Add(st);

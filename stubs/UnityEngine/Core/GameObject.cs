@@ -74,8 +74,6 @@ namespace UnityEngine
             set { tagField = value ?? "Untagged"; }
         }
 
-        public int layer { get; set; }
-
         public bool activeSelf
         {
             get { return activeSelfField; }
