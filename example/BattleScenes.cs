@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using LitJson;
 using UnityEngine;
+using static SceneKit;
 
 /// <summary>
 /// The battle scenes Scenes_NN and the prefabs a battle loads (anchors, zombie panel, police tape, zombies, weapons, drops).
@@ -31,16 +32,13 @@ public static class BattleScenes
     // come from; at rest the aim line meets the street 20 m ahead, and a grenade leaves the hand above it.
     static void BuildBattleScene()
     {
-        GameObject cam = Go(null, "Main Camera", 4.5f, 4, 0);
+        GameObject cam = At(new GameObject("Main Camera", typeof(Camera), typeof(GameControl)), 4.5f, 4, 0);
         cam.tag = "MainCamera";
         cam.transform.eulerAngles = new Vector3(10, 180, 0);
-        cam.AddComponent<Camera>();
-        cam.AddComponent<GameControl>();
-        GameObject fence = Go(null, "Prop_Fence_01", 5.37f, -0.19f, -21.35f);
-        fence.AddComponent<FenceItemControl>();
-        Go(fence, "zhuzi").SetActive(false);
+        GameObject fence = At(new GameObject("Prop_Fence_01", typeof(FenceItemControl)), 5.37f, -0.19f, -21.35f);
+        Node(fence, "zhuzi").SetActive(false);
         // The street to the end of a shot's flight (200 ahead), where bullets that miss come down.
-        Go(null, "Ground", 4.5f, -0.5f, -100).AddComponent<BoxCollider>().size = new Vector3(60, 1, 220);
+        At(new GameObject("Ground"), 4.5f, -0.5f, -100).AddComponent<BoxCollider>().size = new Vector3(60, 1, 220);
     }
 
     /// <summary>Adds this part's prefab stand-ins to Prefabs.Builders, by Resources path.</summary>
@@ -52,27 +50,27 @@ public static class BattleScenes
             Prefabs.Builders["sceneprefabs/anchorinfos/" + name] = () => Anchors(name);
         }
         Prefabs.Builders["effects/rawarts/common/zombiePanel"] = ZombiePanel;
-        Prefabs.Builders["effects/rawarts/common/SA_Prop_PoliceTape_04"] = () => Go(null, "SA_Prop_PoliceTape_04", typeof(PoliceTapeControl));
+        Prefabs.Builders["effects/rawarts/common/SA_Prop_PoliceTape_04"] = () => new GameObject("SA_Prop_PoliceTape_04", typeof(PoliceTapeControl));
         foreach (string avatar in Avatars)
         {
             string name = "SA_Zombie_" + avatar;
             Prefabs.Builders["avatars/" + name] = () => Zombie(name);
             Prefabs.Builders["avatars/" + name + "_s"] = () => Zombie(name + "_s");
         }
-        Prefabs.Builders["effects/rawarts/common/effects_HeadShot_01"] = () => Effect("effects_HeadShot_01", "effect");
-        Prefabs.Builders["effects/rawarts/common/effects_HeadShot_02"] = () => Effect("effects_HeadShot_02", "effect");
+        Prefabs.Builders["effects/rawarts/common/effects_HeadShot_01"] = () => With(new GameObject("effects_HeadShot_01"), "effect");
+        Prefabs.Builders["effects/rawarts/common/effects_HeadShot_02"] = () => With(new GameObject("effects_HeadShot_02"), "effect");
         Prefabs.Builders["effects/rawarts/common/effects_HeadShot_03"] = HeadPieces;
-        Prefabs.Builders["effects/rawarts/zombie/effects_Buff_Speed_02"] = () => Effect("effects_Buff_Speed_02", "effect/zhu_02");
+        Prefabs.Builders["effects/rawarts/zombie/effects_Buff_Speed_02"] = () => With(new GameObject("effects_Buff_Speed_02"), "effect/zhu_02");
         Prefabs.Builders["effects/rawarts/zombie/effects_Buff_Speed_01"] = () => Aura("effects_Buff_Speed_01", typeof(SpeedUpControl));
         Prefabs.Builders["effects/rawarts/zombie/effects_Buff_invincible_01"] = () => Aura("effects_Buff_invincible_01", typeof(InvincibleControl));
-        Prefabs.Builders["test/hpPanel"] = () => With(With(Go(null, "hpPanel"), "img_hp", typeof(SpriteRenderer)), "img_bg", typeof(SpriteRenderer));
-        Prefabs.Builders["prefabs/HurtItem"] = () => Go(null, "HurtItem", typeof(HurtImage), typeof(TextMesh));
-        Prefabs.Builders["props/Prop_01"] = () => SceneKit.Root("Prop_01").AddComponent<CoinPrefabControl>().gameObject;
-        Prefabs.Builders["props/Prop_02"] = () => SceneKit.Root("Prop_02").AddComponent<DiamondPrefabControl>().gameObject;
-        Prefabs.Builders["props/CoinNoRigidbody"] = () => SceneKit.Root("CoinNoRigidbody").AddComponent<CoinPrefabControl>().gameObject;
+        Prefabs.Builders["test/hpPanel"] = () => With(new GameObject("hpPanel"), typeof(SpriteRenderer), "img_hp", "img_bg");
+        Prefabs.Builders["prefabs/HurtItem"] = () => new GameObject("HurtItem", typeof(HurtImage), typeof(TextMesh));
+        Prefabs.Builders["props/Prop_01"] = () => Root("Prop_01").AddComponent<CoinPrefabControl>().gameObject;
+        Prefabs.Builders["props/Prop_02"] = () => Root("Prop_02").AddComponent<DiamondPrefabControl>().gameObject;
+        Prefabs.Builders["props/CoinNoRigidbody"] = () => Root("CoinNoRigidbody").AddComponent<CoinPrefabControl>().gameObject;
         // The supply drops, crates to be shot (the bomb crate also a thrown item).
-        Prefabs.Builders["props/Prop_03"] = () => Crate(Go(null, "Prop_03", typeof(DropItemControl)));
-        Prefabs.Builders["props/Prop_04"] = () => Crate(With(Go(null, "Prop_04", typeof(DropItemControl), typeof(ZombieThrowItemControl)), "midPoint"));
+        Prefabs.Builders["props/Prop_03"] = () => Crate(new GameObject("Prop_03", typeof(DropItemControl)));
+        Prefabs.Builders["props/Prop_04"] = () => Crate(With(new GameObject("Prop_04", typeof(DropItemControl), typeof(ZombieThrowItemControl)), "midPoint"));
         RegisterWeapons();
         SpecialZombies.RegisterPrefabs();
     }
@@ -98,15 +96,15 @@ public static class BattleScenes
             }
         }
         // The shots carry a Rigidbody: a trigger meets the static street only through one (as in Unity).
-        Prefabs.Builders["weapons/WeaponHelper/FalseBullet"] = () => Trigger(Go(null, "FalseBullet", Game("Assets.FalseBulletColliderListen"), typeof(Rigidbody)), 0.2f, 0.2f, 1);
+        Prefabs.Builders["weapons/WeaponHelper/FalseBullet"] = () => Trigger(new GameObject("FalseBullet", Game("Assets.FalseBulletColliderListen"), typeof(Rigidbody)), 0.2f, 0.2f, 1);
         // The pellets' spread: every body part inside takes a hit.
-        Prefabs.Builders["weapons/WeaponHelper/ShotgunBox"] = () => Trigger(Go(null, "ShotgunBox", Game("Assets.ShotgunBulletColliderListen"), typeof(Rigidbody)), 2, 2, 2);
+        Prefabs.Builders["weapons/WeaponHelper/ShotgunBox"] = () => Trigger(new GameObject("ShotgunBox", Game("Assets.ShotgunBulletColliderListen"), typeof(Rigidbody)), 2, 2, 2);
         Prefabs.Builders["effects/hits/Explode"] = () => Blast("Explode", 2.5f);
         Prefabs.Builders["effects/hits/GroundBlast"] = () => Blast("GroundBlast", 2.5f);
         Prefabs.Builders["effects/rawarts/common/effects_gas_03"] = () => Blast("effects_gas_03", 2.5f);
         // The flamethrower sets zombies on fire: the burn's flame and hit effects.
-        Prefabs.Builders["effects/rawarts/pp/effects_FireMuzzle"] = () => With(Go(null, "effects_FireMuzzle"), "FireMuzzle", typeof(ParticleSystem));
-        Prefabs.Builders["effects/rawarts/pp/effects_FireHit"] = () => With(Go(null, "effects_FireHit"), "YellowFireImpactV2", typeof(ParticleSystem));
+        Prefabs.Builders["effects/rawarts/pp/effects_FireMuzzle"] = () => With(new GameObject("effects_FireMuzzle"), typeof(ParticleSystem), "FireMuzzle");
+        Prefabs.Builders["effects/rawarts/pp/effects_FireHit"] = () => With(new GameObject("effects_FireHit"), typeof(ParticleSystem), "YellowFireImpactV2");
         foreach (string bottle in new[] { "GasBottleRigidBody", "BloodBullet" })
         {
             Prefabs.Builders["projectiles/" + bottle] = () => With(Blast(bottle, 0.3f, typeof(ZombieThrowItemControl)), "midPoint");
@@ -122,79 +120,67 @@ public static class BattleScenes
     // Goal anchors 105..110 just before the tape (108 is the near bound), spawn anchors 201..204 down the street (201 the far bound).
     static GameObject Anchors(string name)
     {
-        GameObject root = Go(null, name);
-        GameObject points = Go(root, "AnchorPoints");
+        GameObject root = new GameObject(name);
         for (int i = 0; i < 6; i++)
         {
-            Go(points, (105 + i).ToString(), 2 * i, 0, -7);
+            At(Node(root, "AnchorPoints/" + (105 + i)), 2 * i, 0, -7);
         }
         for (int i = 0; i < 4; i++)
         {
-            Go(points, (201 + i).ToString(), 1 + 3 * i, 0, -35);
+            At(Node(root, "AnchorPoints/" + (201 + i)), 1 + 3 * i, 0, -35);
         }
         return root;
     }
 
     static GameObject ZombiePanel()
     {
-        GameObject root = Go(null, "zombiePanel", typeof(WaveControl));
-        for (int i = 1; i <= 3; i++)
-        {
-            Go(root, "Wave" + i);
-        }
-        return root;
+        return With(new GameObject("zombiePanel", typeof(WaveControl)), "Wave1", "Wave2", "Wave3");
     }
+
+    // A zombie's hit zone: a bone with its own body and box.
+    static readonly Type[] Bone = { typeof(Rigidbody), typeof(BoxCollider) };
 
     // The joints the code walks, a rigidbody and collider on each hit zone; the controller rises from a
     // spawn clip into the walk.
     static GameObject Zombie(string name)
     {
-        GameObject root = Go(null, name);
+        GameObject root = new GameObject(name);
         Animator anim = root.AddComponent<Animator>();
         anim.SetClip("Spawn_0", 3.3f, "Zombie_Walk");
         anim.SetClip("Spawn_1", 0.5f, "Zombie_Walk");
         anim.SetClip("Spawn_2", 2.2f, "Zombie_Walk");
         anim.SetClip("Zombie_Walk", 1f, null, true);
         anim.runtimeAnimatorController.name = "Zombies_5.0";
-        Go(root, "Head", typeof(MeshRenderer));
+        Node(root, "Head", typeof(MeshRenderer));
         // Hit boxes about a body's size: the feet at 0..0.2, the legs up to 0.85, the hips to 1.15, the trunk to 1.6, the
         // head at 1.65..1.95.
-        GameObject hips = Box(Go(Go(root, "SA_Character"), "Hips_jnt", 0, 1, 0, typeof(Rigidbody), typeof(BoxCollider)), 0.45f, 0.3f, 0.3f);
+        GameObject hips = Box(At(Node(root, "SA_Character/Hips_jnt", Bone), 0, 1, 0), 0.45f, 0.3f, 0.3f);
         foreach (string side in new[] { "Left", "Right" })
         {
-            GameObject upper = Leg(Go(hips, "UpperLeg_" + side + "_jnt", side == "Left" ? 0.12f : -0.12f, -0.15f, 0, typeof(Rigidbody), typeof(BoxCollider)));
-            GameObject lower = Leg(Go(upper, "LowerLeg_" + side + "_jnt", 0, -0.35f, 0, typeof(Rigidbody), typeof(BoxCollider)));
-            Box(Go(lower, "Foot_" + side + "_jnt", 0, -0.4f, 0, typeof(Rigidbody), typeof(BoxCollider)), 0.2f, 0.2f, 0.3f);
+            GameObject upper = Leg(At(Node(hips, "UpperLeg_" + side + "_jnt", Bone), side == "Left" ? 0.12f : -0.12f, -0.15f, 0));
+            GameObject lower = Leg(At(Node(upper, "LowerLeg_" + side + "_jnt", Bone), 0, -0.35f, 0));
+            Box(At(Node(lower, "Foot_" + side + "_jnt", Bone), 0, -0.4f, 0), 0.2f, 0.2f, 0.3f);
         }
-        GameObject spine = Box(Go(hips, "Spine_jnt", 0, 0.3f, 0, typeof(Rigidbody), typeof(BoxCollider)), 0.5f, 0.45f, 0.3f);
+        GameObject spine = Box(At(Node(hips, "Spine_jnt", Bone), 0, 0.3f, 0), 0.5f, 0.45f, 0.3f);
         spine.GetComponent<BoxCollider>().center = new Vector3(0, 0.075f, 0);
-        GameObject neck = Go(Go(Go(spine, "Spine_jnt 1"), "Chest_jnt"), "Neck_jnt", 0, 0.3f, 0);
-        Box(Go(neck, "Head_jnt", 0, 0.2f, 0, typeof(Rigidbody), typeof(BoxCollider)), 0.3f, 0.3f, 0.3f);
+        GameObject neck = At(Node(spine, "Spine_jnt 1/Chest_jnt/Neck_jnt"), 0, 0.3f, 0);
+        Box(At(Node(neck, "Head_jnt", Bone), 0, 0.2f, 0), 0.3f, 0.3f, 0.3f);
         return root;
     }
 
     // The head pieces a head shot blows off.
     static GameObject HeadPieces()
     {
-        GameObject root = Go(null, "effects_HeadShot_03");
-        GameObject effect = Go(root, "effect");
-        for (int i = 1; i <= 4; i++)
-        {
-            Go(effect, "Head_0" + i, typeof(BoxCollider));
-        }
-        return root;
+        return With(new GameObject("effects_HeadShot_03"), typeof(BoxCollider), "effect/Head_01", "effect/Head_02", "effect/Head_03", "effect/Head_04");
     }
 
     // A buff aura: its effect/zhen (scaled up by the code) is the trigger that buffs the zombies inside.
     static GameObject Aura(string name, Type control)
     {
-        GameObject root = Go(null, name);
-        GameObject zhen = Go(Go(root, "effect"), "zhen", control, typeof(SphereCollider));
+        GameObject root = new GameObject(name);
+        GameObject zhen = Node(root, "effect/zhen", control, typeof(SphereCollider));
         zhen.GetComponent<SphereCollider>().isTrigger = true;
-        foreach (string part in new[] { "zhu_02", "lizi", "glow", "glow_3" })
-        {
-            Go(zhen, part);
-        }
+        With(zhen, "zhu_02", "lizi", "glow", "glow_3");
         return root;
     }
 
@@ -204,10 +190,10 @@ public static class BattleScenes
     static GameObject Gun(string id, string name, float reload)
     {
         bool byRound = Weapon.MULTIPLE_RELOAD_IDS.Contains(id);
-        GameObject root = Go(null, name, byRound ? new[] { typeof(Animator), typeof(Rigidbody), Game("WeaponHelper") } : new[] { typeof(Animator), typeof(Rigidbody) });
+        GameObject root = new GameObject(name, byRound ? new[] { typeof(Animator), typeof(Rigidbody), Game("WeaponHelper") } : new[] { typeof(Animator), typeof(Rigidbody) });
         root.GetComponent<Rigidbody>().isKinematic = true;
         Animator anim = root.GetComponent<Animator>();
-        GameObject components = Go(Go(Go(root, "Armature"), "weapon"), "Components", typeof(Animation));
+        GameObject components = Node(root, "Armature/weapon/Components", typeof(Animation));
         if (byRound)
         {
             List<float> steps = Weapon.TryFindValueWithDic(Weapon.MULTIPLY_RELOAD_TIMES, id, null);
@@ -225,9 +211,9 @@ public static class BattleScenes
         }
         if (id == "1081")
         {
-            Go(Go(Go(components, "effects_1081_02"), "effect"), "FlamethrowerCartoonyFire", typeof(ParticleSystem));
+            Node(components, "effects_1081_02/effect/FlamethrowerCartoonyFire", typeof(ParticleSystem));
             // The flame's reach, off until the trigger is held.
-            Trigger(Go(components, "Collder", 0, 0, 6, Game("Assets.FireBulletColliderListen")), 1.5f, 1.5f, 10).SetActive(false);
+            Trigger(At(Node(components, "Collder", Game("Assets.FireBulletColliderListen")), 0, 0, 6), 1.5f, 1.5f, 10).SetActive(false);
         }
         return root;
     }
@@ -236,18 +222,18 @@ public static class BattleScenes
     // wait-boom charge also has a solid body below that comes to rest on the ground first.
     static GameObject Projectile(string id, string name)
     {
-        GameObject root = Trigger(Go(null, name, typeof(Rigidbody)), 0.3f, 0.3f, 1);
+        GameObject root = Trigger(new GameObject(name, typeof(Rigidbody)), 0.3f, 0.3f, 1);
         if (id == "1062" || id == "1071")
         {
             root.AddComponent<MeshRenderer>();
         }
         else
         {
-            Go(root, id == "1091" || id == "1093" ? "GameObject" : "effect", typeof(MeshRenderer));
+            Node(root, id == "1091" || id == "1093" ? "GameObject" : "effect", typeof(MeshRenderer));
         }
         if (Weapon.WAIT_BOOM_BULLET_IDS.Contains(id))
         {
-            Box(Go(root, "charge", 0, -0.5f, 0, Game("Assets.BulletWaitColliderListen"), typeof(BoxCollider), typeof(Rigidbody)), 0.3f, 0.3f, 0.3f);
+            Box(At(Node(root, "charge", Game("Assets.BulletWaitColliderListen"), typeof(BoxCollider), typeof(Rigidbody)), 0, -0.5f, 0), 0.3f, 0.3f, 0.3f);
         }
         return root;
     }
@@ -255,7 +241,7 @@ public static class BattleScenes
     // A trigger sphere: a blast's reach, a thrown bottle.
     static GameObject Blast(string name, float radius, params Type[] components)
     {
-        GameObject root = Go(null, name, components);
+        GameObject root = new GameObject(name, components);
         SphereCollider sphere = root.AddComponent<SphereCollider>();
         sphere.radius = radius;
         sphere.isTrigger = true;
@@ -298,50 +284,33 @@ public static class BattleScenes
 
     static GameObject AimLine()
     {
-        GameObject root = Go(null, "TakeAimHelpLine");
-        Trigger(Go(root, "Line"), 1, 1, 1);
+        GameObject root = new GameObject("TakeAimHelpLine");
+        Trigger(Node(root, "Line"), 1, 1, 1);
         return root;
     }
 
     static GameObject AimNode()
     {
-        GameObject root = SceneKit.Root("AimNode");
-        GameObject aim = Go(root, "Aim", typeof(SpriteRenderer), typeof(Animator), Game("AimHelper"));
-        Go(Go(aim, "KillEffect", typeof(Animation)), "Image", typeof(SpriteRenderer));
+        GameObject root = Root("AimNode");
+        GameObject aim = Node(root, "Aim", typeof(SpriteRenderer), typeof(Animator), Game("AimHelper"));
+        Node(Node(aim, "KillEffect", typeof(Animation)), "Image", typeof(SpriteRenderer));
         return root;
     }
 
-    // A root with the objects of a "/"-separated path under it.
-    static GameObject Effect(string name, string path)
+    // The root with an object at each "/"-separated path under it.
+    static GameObject With(GameObject root, params string[] paths)
     {
-        GameObject root = Go(null, name);
-        GameObject cur = root;
-        foreach (string part in path.Split('/'))
+        Nodes(root, "", paths);
+        return root;
+    }
+
+    // The root with an object at each path, the component on each.
+    static GameObject With(GameObject root, Type component, params string[] paths)
+    {
+        foreach (string path in paths)
         {
-            cur = Go(cur, part);
+            Node(root, path, component);
         }
         return root;
-    }
-
-    static GameObject With(GameObject root, string child, params Type[] components)
-    {
-        Go(root, child, components);
-        return root;
-    }
-
-    static GameObject Go(GameObject parent, string name, params Type[] components)
-    {
-        return Go(parent, name, 0, 0, 0, components);
-    }
-
-    static GameObject Go(GameObject parent, string name, float x, float y, float z, params Type[] components)
-    {
-        GameObject go = new GameObject(name, components);
-        if (parent != null)
-        {
-            go.transform.SetParent(parent.transform, false);
-        }
-        go.transform.localPosition = new Vector3(x, y, z);
-        return go;
     }
 }

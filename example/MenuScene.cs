@@ -230,14 +230,6 @@ public static class MenuScene
         }
     }
 
-    static void Nodes(GameObject root, string prefix, params string[] paths)
-    {
-        foreach (string path in paths)
-        {
-            Node(root, prefix + path);
-        }
-    }
-
     // A private [SerializeField] reference the scene sets.
     static void Serialized(Component component, string field, Object value)
     {

@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -7,21 +9,31 @@ using UnityEngine.UI;
 /// </summary>
 public static class SceneKit
 {
-    /// <summary>The object at a "/"-separated path under root, made (with RectTransforms) where missing.</summary>
-    public static GameObject Node(GameObject root, string path)
+    /// <summary>The object at a "/"-separated path under root, made where missing: with a RectTransform under a
+    /// RectTransform (UI), a plain Transform elsewhere; a new last object gets the components.</summary>
+    public static GameObject Node(GameObject root, string path, params Type[] components)
     {
+        string[] parts = path.Split('/');
         Transform cur = root.transform;
-        foreach (string part in path.Split('/'))
+        for (int i = 0; i < parts.Length; i++)
         {
-            Transform next = cur.Find(part);
+            Transform next = cur.Find(parts[i]);
             if (next == null)
             {
-                next = new GameObject(part, typeof(RectTransform)).transform;
+                Type[] types = i == parts.Length - 1 ? components : new Type[0];
+                next = new GameObject(parts[i], cur is RectTransform ? types.Append(typeof(RectTransform)).ToArray() : types).transform;
                 next.SetParent(cur, false);
             }
             cur = next;
         }
         return cur.gameObject;
+    }
+
+    /// <summary>Places the object at its local position.</summary>
+    public static GameObject At(GameObject go, float x, float y, float z)
+    {
+        go.transform.localPosition = new Vector3(x, y, z);
+        return go;
     }
 
     /// <summary>The component T on the object at path, added where missing.</summary>
@@ -35,6 +47,14 @@ public static class SceneKit
     public static GameObject Root(string name)
     {
         return new GameObject(name, typeof(RectTransform));
+    }
+
+    public static void Nodes(GameObject root, string prefix, params string[] paths)
+    {
+        foreach (string path in paths)
+        {
+            Node(root, prefix + path);
+        }
     }
 
     public static void Texts(GameObject root, string prefix, params string[] paths)

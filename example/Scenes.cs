@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using static SceneKit;
 
 /// <summary>
 /// The scene stand-ins: each builds the objects the scripts look up in that scene, with their
@@ -16,9 +17,9 @@ public static class Scenes
 
     static void BuildLoading()
     {
-        GameObject canvas = SceneKit.Root("Canvas");
-        SceneKit.Add<Image>(canvas, "Bg");
-        SceneKit.Add<Image>(canvas, "Title");
+        GameObject canvas = Root("Canvas");
+        Add<Image>(canvas, "Bg");
+        Add<Image>(canvas, "Title");
         new GameObject("Loading").AddComponent<Loading>();
     }
 
@@ -29,7 +30,8 @@ public static class Scenes
         GameObject gameCamera = new GameObject("GameCamera");
         gameCamera.AddComponent<Camera>();
         gameCamera.AddComponent<SceneControl>();
-        GameObject canvas = SceneKit.Node(gameCamera, "Canvas");
+        GameObject canvas = Root("Canvas");
+        canvas.transform.SetParent(gameCamera.transform, false);
         MenuScene.Build(canvas);
         WeaponListScene.Build(canvas);
         HudScene.Build(canvas);

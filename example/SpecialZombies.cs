@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.AI;
+using static SceneKit;
 
 /// <summary>
 /// The prefabs of the special zombies and status effects: the balloon and dragonfly a flying zombie hangs under, the
@@ -28,7 +29,7 @@ public static class SpecialZombies
         box.size = new Vector3(1.2f, 1.4f, 1.2f);
         if (balloon)
         {
-            Child(Child(root.transform, "balloon").transform, "balloon1");
+            Node(root, "balloon/balloon1");
         }
         return root;
     }
@@ -36,14 +37,7 @@ public static class SpecialZombies
     static GameObject Particles(string name, string system)
     {
         GameObject root = new GameObject(name);
-        Child(root.transform, system).AddComponent<ParticleSystem>();
+        Node(root, system, typeof(ParticleSystem));
         return root;
-    }
-
-    static GameObject Child(Transform parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go;
     }
 }
