@@ -11,11 +11,6 @@ public abstract class BattleTest : GameTest
 {
     protected const string Hud = "Canvas/HUD/";
 
-    protected static GameDataManager Data
-    {
-        get { return GameDataManager.Instance; }
-    }
-
     /// <summary>Taps Play and runs until the HUD is open and the first zombies are out.</summary>
     protected static void StartBattle(int seed = 1)
     {
@@ -144,10 +139,5 @@ public abstract class BattleTest : GameTest
     static float Flat(Vector3 v)
     {
         return (float)System.Math.Sqrt(v.x * v.x + v.z * v.z);
-    }
-
-    protected static string Lang(string id)
-    {
-        return LanguageManager.Instance.GetStringForId(id);
     }
 }

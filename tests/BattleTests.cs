@@ -146,10 +146,7 @@ public class BattleTests : BattleTest
     [Fact]
     public void ABattleSceneAboveFiveSpawnsTheZombiesOfOneRandomTemplateLevel()
     {
-        Boot();
-        Data.Level = 26;
-        Data.SaveData();
-        Restart();
+        StartWith(data => data.Level = 26);
         Play();
         Assert.Equal("Scenes_06", SceneManager.GetActiveScene().name);
         Assert.Equal(6, Camera.main.GetComponent<GameControl>().Level);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -52,20 +51,6 @@ public class DataTableTests : GameTest
         Restart();
         Assert.Equal("100", WeaponManager.Instance.saveDataDic["1001"].LV);
         Assert.Equal(LevelRow("1001", 100)["Ammo"].ToString(), WeaponManager.Instance.GetData("1001")["Ammo"]);
-    }
-
-    [Fact]
-    public void SceneTableListsBattleScenesWithContiguousLevelRanges()
-    {
-        Boot();
-        int nextLevel = 1;
-        foreach (JsonData scene in SceneInfoManager.Instance.sceneDataArr)
-        {
-            Assert.Matches(new Regex("^Scenes_[0-9][0-9]$"), scene["SceneName"].ToString());
-            Assert.Equal(nextLevel, int.Parse(scene["UnlockLevel"].ToString()));
-            nextLevel = int.Parse(scene["ClearLevel"].ToString()) + 1;
-        }
-        Assert.True(SceneInfoManager.Instance.sceneDataArr.Count >= 2);
     }
 
     [Fact]

@@ -10,11 +10,18 @@ using Xunit;
 /// <summary>
 /// Each test starts the game afresh, as a new run of the player would: the game's static state
 /// (singletons, caches) back to its initial values, the engine stand-in reset, and its own
-/// persistentDataPath.
+/// persistentDataPath. The steps all tests share: a save to start from, what the screen shows, the ad's answer.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
+    protected const string Box = "Canvas/PanelMessage/MessageBox";
+
     protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    protected static GameDataManager Data
+    {
+        get { return GameDataManager.Instance; }
+    }
 
     protected GameTest()
     {
@@ -34,6 +41,35 @@ public abstract class GameTest : IDisposable
         EngineHost.Reset();
         ResetGameStatics();
         Boot();
+    }
+
+    /// <summary>Starts on a save changed by `change`, as a returning player.</summary>
+    protected void StartWith(Action<GameDataManager> change)
+    {
+        Assert.Empty(EngineHost.Errors);
+        Restart();
+        change(Data);
+        Data.SaveData();
+        Assert.Empty(EngineHost.Errors);
+        Restart();
+    }
+
+    protected static bool Active(string path)
+    {
+        return Host.Find(path) != null;
+    }
+
+    protected static string Lang(string id)
+    {
+        return LanguageManager.Instance.GetStringForId(id);
+    }
+
+    /// <summary>The "no video" box is open; its close hides it.</summary>
+    protected static void NoVideoBoxCloses()
+    {
+        Assert.Equal(Lang("1088"), Host.Text(Box + "/ImageBG/TextContent"));
+        Assert.True(Host.Click(Box + "/ImageBG/BtnClose"));
+        Assert.False(Active(Box));
     }
 
     /// <summary>Answers the game's last ShowVideoAd as the Java side does when the player watched it to the end.</summary>

@@ -118,8 +118,7 @@ public class HudTests : BattleTest
         Assert.True(Host.RunUntil(() => Host.Find("Canvas/LosePanel") != null, 120));
         // No ad ready: the "no video" message; an ad closed before its end: nothing.
         Assert.True(Host.Click(Lose + "BtnContinue"));
-        Assert.Equal(Lang("1088"), Host.Text("Canvas/PanelMessage/MessageBox/ImageBG/TextContent"));
-        Assert.True(Host.Click("Canvas/PanelMessage/MessageBox/ImageBG/BtnClose"));
+        NoVideoBoxCloses();
         AndroidJavaObject.RewardAdReady = true;
         Assert.True(Host.Click(Lose + "BtnContinue"));
         AndroidFunc.Instance.VideoReward("11");

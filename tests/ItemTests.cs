@@ -14,11 +14,11 @@ public class ItemTests : BattleTest
 
     void PlayWithItems(string id, int count)
     {
-        Boot();
-        Data.CurSpecialWeaponId = id;
-        Data.CurSpecialWeaponNum = count;
-        Data.SaveData();
-        Restart();
+        StartWith(data =>
+        {
+            data.CurSpecialWeaponId = id;
+            data.CurSpecialWeaponNum = count;
+        });
         Play();
     }
 

@@ -9,7 +9,6 @@ using Xunit;
 public class RewardTests : BattleTest
 {
     const string Wheel = "Canvas/WinPanel/doubleReward/";
-    const string Box = "Canvas/PanelMessage/MessageBox/ImageBG/";
 
     [Fact]
     public void AfterTheAdTheReelsStopOnTheirMultipliersAndTheLevelsTakeTimesTheirSumIsPaidThenTheMenu()
@@ -23,8 +22,7 @@ public class RewardTests : BattleTest
         Assert.True(levelCoins > 0);
         // No ad ready: the "no video" message, and the win panel stays.
         Assert.True(Host.Click("Canvas/WinPanel/BtnSpinWheel"));
-        Assert.Equal(Lang("1088"), Host.Text(Box + "TextContent"));
-        Assert.True(Host.Click(Box + "BtnClose"));
+        NoVideoBoxCloses();
         Assert.Null(Host.Find(Wheel.TrimEnd('/')));
 
         AndroidJavaObject.RewardAdReady = true;

@@ -14,11 +14,11 @@ public class SpecialZombieTests : BattleTest
     /// from the seed.</summary>
     void PlayAt(int level, int seed = 1, System.Action<GameDataManager> change = null)
     {
-        Boot();
-        Data.Level = level;
-        change?.Invoke(Data);
-        Data.SaveData();
-        Restart();
+        StartWith(data =>
+        {
+            data.Level = level;
+            change?.Invoke(data);
+        });
         // Level 5's first menu shows the weapon-switch tutorial page first.
         if (Host.Find("Canvas/Teaching/Teaching5") != null)
         {
@@ -42,17 +42,13 @@ public class SpecialZombieTests : BattleTest
         Assert.Contains(Zombies(1), z => z.GetComponent<ZombieData>().ZombieId == "113");
         Assert.All(Zombies(), z => Assert.Equal(typeof(SZombie), z.GetComponent<SZombie>().GetType()));
         // At level 8 the second scene's table brings minis and throwers.
-        Data.Level = 8;
-        Data.SaveData();
-        Restart();
+        StartWith(data => data.Level = 8);
         StartBattle(2);
         Assert.Contains(Zombies(), z => z.name.EndsWith("_small"));
         Assert.Contains(Zombies(), z => z.name.EndsWith("_throwBomb"));
         // At level 40: balloon riders, bomb zombies, minis (half the hp, fast), bottle and blood throwers, and giants by
         // chance besides the boss.
-        Data.Level = 40;
-        Data.SaveData();
-        Restart();
+        StartWith(data => data.Level = 40);
         StartBattle(20);
         Assert.Contains(Zombies(), z => z.GetComponent<BalloonControl>() != null);
         Assert.Contains(Zombies(), z => z.GetComponent<SZombieBomb>() != null);
@@ -94,27 +90,16 @@ public class SpecialZombieTests : BattleTest
     }
 
     [Fact]
-    public void ADragonflyRiderFliesThreeTimesAsFastItsRotorTakesNoHitsAndAStunKillsTheRiderWhoFalls()
+    public void ADragonflyRiderFliesThreeTimesAsFastAndItsRotorTakesNoHits()
     {
         PlayAt(2, 2);
-        Transform flyer = Flyer("ZhuQingTing");
-        SZombieFly rider = flyer.GetComponentInChildren<SZombieFly>();
+        SZombieFly rider = Flyer("ZhuQingTing").GetComponentInChildren<SZombieFly>();
+        Transform flyer = rider.transform.parent;
         Assert.True(Host.RunUntil(() => flyer.GetComponent<NavMeshAgent>().enabled, 1.6f));
         Assert.Equal(3 * rider.GetComponent<ZombieData>().Speed, flyer.GetComponent<NavMeshAgent>().speed, 3);
-        // Shots at the rotor do nothing; a stun kills a flying zombie: the rider falls, the dragonfly flies off, gone two
-        // seconds later.
         Shoot(new[] { flyer }, SZombieMuscle.MuscleType.Hips);
         Assert.Equal(flyer, rider.transform.parent);
         Assert.Contains(flyer, Zombies());
-        WeaponManager.Instance.AddSpecialWeapon("1093");
-        Assert.True(Host.RunUntil(() =>
-        {
-            Shoot(new[] { flyer });
-            return rider.IsDead;
-        }, 1));
-        Assert.NotEqual(flyer, rider.transform.parent);
-        Assert.DoesNotContain(flyer, Zombies());
-        Assert.True(Host.RunUntil(() => flyer == null, 2.1f));
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -23,9 +23,7 @@ public class TeachingTests : BattleTest
         Restart();
         Assert.Null(Host.Find(Pages + "1"));
 
-        Data.Level = 5;
-        Data.SaveData();
-        Restart();
+        StartWith(data => data.Level = 5);
         Assert.Equal("切换武器", Host.Text(Pages + "5/img_weapon_out/changeWeapon"));
         Assert.True(Host.Click(Pages + "5/img_continue"));
         Assert.Null(Host.Find(Pages + "5"));

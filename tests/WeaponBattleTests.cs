@@ -40,13 +40,8 @@ public class WeaponBattleTests : BattleTest
     /// preloads) are drawn from the seed.</summary>
     void PlayWith(Action<GameDataManager> change, int seed = 1)
     {
-        Boot();
-        change(Data);
-        Data.SaveData();
-        Restart();
-        UnityEngine.Random.InitState(seed);
-        Assert.True(Host.Click("Canvas/MenuPanel/BtnPlay"));
-        Assert.True(Host.RunUntil(() => Host.Find("Canvas/HUD") != null && Gun != null && Revealed().Count > 0, 5));
+        StartWith(change);
+        StartBattle(seed);
         Play();
     }
 

@@ -12,19 +12,17 @@ public abstract class WeaponTest : GameTest
     protected const string List = "Canvas/GroupWeaponListNew";
     protected const string Two = "Canvas/GroupWeaponListNew/GroupTwo/";
     protected const string Rows = List + "/GroupOne1/Scroll View/Viewport/Content/#";
-    protected const string Box = "Canvas/PanelMessage/MessageBox";
 
     /// <summary>Starts on a save with this level and wallet (and any other change), as a returning player.</summary>
     protected void StartWith(int level, int coins = 0, int diamonds = 0, Action<GameDataManager, WeaponManager> change = null)
     {
-        Restart();
-        GameDataManager data = GameDataManager.Instance;
-        data.Level = level;
-        data.Coins = coins;
-        data.Diamond = diamonds;
-        change?.Invoke(data, WeaponManager.Instance);
-        data.SaveData();
-        Restart();
+        StartWith(data =>
+        {
+            data.Level = level;
+            data.Coins = coins;
+            data.Diamond = diamonds;
+            change?.Invoke(data, WeaponManager.Instance);
+        });
     }
 
     /// <summary>Quits (after checking the run so far recorded no errors) and starts again on the same save files.</summary>
@@ -32,16 +30,6 @@ public abstract class WeaponTest : GameTest
     {
         Xunit.Assert.Empty(EngineHost.Errors);
         base.Restart();
-    }
-
-    protected static string Lang(string id)
-    {
-        return LanguageManager.Instance.GetStringForId(id);
-    }
-
-    protected static bool Active(string path)
-    {
-        return GameObject.Find(path) != null;
     }
 
     protected static int RowCount()

@@ -14,5 +14,10 @@ namespace RiseSdk
 
 public static class RiseSdkListener
 {
-    public static event Action<RiseSdk.AdEventType, int, string, int> OnAdEvent;
+    // Nothing raises it here: the ad service's answers come through AndroidFunc.
+    public static event Action<RiseSdk.AdEventType, int, string, int> OnAdEvent
+    {
+        add { }
+        remove { }
+    }
 }
