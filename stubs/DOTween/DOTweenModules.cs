@@ -8,13 +8,7 @@ namespace DG.Tweening
     {
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
-            Color from = default(Color);
-            return ShortcutExtensions.Make(target, duration, () => from = target.color, f =>
-            {
-                Color c = from;
-                c.a = ShortcutExtensions.Lerp(from.a, endValue, f);
-                target.color = c;
-            });
+            return ShortcutExtensions.Fade(target, endValue, duration, () => target.color, c => target.color = c);
         }
 
         public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
@@ -40,13 +34,7 @@ namespace DG.Tweening
     {
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            Color from = default(Color);
-            return ShortcutExtensions.Make(target, duration, () => from = target.color, f =>
-            {
-                Color c = from;
-                c.a = ShortcutExtensions.Lerp(from.a, endValue, f);
-                target.color = c;
-            });
+            return ShortcutExtensions.Fade(target, endValue, duration, () => target.color, c => target.color = c);
         }
     }
 }

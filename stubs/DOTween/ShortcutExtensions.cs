@@ -14,23 +14,23 @@ namespace DG.Tweening
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            float from = 0;
-            return Make(target, duration, () => from = target.position.y, f =>
-            {
-                Vector3 p = target.position;
-                p.y = Lerp(from, endValue, f);
-                target.position = p;
-            });
+            return MoveY(target, endValue, duration, () => target.position, p => target.position = p);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
+            return MoveY(target, endValue, duration, () => target.localPosition, p => target.localPosition = p);
+        }
+
+        // The y of a position (world or local) tweened to endValue.
+        static Tweener MoveY(Transform target, float endValue, float duration, Func<Vector3> get, Action<Vector3> set)
+        {
             float from = 0;
-            return Make(target, duration, () => from = target.localPosition.y, f =>
+            return Make(target, duration, () => from = get().y, f =>
             {
-                Vector3 p = target.localPosition;
+                Vector3 p = get();
                 p.y = Lerp(from, endValue, f);
-                target.localPosition = p;
+                set(p);
             });
         }
 
@@ -130,6 +130,18 @@ namespace DG.Tweening
             tweener.start = start;
             tweener.apply = apply;
             return DOTween.Register(tweener);
+        }
+
+        // The alpha of a colour (an Image's, a SpriteRenderer's) tweened to endValue.
+        internal static Tweener Fade(UnityEngine.Object target, float endValue, float duration, Func<Color> get, Action<Color> set)
+        {
+            Color from = default(Color);
+            return Make(target, duration, () => from = get(), f =>
+            {
+                Color c = from;
+                c.a = Lerp(from.a, endValue, f);
+                set(c);
+            });
         }
 
         internal static float Lerp(float a, float b, float f)
