@@ -1,7 +1,11 @@
 using UnityEngine;
+using System.Collections.Generic;
 using Assets;
 
 public class InvincibleControl : MonoBehaviour {
+
+    // How many muscles of each zombie are inside.
+    Dictionary<SZombie, int> inside = new Dictionary<SZombie, int>();
 
 	// Use this for initialization
 	void Start () {
@@ -22,12 +26,15 @@ public class InvincibleControl : MonoBehaviour {
         if (collider.tag == "Enemy")
         {
             SZombieMuscle zm = collider.transform.GetComponent<SZombieMuscle>();
+            int count;
+            inside.TryGetValue(zm.Parent, out count);
+            inside[zm.Parent] = count + 1;
             zm.Parent.Invincible(true);
         }
     }
 
     /// <summary>
-    /// Exit is handled per collider, so the first muscle to leave switches the flag off.
+    /// Exit is counted per collider, so the flag goes off when the zombie's last muscle inside leaves.
     /// </summary>
     void OnTriggerExit(Collider collider)
     {
@@ -36,7 +43,13 @@ public class InvincibleControl : MonoBehaviour {
             SZombieMuscle zm = collider.transform.GetComponent<SZombieMuscle>();
             ActorType type = zm.GetCurType();
 
-            zm.Parent.Invincible(false);
+            int count;
+            inside.TryGetValue(zm.Parent, out count);
+            inside[zm.Parent] = count - 1;
+            if (count <= 1)
+            {
+                zm.Parent.Invincible(false);
+            }
         }
     }
 }

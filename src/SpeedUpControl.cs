@@ -1,7 +1,11 @@
 using UnityEngine;
+using System.Collections.Generic;
 using Assets;
 
 public class SpeedUpControl : MonoBehaviour {
+
+    // How many muscles of each zombie are inside.
+    Dictionary<SZombie, int> inside = new Dictionary<SZombie, int>();
 
 	// Use this for initialization
 	void Start () {
@@ -22,19 +26,28 @@ public class SpeedUpControl : MonoBehaviour {
         if (collider.tag == "Enemy")
         {
             SZombieMuscle zm = collider.transform.GetComponent<SZombieMuscle>();
+            int count;
+            inside.TryGetValue(zm.Parent, out count);
+            inside[zm.Parent] = count + 1;
             zm.Parent.SpeedUp(true);
         }
     }
 
     /// <summary>
-    /// Exit is handled per collider, so the first muscle to leave ends the speed-up.
+    /// Exit is counted per collider, so the speed-up ends when the zombie's last muscle inside leaves.
     /// </summary>
     void OnTriggerExit(Collider collider)
     {
         if (collider.tag == "Enemy")
         {
             SZombieMuscle zm = collider.transform.GetComponent<SZombieMuscle>();
-            zm.Parent.SpeedUp(false);
+            int count;
+            inside.TryGetValue(zm.Parent, out count);
+            inside[zm.Parent] = count - 1;
+            if (count <= 1)
+            {
+                zm.Parent.SpeedUp(false);
+            }
         }
     }
 }

@@ -128,6 +128,27 @@ public class SpecialZombieTests : BattleTest
         Assert.Empty(EngineHost.Errors);
     }
 
+    [Fact]
+    public void ABombZombieShotDeadAsItRisesStaysWhereItFell()
+    {
+        PlayAt(4, 7);
+        Transform bomb = null;
+        // This one rises at half pace: its third spawn clip takes 4.4 s.
+        Assert.True(Host.RunUntil(() => (bomb = Revealed().FirstOrDefault(z => z.GetComponent<SZombieBomb>() != null)) != null, 10));
+        Assert.Equal("Spawn_2", bomb.GetComponent<Animator>().CurrentState);
+        Assert.Equal(0.5f, bomb.GetComponent<Animator>().speed);
+        Assert.True(Host.RunUntil(() =>
+        {
+            Shoot(new[] { bomb }, SZombieMuscle.MuscleType.Head);
+            return bomb.GetComponent<SZombie>().IsDead;
+        }, 1));
+        // The rise ends before the corpse goes (4.5 s after the kill); its agent stays off all the while.
+        NavMeshAgent agent = bomb.GetComponent<NavMeshAgent>();
+        Assert.True(Host.RunUntil(() => bomb == null || agent.enabled, 5));
+        Assert.True(bomb == null);
+        Assert.Empty(EngineHost.Errors);
+    }
+
     /// <summary>Runs, shooting down all but the throwers as they come, until the item (thrown at the player) is gone;
     /// the lives it took on that frame.</summary>
     static int LivesTakenBy(GameObject item)
@@ -292,6 +313,13 @@ public class SpecialZombieTests : BattleTest
         return buffed;
     }
 
+    /// <summary>Lifts the zombie's left foot 20 m (out of any aura), and runs 0.1 s.</summary>
+    static void FootOut(Transform zombie)
+    {
+        zombie.GetComponentsInChildren<SZombieMuscle>().First(m => m.name == "Foot_Left_jnt").transform.position += new Vector3(0, 20, 0);
+        EngineHost.Run(0.1f);
+    }
+
     [Fact]
     public void FromLevelFiveAurasMakeTheZombiesInsideTwiceAsFastOrInvincibleUntilTheirCarrierDies()
     {
@@ -304,11 +332,16 @@ public class SpecialZombieTests : BattleTest
         Assert.True(Host.RunUntil(() => Risen(haste) && (fast = Revealed().FirstOrDefault(z => z != haste && z.Find("effects_Buff_Speed_02") != null && Risen(z))) != null, 15));
         Assert.Equal(1, Pace(haste));
         Assert.Equal(1, Pace(fast));
+        // A foot out of the aura, the rest of it still in: still fast.
+        FootOut(fast);
+        Assert.Equal(1, Pace(fast));
         Assert.True(KillWhileBuffed(haste, fast, "effects_Buff_Speed_02"));
         Assert.Null(fast.Find("effects_Buff_Speed_02"));
         Assert.Equal(0.5f, Pace(fast));
         // Near the shield carrier no shot hurts; the carrier is hurt as any zombie, and its death ends the aura.
         Transform guarded = Revealed().First(z => z.Find("effects_Buff_invincible_02") != null);
+        FootOut(guarded);
+        Assert.NotNull(guarded.Find("effects_Buff_invincible_02"));
         ZombieData data = guarded.GetComponent<ZombieData>();
         int hp = data.Hp;
         Shoot(new[] { guarded });

@@ -320,7 +320,7 @@ namespace Assets
                 {
                     agent.speed = 0;
                 }
-                agent.enabled = true;
+                agent.enabled = !isDead;
                 anim.speed = speedTemp * 1.2f;
                 if (curState == State.AWAKE) curState = State.NORMAL;
             }
@@ -338,7 +338,7 @@ namespace Assets
                 {
                     agent.speed = 0;
                 }
-                agent.enabled = true;
+                agent.enabled = !isDead;
                 anim.speed = speedTemp * 1.2f;
                 if (curState == State.AWAKE) curState = State.NORMAL;
             }
@@ -356,7 +356,7 @@ namespace Assets
                 {
                     agent.speed = 0;
                 }
-                agent.enabled = true;
+                agent.enabled = !isDead;
                 anim.speed = speedTemp * 1.2f;
                 if (curState == State.AWAKE) curState = State.NORMAL;
             }

@@ -80,7 +80,7 @@ namespace Assets
 				{
 					this.agent.speed = 0f;
 				}
-				this.agent.enabled = true;
+				this.agent.enabled = !this.isDead;
 				// After spawning, the animation speed follows the walking speed, 1.2 times the
 				// agent speed.
 				this.anim.speed = speedTemp * 1.2f;
@@ -97,7 +97,7 @@ namespace Assets
 				{
 					this.agent.speed = 0f;
 				}
-				this.agent.enabled = true;
+				this.agent.enabled = !this.isDead;
 				this.anim.speed = speedTemp * 1.2f;
 			}
 			else if (randIndex == 2)
@@ -112,7 +112,7 @@ namespace Assets
 				{
 					this.agent.speed = 0f;
 				}
-				this.agent.enabled = true;
+				this.agent.enabled = !this.isDead;
 				this.anim.speed = speedTemp * 1.2f;
 			}
 			yield break;
