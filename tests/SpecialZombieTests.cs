@@ -100,6 +100,13 @@ public class SpecialZombieTests : BattleTest
         Shoot(new[] { flyer }, SZombieMuscle.MuscleType.Hips);
         Assert.Equal(flyer, rider.transform.parent);
         Assert.Contains(flyer, Zombies());
+        // Sped up (as a haste aura does), a body shot slows it for a second, then it flies on at its doubled pace.
+        EngineHost.Run(1.1f);
+        rider.SpeedUp(true);
+        Shoot(new[] { rider.transform });
+        Assert.Equal(0.1f, flyer.GetComponent<NavMeshAgent>().speed);
+        EngineHost.Run(1.1f);
+        Assert.Equal(6 * rider.GetComponent<ZombieData>().Speed, flyer.GetComponent<NavMeshAgent>().speed, 3);
         Assert.Empty(EngineHost.Errors);
     }
 

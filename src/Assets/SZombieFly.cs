@@ -309,7 +309,7 @@ namespace Assets
         }
         /// <summary>
         /// A hit cuts speed to 0.1 for 1 s. SpeedReturn only restores speeds at or below 0.2, so a
-        /// speed-up applied in the meantime is not overwritten.
+        /// speed-up applied in the meantime is not overwritten; one still on is restored doubled.
         /// </summary>
         public void YingZhi()
         {
@@ -324,8 +324,9 @@ namespace Assets
             if (transform.parent.GetComponent<BalloonControl>() == null) return;
             if (agent == null) return;
             if (agent.speed > 0.2f) return;
-            agent.speed = 1.0f * zombieData.Speed;
-            if (transform.parent.GetComponent<BalloonControl>().GetZombieType() == "ZhuQingTing") { agent.speed = 3.0f * zombieData.Speed; }
+            agent.speed = 1.0f * zombieData.Speed * (HaveBuff(Buff.SPEED_UP) ? 2.0f : 1.0f);
+            if (transform.parent.GetComponent<BalloonControl>().GetZombieType() == "ZhuQingTing") { agent.speed = 3.0f * zombieData.Speed * (HaveBuff(Buff.SPEED_UP) ? 2.0f : 1.0f); }
+            if (transform.Find("speedUp") != null) { agent.speed = 3.0f * zombieData.Speed * 2.0f; }
         }
 
         void Update()
