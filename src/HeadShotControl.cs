@@ -35,8 +35,8 @@ public class HeadShotControl : MonoBehaviour
             headEffect.transform.SetParent(this.transform.parent);
         }
         
-        Vector3 pos = new Vector3(this.transform.transform.localPosition.x, this.transform.transform.localPosition.y + 2.3f, this.transform.transform.localPosition.z);
-        headEffect.transform.localPosition = pos;
+        Vector3 pos = new Vector3(this.transform.transform.position.x, this.transform.transform.position.y + 2.3f, this.transform.transform.position.z);
+        headEffect.transform.position = pos;
         transform.Find("SA_Character" + extraPath + "/Hips_jnt/Spine_jnt/Spine_jnt 1/Chest_jnt/Neck_jnt/effect1/effect").gameObject.SetActive(true);
         transform.Find("SA_Character" + extraPath + "/Hips_jnt/Spine_jnt/Spine_jnt 1/Chest_jnt/Neck_jnt/effect2/effect").gameObject.SetActive(true);
 
@@ -53,7 +53,7 @@ public class HeadShotControl : MonoBehaviour
                 float x = UnityEngine.Random.Range(-5, 6);
                 float z = UnityEngine.Random.Range(-5, 6);
                 float height = UnityEngine.Random.Range(1, 5);
-                Vector3 targetPos = new Vector3(x + headEffect.transform.localPosition.x, headEffect.transform.localPosition.y - 2.25f, z + headEffect.transform.localPosition.z);
+                Vector3 targetPos = new Vector3(x, -2.25f, z);
                 headEffect.transform.Find("effect/Head_0" + i).DOLocalJump(targetPos, height, 1, 1.5f).SetEase(Ease.Linear);
                 headEffect.transform.Find("effect/Head_0" + i).GetComponent<BoxCollider>().enabled = false;
             }

@@ -12,8 +12,7 @@ public class HurtImage : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector3 viewer = Camera.main.transform.forward;
-        viewer.y -= 180f;
+        Vector3 viewer = Camera.main.transform.eulerAngles;
         transform.eulerAngles = viewer;
 
     }
@@ -51,12 +50,12 @@ public class HurtImage : MonoBehaviour
                 rand *= -1;
             }
         }
-        Vector3 targetPos = new Vector3(this.transform.localPosition.x + rand / 10, this.transform.localPosition.y, this.transform.localPosition.z);
+        Vector3 targetPos = new Vector3(this.transform.localPosition.x + rand / 10f, this.transform.localPosition.y, this.transform.localPosition.z);
         float height = 1;
         if (isDeadly)
         {
             height = 2;
-            targetPos = new Vector3(this.transform.localPosition.x + rand / 10, this.transform.localPosition.y + 1.5f, this.transform.localPosition.z);
+            targetPos = new Vector3(this.transform.localPosition.x + rand / 10f, this.transform.localPosition.y + 1.5f, this.transform.localPosition.z);
         }
         Sequence mySequence = DOTween.Sequence();
         mySequence.Append(transform.DOJump(targetPos, height, 1, 0.8f).SetEase(Ease.Linear).OnComplete(delegate ()

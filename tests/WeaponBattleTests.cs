@@ -96,6 +96,19 @@ public class WeaponBattleTests : BattleTest
         TextMesh hit = GameObject.Find("HurtItem(Clone)").GetComponent<TextMesh>();
         Assert.Equal("24", hit.text);
         Assert.Equal(new Color(255, 0, 0), hit.color);
+        // The number and the zombie's hp bar turn to the camera.
+        EngineHost.Step();
+        Vector3 view = Camera.main.transform.forward;
+        Assert.InRange(Vector3.Distance(view, hit.transform.forward), 0, 0.02f);
+        Assert.InRange(Vector3.Distance(view, zombie.Find("hpPanel(Clone)").forward), 0, 0.02f);
+        // The head bursts (this seed), its pieces landing on the street around the zombie within 1.5 s.
+        Transform pieces = GameObject.Find("effects_HeadShot_03(Clone)").transform.Find("effect");
+        EngineHost.Run(1.5f);
+        foreach (Transform piece in pieces.Cast<Transform>().Where(p => p.gameObject.activeSelf))
+        {
+            Assert.InRange(Vector3.Distance(new Vector3(piece.position.x, 0, piece.position.z), new Vector3(zombie.position.x, 0, zombie.position.z)), 0, 7.1f);
+            Assert.InRange(piece.position.y, 0, 0.1f);
+        }
         Assert.Equal("11/12", Ammo);
         Assert.Equal("X1", Host.Text(Hud + "GroupHeadShot/Image/TextCoin"));
         // The dropped coins (1 at level 1, doubled) and the head-kill coin (2 x combo 1) fly to the counter; this seed

@@ -450,7 +450,7 @@ namespace Assets
         }
         protected void CreateIceHit()
         {
-            transform.Find("effects_IceHit").eulerAngles = Camera.main.transform.forward;
+            transform.Find("effects_IceHit").eulerAngles = Camera.main.transform.eulerAngles;
             transform.Find("effects_IceHit/BluePlasmaImpact").GetComponent<ParticleSystem>().Play();
         }
 
@@ -505,7 +505,7 @@ namespace Assets
                 pos.y = 0.2f + yRand / 10f;
             }
             transform.Find("effects_IceMuzzle").localPosition = pos;
-            transform.Find("effects_IceMuzzle").eulerAngles = Camera.main.transform.forward;
+            transform.Find("effects_IceMuzzle").eulerAngles = Camera.main.transform.eulerAngles;
             transform.Find("effects_IceMuzzle/PlasmaMuzzleFlashBlue").GetComponent<ParticleSystem>().Play();
         }
 
@@ -610,7 +610,7 @@ namespace Assets
 
         protected void CreateBurnHit()
         {
-            transform.Find("effects_FireHit").eulerAngles = Camera.main.transform.forward;
+            transform.Find("effects_FireHit").eulerAngles = Camera.main.transform.eulerAngles;
             transform.Find("effects_FireHit/YellowFireImpactV2").GetComponent<ParticleSystem>().Play();
         }
 
@@ -663,7 +663,7 @@ namespace Assets
                 pos.y = 0.2f + yRand / 10f;
             }
             transform.Find("effects_FireMuzzle").localPosition = pos;
-            transform.Find("effects_FireMuzzle").eulerAngles = Camera.main.transform.forward;
+            transform.Find("effects_FireMuzzle").eulerAngles = Camera.main.transform.eulerAngles;
             transform.Find("effects_FireMuzzle/FireMuzzle").GetComponent<ParticleSystem>().Play();
         }
 

@@ -44,8 +44,8 @@ namespace Assets
 
         void UpdateHpPanelPos()
         {
-            Vector3 v3 = Camera.main.transform.forward;
-            // Copies the camera's forward direction vector into Euler angles, not a look rotation.
+            Vector3 v3 = Camera.main.transform.eulerAngles;
+            // Turns the bar as the camera is turned, so it faces the camera.
             this.hpPanel.transform.eulerAngles = v3;
         }
 
