@@ -87,7 +87,7 @@ public class DropItemControl : MonoBehaviour {
     private IEnumerator MoveItemOutToScreen(Action<int> Callback) {
         lerpRate = 0.0f;
         firstPos = transform.position;
-        while (Vector3.Distance(transform.position, retPos) >= 0.5f) {
+        do {
             RectTransformUtility.ScreenPointToWorldPointInRectangle(this.gameObject.GetComponent<RectTransform>(),
                                                                     targetPos,
                                                                     targetCamera,
@@ -109,7 +109,7 @@ public class DropItemControl : MonoBehaviour {
             }
 
             yield return new WaitForEndOfFrame();
-        }
+        } while (Vector3.Distance(transform.position, retPos) >= 0.5f);
     }
 
     private IEnumerator DestroyAfter()

@@ -223,6 +223,9 @@ public class WaveControl : MonoBehaviour {
     {
         if (curWaveNum <= waveTotalCount)
         {
+            // Each wave may get one invincible and one sped-up zombie.
+            canHaveInvincibleInThisWave = true;
+            canHaveSpeedUpInThisWave = true;
             JsonData curData = RandWaveData();
 
             int curCount = 0;
@@ -694,7 +697,8 @@ public class WaveControl : MonoBehaviour {
 
         waveCount++;
         // Each new wave may again get one invincible and one sped-up zombie. These flags are read
-        // by CreateZombie, though, and every zombie is created before the first wave starts.
+        // by CreateZombie, though, and every zombie is created before the first wave starts, so
+        // InitAllWave sets them again for each wave it builds.
         canHaveInvincibleInThisWave = true;
         canHaveSpeedUpInThisWave = true;
 

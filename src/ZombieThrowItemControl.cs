@@ -73,7 +73,7 @@ public class ZombieThrowItemControl : MonoBehaviour {
     private void RandBomb() {
         GameObject boomObj = (GameObject)Instantiate(Resources.Load("effects/rawarts/common/effects_HeadShot_03"));
         // The effect has no parent, so localPosition here is a world position.
-        boomObj.transform.localPosition = this.transform.localPosition;
+        boomObj.transform.localPosition = this.transform.position;
         boomObj.AddComponent<destroySelf>();
         // The splash lives 5 seconds longer through destroySelf.
         boomObj.GetComponent<destroySelf>().SetExtraWaitTime(5);

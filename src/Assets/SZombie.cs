@@ -548,7 +548,7 @@ namespace Assets
 
             CreateIceHit();
             Texture tex = curMaterial.mainTexture; ;
-            Material curMat = Resources.Load<Material>("materials/freezeMat");
+            Material curMat = new Material(Resources.Load<Material>("materials/freezeMat"));
             curMat.SetTexture("_MainTex", tex);
             transform.Find("Head").GetComponent<Renderer>().material = curMat;
             foreach (Renderer ren in transform.Find("SA_Character").GetComponentsInChildren<Renderer>())
@@ -692,7 +692,7 @@ namespace Assets
 
             CreateBurnHit();
             Texture tex = curMaterial.mainTexture; ;
-            Material curMat = Resources.Load<Material>("materials/burnMat");
+            Material curMat = new Material(Resources.Load<Material>("materials/burnMat"));
             curMat.SetTexture("_MainTex", tex);
             transform.Find("Head").GetComponent<Renderer>().material = curMat;
             foreach (Renderer ren in transform.Find("SA_Character").GetComponentsInChildren<Renderer>())
@@ -769,7 +769,7 @@ namespace Assets
             }
             CreateStarEffectObj();
             Texture tex = curMaterial.mainTexture; ;
-            Material curMat = Resources.Load<Material>("materials/yunxuanMat");
+            Material curMat = new Material(Resources.Load<Material>("materials/yunxuanMat"));
             curMat.SetTexture("_MainTex", tex);
             transform.Find("Head").GetComponent<Renderer>().material = curMat;
             foreach (Renderer ren in transform.Find("SA_Character").GetComponentsInChildren<Renderer>())
@@ -941,7 +941,7 @@ namespace Assets
                 invincible.transform.localEulerAngles = new Vector3(0, 0, -90);
                 invincible.transform.localPosition = new Vector3(0, 1.5f, 0);
                 Texture tex = curMaterial.mainTexture; ;
-                Material curMat = Resources.Load<Material>("materials/invincibleMat");
+                Material curMat = new Material(Resources.Load<Material>("materials/invincibleMat"));
                 curMat.SetTexture("_MainTex", tex);
                 transform.Find("Head").GetComponent<Renderer>().material = curMat;
                 foreach (Renderer ren in transform.Find("SA_Character").GetComponentsInChildren<Renderer>())
@@ -968,8 +968,8 @@ namespace Assets
         }
 
         /// <summary>
-        /// Speed up doubles the agent speed to 0.5 * Speed * 2. The anim speed is set to Speed *
-        /// 1.2 both when the buff is added and when it is removed.
+        /// Speed up doubles the agent speed to 0.5 * Speed * 2. The anim speed is 1.2 times the
+        /// agent speed both when the buff is added and when it is removed.
         /// </summary>
         public virtual void SpeedUp(bool show)
         {
@@ -1002,7 +1002,7 @@ namespace Assets
                 curBuff.Remove(Buff.SPEED_UP);
                 Destroy(transform.Find("effects_Buff_Speed_02").gameObject);
                 agent.speed = 0.5f * zombieData.Speed;
-                anim.speed = zombieData.Speed * 1.2f;
+                anim.speed = agent.speed * 1.2f;
             }
         }
 
@@ -1331,7 +1331,6 @@ namespace Assets
                     // at five seconds still run while Time.timeScale is changed.
                     hurtDownTime = Time.realtimeSinceStartup;
                     agent.isStopped = true;
-                    br.IsConnected = false;
                     Vector3 attackV3;
                     if (zm.Info.Dir == SZombieMuscle.MuscleDirection.Up)
                     {
@@ -1345,6 +1344,7 @@ namespace Assets
                     {
                         headZM.GetComponent<Rigidbody>().AddForce(attackV3, ForceMode.VelocityChange);
                     }
+                    br.IsConnected = false;
                     // This is stored so Update can choose the get-up clip: Up plays GetUpFromBack,
                     // anything else plays GetUpFromBelly.
                     this.hurtDownUpState = zm.Info.Dir;
