@@ -82,6 +82,9 @@ public class WeaponManager
             string id = data["ID"].ToString();
 
             //存储-当前武器等级数据
+            // A weapon added to the table after the save was written joins it at level 1, locked.
+            if (!saveDataDic.ContainsKey(id))
+                saveDataDic.Add(id, new WeaponSaveData { ID = id, LV = "1", Unlock = "false", CurAdTimes = "0" });
             WeaponSaveData saveData = saveDataDic[id];
 
             data["LV"] = saveData.LV;//等级

@@ -44,5 +44,13 @@ public class BootTests : GameTest
         Assert.Equal(345, GameDataManager.Instance.Coins);
         Assert.Equal(1, GameDataManager.Instance.Level);
         Assert.Equal("7", WeaponManager.Instance.saveDataDic["1022"].LV);
+
+        // A weapon save written before a weapon joined the table: the weapon joins the save, locked at level 1.
+        WeaponManager.Instance.saveDataDic.Remove("1025");
+        WeaponManager.Instance.SaveData();
+        Restart();
+        Assert.Empty(UnityEngine.EngineHost.Errors);
+        Assert.Equal("1", WeaponManager.Instance.saveDataDic["1025"].LV);
+        Assert.Equal("false", WeaponManager.Instance.saveDataDic["1025"].Unlock);
     }
 }
