@@ -161,7 +161,7 @@ public static class Host
         }
         // A supply crate the plane dropped: where the crosshair puts the aim line (which starts off the camera) through
         // the middle of the crate's box.
-        Transform line = Weapon.CurUseWeapon.transform.Find("TakeAimHelpLine(Clone)/Line");
+        Transform line = Weapon.CurUseWeapon.transform.Find("TakeAimHelpLine/Line");
         foreach (string crate in new[] { "Prop_03(Clone)", "Prop_04(Clone)" })
         {
             GameObject drop = GameObject.Find(crate);

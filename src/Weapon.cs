@@ -436,10 +436,11 @@ public class Weapon : MonoBehaviour
             this.bulletRoot.localPosition = new Vector3(0f, 0f, 0f);
         }
         // Cached guns keep the helper line from an earlier equip, so it is created only once per
-        // object. In that case cube is not reassigned here.
+        // object. In that case cube is the line found.
         if (base.transform.Find("TakeAimHelpLine") == null)
         {
             this.cube = (Instantiate(Resources.Load("weapons/WeaponHelper/TakeAimHelpLine")) as GameObject);
+            this.cube.name = "TakeAimHelpLine";
             this.cube.transform.SetParent(base.transform);
             this.cube.transform.localPosition = new Vector3(0f, 0f, 0f);
 
@@ -456,6 +457,10 @@ public class Weapon : MonoBehaviour
             {
                 transform.localScale = new Vector3(0.08f, 0.08f, 200f);
             }
+        }
+        else
+        {
+            this.cube = base.transform.Find("TakeAimHelpLine").gameObject;
         }
         if (Weapon.SNIPE_IDS.Contains(this.Id))
         {

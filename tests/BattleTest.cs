@@ -105,7 +105,7 @@ public abstract class BattleTest : GameTest
         float k = (Data.IsFixedPerspective || Weapon.CurUseWeapon.IsSnipe || Weapon.CurUseWeapon.Id == "1081" ? 0.5f : 0.45f) * 0.05f * Data.Sensitivity;
         return Host.RunUntil(() =>
         {
-            Transform line = Weapon.CurUseWeapon.transform.Find("TakeAimHelpLine(Clone)/Line");
+            Transform line = Weapon.CurUseWeapon.transform.Find("TakeAimHelpLine/Line");
             Vector3 forward = line.forward;
             Vector3 to = point() - (line.position - forward * 100);
             float yaw = ((Angle(to.x, to.z) - Angle(forward.x, forward.z)) % 360 + 540) % 360 - 180;
