@@ -489,7 +489,7 @@ public class WeaponManager
             }
         }
 
-        if (GameDataManager.Instance.CurSpecialWeaponId.Equals(id))//对应武器ID相同---
+        if (GameDataManager.Instance.CurSpecialWeaponId == id)//对应武器ID相同---
         {
             GameDataManager.Instance.CurSpecialWeaponNum++;
             GameDataManager.Instance.SaveData();
@@ -508,7 +508,7 @@ public class WeaponManager
     /// <param name="id"></param>
     public void UsedSpecialWeapon(string id)
     {
-        if (GameDataManager.Instance.CurSpecialWeaponId.Equals(id))
+        if (GameDataManager.Instance.CurSpecialWeaponId == id)
         {
             GameDataManager.Instance.CurSpecialWeaponNum -= 1;
             if (GameDataManager.Instance.CurSpecialWeaponNum <= 0)//0个默认武器

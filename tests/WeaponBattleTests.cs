@@ -416,7 +416,8 @@ public class WeaponBattleTests : BattleTest
     [Fact]
     public void TheFlamethrowerBurnsTheZombiesInReachWhileHeldUntilItsFuelIsGone()
     {
-        Boot();
+        // A save that holds no special weapon id at all.
+        StartWith(data => data.CurSpecialWeaponId = null);
         Play();
         // Picked up (as a supply drop gives it), it reaches about ten metres.
         WeaponManager.Instance.AddSpecialWeapon("1081");
