@@ -129,7 +129,7 @@ public class Weapon : MonoBehaviour
     /// <summary>
     /// Lookup order: a gun already parented under GameCamera (renamed "weapon_&lt;id&gt;" by Init),
     /// then the preload cache, then a fresh Resources load as a last resort, which is logged as an
-    /// error.
+    /// error and kept in the cache.
     /// </summary>
     protected static GameObject BuildGameObject(Dictionary<string, string> data)
     {
@@ -144,7 +144,7 @@ public class Weapon : MonoBehaviour
             return Weapon.allWeapon[id];
         }
         Debug.LogError("Weapon ChangeWeapon Fail: not pre load weapon");
-        return Instantiate(Resources.Load("weapons/" + data["PrefabName"])) as GameObject;
+        return Weapon.allWeapon[id] = Instantiate(Resources.Load("weapons/" + data["PrefabName"])) as GameObject;
     }
 
     /// <summary>
