@@ -254,8 +254,14 @@ public class WeaponManager
         BinaryFormatter bn = new BinaryFormatter();
         FileStream fl = File.Open(Application.persistentDataPath + "/" + fileName, FileMode.Open);
         //解析出限量 武器数据有 ID、lv、Unlock、CurAdTimes
-        saveDataDic = (Dictionary<string, WeaponSaveData>)bn.Deserialize(fl);
-        fl.Close();
+        try
+        {
+            saveDataDic = (Dictionary<string, WeaponSaveData>)bn.Deserialize(fl);
+        }
+        finally
+        {
+            fl.Close();
+        }
     }
 
     //存储数据到硬盘
