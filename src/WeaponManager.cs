@@ -82,6 +82,9 @@ public class WeaponManager
             string id = data["ID"].ToString();
 
             //存储-当前武器等级数据
+            // A weapon added to the table after the save was written joins it at level 1, locked.
+            if (!saveDataDic.ContainsKey(id))
+                saveDataDic.Add(id, new WeaponSaveData { ID = id, LV = "1", Unlock = "false", CurAdTimes = "0" });
             WeaponSaveData saveData = saveDataDic[id];
 
             data["LV"] = saveData.LV;//等级
@@ -251,8 +254,14 @@ public class WeaponManager
         BinaryFormatter bn = new BinaryFormatter();
         FileStream fl = File.Open(Application.persistentDataPath + "/" + fileName, FileMode.Open);
         //解析出限量 武器数据有 ID、lv、Unlock、CurAdTimes
-        saveDataDic = (Dictionary<string, WeaponSaveData>)bn.Deserialize(fl);
-        fl.Close();
+        try
+        {
+            saveDataDic = (Dictionary<string, WeaponSaveData>)bn.Deserialize(fl);
+        }
+        finally
+        {
+            fl.Close();
+        }
     }
 
     //存储数据到硬盘
@@ -486,7 +495,7 @@ public class WeaponManager
             }
         }
 
-        if (GameDataManager.Instance.CurSpecialWeaponId.Equals(id))//对应武器ID相同---
+        if (GameDataManager.Instance.CurSpecialWeaponId == id)//对应武器ID相同---
         {
             GameDataManager.Instance.CurSpecialWeaponNum++;
             GameDataManager.Instance.SaveData();
@@ -505,7 +514,7 @@ public class WeaponManager
     /// <param name="id"></param>
     public void UsedSpecialWeapon(string id)
     {
-        if (GameDataManager.Instance.CurSpecialWeaponId.Equals(id))
+        if (GameDataManager.Instance.CurSpecialWeaponId == id)
         {
             GameDataManager.Instance.CurSpecialWeaponNum -= 1;
             if (GameDataManager.Instance.CurSpecialWeaponNum <= 0)//0个默认武器
