@@ -60,7 +60,7 @@ public class DoubleRewardControl : MonoBehaviour {
 
     /// <summary>
     /// Resets all spin state and rereads the wallet totals; it runs on Start and again at each
-    /// ClickUse and ClickStop, so any state meant to persist across a spin must not be reset here.
+    /// ClickUse, so any state meant to persist across a spin must not be reset here.
     /// </summary>
     private void Init() {
         startMove1 = false;
@@ -145,7 +145,6 @@ public class DoubleRewardControl : MonoBehaviour {
     }
 
     public void ClickStop(){
-        Init();
         StartCoroutine(StopMachineInCurPos());
     }
 
@@ -393,6 +392,7 @@ public class DoubleRewardControl : MonoBehaviour {
         randStopValue1 = UnityEngine.Random.Range(1, 4);
         randStopValue2 = UnityEngine.Random.Range(1, 4);
         randStopValue3 = UnityEngine.Random.Range(1, 4);
+        totalRate = randStopValue1 + randStopValue2 + randStopValue3;
 
         yield return new WaitUntil(StopImmediately);
     }

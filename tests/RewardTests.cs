@@ -30,15 +30,9 @@ public class RewardTests : BattleTest
         Assert.Equal(10, AndroidJavaObject.LastVideoAdId);
         AndroidFunc.Instance.VideoRewardEnd("10");
         AndroidFunc.Instance.VideoReward("10");
-        Transform reels = Host.Find(Wheel + "img_nei").transform;
-        // Paid once the third reel stops: each reel holds one multiplier image at the centre line.
+        // Paid once the third reel stops.
         Assert.True(Host.RunUntil(() => Data.Coins != coins, 10));
-        int sum = 0;
-        foreach (Transform reel in reels)
-        {
-            Transform stop = reel.Cast<Transform>().Single(image => image.localPosition.y == 0);
-            sum += int.Parse(stop.name.Substring("img_x".Length));
-        }
+        int sum = StoppedSum();
         Assert.InRange(sum, 3, 9);
         Assert.Equal("奖励 X " + sum, Host.Text(Wheel + "lab_bonus"));
         Assert.Equal(coins + levelCoins * sum, Data.Coins);
@@ -50,5 +44,36 @@ public class RewardTests : BattleTest
         coins = Data.Coins;
         Restart();
         Assert.Equal(coins, Data.Coins);
+    }
+
+    [Fact]
+    public void StopWhileTheReelsSpinStopsThemAndStillPaysTimesTheirSum()
+    {
+        Boot();
+        WinLevel();
+        int coins = Data.Coins;
+        int levelCoins = int.Parse(Host.Text("Canvas/WinPanel/GroupRecordShow/TotalGroup/TextTotalCoinCount"));
+        AndroidJavaObject.RewardAdReady = true;
+        Assert.True(Host.Click("Canvas/WinPanel/BtnSpinWheel"));
+        AndroidFunc.Instance.VideoRewardEnd("10");
+        AndroidFunc.Instance.VideoReward("10");
+        // The wheel's stop, pressed while the reels spin.
+        EngineHost.Run(0.9f);
+        Host.Find(Wheel.TrimEnd('/')).GetComponent<DoubleRewardControl>().ClickStop();
+        Assert.True(Host.RunUntil(() => Data.Coins != coins, 10));
+        Assert.Equal(coins + levelCoins * StoppedSum(), Data.Coins);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    /// <summary>The sum of the multipliers the reels stopped on: each reel holds one image at the centre line.</summary>
+    static int StoppedSum()
+    {
+        int sum = 0;
+        foreach (Transform reel in Host.Find(Wheel + "img_nei").transform)
+        {
+            Transform stop = reel.Cast<Transform>().Single(image => image.localPosition.y == 0);
+            sum += int.Parse(stop.name.Substring("img_x".Length));
+        }
+        return sum;
     }
 }
