@@ -294,10 +294,10 @@ public class GroupWeaponList : MonoBehaviour{
         // For example, index 5 with cells 200 high and spacing 10 sits in row 2, giving 2 * 210 =
         // 420.
         float admitemsposy = Mathf.Floor(CurSelectItemIndex / 2) * (rect.content.GetChild(0).GetComponent<RectTransform>().rect.height + rect.content.GetComponent<GridLayoutGroup>().spacing.y);
-        // This is the furthest the content is allowed to scroll: half the child count in cell
-        // heights, plus the gaps between those rows. For example, 8 children 200 high with spacing
-        // 10 give 800 + 3 * 10 = 830.
-        float maxheight = rect.content.GetChild(0).GetComponent<RectTransform>().rect.height * rect.content.childCount / 2 + (rect.content.childCount / 2-1)* rect.content.GetComponent<GridLayoutGroup>().spacing.y;
+        // This is the furthest the content is allowed to scroll: half the item count in cell
+        // heights, plus the gaps between those rows. For example, 8 items 200 high with spacing
+        // 10 give 800 + 3 * 10 = 830. The old rows are still children until the end of the frame.
+        float maxheight = rect.content.GetChild(0).GetComponent<RectTransform>().rect.height * ItemList.Count / 2 + (ItemList.Count / 2-1)* rect.content.GetComponent<GridLayoutGroup>().spacing.y;
 
         // Clamping keeps the selected row from scrolling the content past its last row when the
         // selection is near the end of the list.
@@ -378,7 +378,7 @@ public class GroupWeaponList : MonoBehaviour{
         trans.Find("GunInfo/GunBg/Gun").gameObject.GetComponent<Image>().sprite= Resources.Load("uiassets/weapons/"+ id, typeof(Sprite)) as Sprite;
         trans.Find("GunInfo/GunBg/GunOutLine").gameObject.GetComponent<Image>().sprite= Resources.Load("uiassets/weapons/"+ id+"_OutLine", typeof(Sprite)) as Sprite;
 
-        int Level = int.Parse(weaponData["LV"].ToString());
+        int Level = id.Equals(WeaponManager.Instance.TryWeaponId) ? 100 : int.Parse(weaponData["LV"].ToString());
         trans.Find("GunInfo/Stars").gameObject.SetActive(true);
         for (int star = 0; star < trans.Find("GunInfo/Stars").childCount; star++) {
             trans.Find("GunInfo/Stars").GetChild(star).gameObject.SetActive(false);
@@ -412,7 +412,7 @@ public class GroupWeaponList : MonoBehaviour{
 
         }
         else{
-            trans.Find("GunInfo/Stars").gameObject.SetActive(true);
+            trans.Find("GunInfo/Stars").gameObject.SetActive(false);
             if (weaponData.ContainsKey("UnlockType")){
                 trans.Find("GroupNoUnlocked/Name").gameObject.GetComponent<Text>().text = 0 == GameDataManager.Instance.LanguageSelect ? weaponData["CNName"].ToString() : weaponData["Name"].ToString();
                 trans.Find("GroupNoUnlocked/TobeUnlock/Tip").gameObject.GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1089");
@@ -421,7 +421,9 @@ public class GroupWeaponList : MonoBehaviour{
 
                 string UnlockType = weaponData["UnlockType"].ToString();
                 if (UnlockType.Equals("LoginReward")){
-                    string desc = weaponData["UnlockDescCN"].ToString();
+                    string desc = 0 == GameDataManager.Instance.LanguageSelect
+                        ? weaponData["UnlockDescCN"].ToString()
+                        : weaponData["UnlockDesc"].ToString();
                     trans.Find("GroupNoUnlocked/TobeUnlock/SignImg").GetComponent<Image>().sprite=Resources.Load("uiassets/weaponlistpanelnew/lock", typeof(Sprite)) as Sprite;
                     trans.Find("GroupNoUnlocked/TobeUnlock/Text").GetComponent<Text>().text = desc;
                 }else if (UnlockType.Equals("LevelAndMoney")){
