@@ -111,9 +111,10 @@ public class GameDataManager
         else
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/" + fileName, FileMode.Open);
-            gameSaveData = (GameSaveData)bf.Deserialize(file);
-            file.Close();
+            using (FileStream file = File.Open(Application.persistentDataPath + "/" + fileName, FileMode.Open))
+            {
+                gameSaveData = (GameSaveData)bf.Deserialize(file);
+            }
         }
         this.Diamond = gameSaveData.Diamond;
         this.Coins = gameSaveData.Coins;
