@@ -12,7 +12,8 @@ public class AndroidFunc : MonoBehaviour
     {
         get
         {
-            if (instance == null)
+            // A MonoBehaviour made with new has no engine object, so Unity's == null is true for it.
+            if (ReferenceEquals(instance, null))
             {
                 instance = new AndroidFunc();
                 return instance;
@@ -43,13 +44,13 @@ public class AndroidFunc : MonoBehaviour
     public void CallAndroid()
     {
         //得到Java中UnityPlayerActivity类
-        AndroidJavaClass jc = new AndroidJavaClass(Application.identifier+ ".UnityPlayerActivity");
+        using AndroidJavaClass jc = new AndroidJavaClass(Application.identifier+ ".UnityPlayerActivity");
         jc.CallStatic("TestAndroidCall");
     }
 
     public void ShowRewardAd(int id)
     { 
-        AndroidJavaClass jc = new AndroidJavaClass(Application.identifier + ".UnityPlayerActivity");
+        using AndroidJavaClass jc = new AndroidJavaClass(Application.identifier + ".UnityPlayerActivity");
         jc.CallStatic("ShowVideoAd",id);
         adValue = id;
 
@@ -57,13 +58,13 @@ public class AndroidFunc : MonoBehaviour
 
     public void ShowFullAd()
     { 
-        AndroidJavaClass jc = new AndroidJavaClass(Application.identifier + ".UnityPlayerActivity");
+        using AndroidJavaClass jc = new AndroidJavaClass(Application.identifier + ".UnityPlayerActivity");
         jc.CallStatic("ShowFullAd");
     }
 
     public bool HasRewardAd()
     {
-        AndroidJavaClass jc = new AndroidJavaClass(Application.identifier + ".UnityPlayerActivity");
+        using AndroidJavaClass jc = new AndroidJavaClass(Application.identifier + ".UnityPlayerActivity");
         // The Java lookup is case-sensitive, so this must stay lower-case hasRewardAd, unlike the
         // other calls.
         return jc.CallStatic<bool>("hasRewardAd");

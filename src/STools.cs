@@ -17,7 +17,7 @@ static class STools
             {
                 return;
             }
-            AndroidJavaClass jc = new AndroidJavaClass(Application.identifier + ".STools");
+            using AndroidJavaClass jc = new AndroidJavaClass(Application.identifier + ".STools");
             jc.CallStatic("OnVibrator");
         }
         catch (Exception e)

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : System.IDisposable
     {
         // Host/tests: what "hasRewardAd" answers (only a test sets it), the id of the last "ShowVideoAd"
         // (-1: none), and every static call as "Name(arg,...)". All cleared by EngineHost.Reset.
@@ -42,6 +42,11 @@ namespace UnityEngine
                 return (ReturnType)(object)RewardAdReady;
             }
             return default(ReturnType);
+        }
+
+        // Unity's releases the Java reference; there is none here.
+        public void Dispose()
+        {
         }
 
         private static void Record(string methodName, object[] args)
