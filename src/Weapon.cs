@@ -292,19 +292,19 @@ public class Weapon : MonoBehaviour
     /// </summary>
     protected void PlayShootAudio()
     {
-        string text = Weapon.TryFindValueWithDic<string>(Weapon.SHOOT_VOICE, this.Id, "");
-        if (text.Length == 0)
+        string voice = Weapon.TryFindValueWithDic<string>(Weapon.SHOOT_VOICE, this.Id, "");
+        if (voice.Length == 0)
         {
             return;
         }
         float realtimeSinceStartup = Time.realtimeSinceStartup;
         // This clip is fired by rapid-fire guns. Replaying it at most every 0.3 s stops
         // overlapping starts from stacking into noise.
-        if (text == "OGG/shoot_special_fire.ogg" && realtimeSinceStartup - this.lastPlayShootAudioTime < 0.3f)
+        if (voice == "OGG/shoot_special_fire.ogg" && realtimeSinceStartup - this.lastPlayShootAudioTime < 0.3f)
         {
             return;
         }
-        SAudio.Instance().PlayEffect(text, 1f, 4);
+        SAudio.Instance().PlayEffect(voice, 1f, 4);
         this.lastPlayShootAudioTime = realtimeSinceStartup;
     }
 
@@ -313,22 +313,22 @@ public class Weapon : MonoBehaviour
         // Pitch is scaled so the reload sound tracks reload duration, with 2.57 s as normal pitch.
         // For example, reloadDur 2.57 gives 1.0, reloadDur 1.285 gives 0.5, and fast reload
         // doubles either value.
-        float num = this.reloadDur / 2.57f;
+        float pitch = this.reloadDur / 2.57f;
         if (this.isFastReload)
         {
-            num *= (float)Weapon.FAST_RELOAD_RATE;
+            pitch *= (float)Weapon.FAST_RELOAD_RATE;
         }
-        SAudio.Instance().PlayEffect("OGG/reload.ogg", num, -1);
+        SAudio.Instance().PlayEffect("OGG/reload.ogg", pitch, -1);
     }
 
     public void TryPlayBulletBoomAudio()
     {
-        string text = Weapon.TryFindValueWithDic<string>(Weapon.BULLET_BOOM_VOICE, this.Id, "");
-        if (text.Length == 0)
+        string voice = Weapon.TryFindValueWithDic<string>(Weapon.BULLET_BOOM_VOICE, this.Id, "");
+        if (voice.Length == 0)
         {
             return;
         }
-        SAudio.Instance().PlayEffect(text, 1f, -1);
+        SAudio.Instance().PlayEffect(voice, 1f, -1);
     }
     public string Id
     {
@@ -447,15 +447,15 @@ public class Weapon : MonoBehaviour
             this.cube.transform.localEulerAngles = new Vector3(-3.8f, 0.52f, 0f);
 
             this.cube.transform.localScale = new Vector3(1f, 1f, 1f);
-            Transform transform = this.cube.transform.Find("Line");
-            transform.localPosition = new Vector3(0.028f, 0, 100f);
+            Transform line = this.cube.transform.Find("Line");
+            line.localPosition = new Vector3(0.028f, 0, 100f);
             if (this.Id == "1081")
             {
-                transform.localScale = new Vector3(0.5f, 0.5f, 200f);
+                line.localScale = new Vector3(0.5f, 0.5f, 200f);
             }
             else
             {
-                transform.localScale = new Vector3(0.08f, 0.08f, 200f);
+                line.localScale = new Vector3(0.08f, 0.08f, 200f);
             }
         }
         else
@@ -472,14 +472,14 @@ public class Weapon : MonoBehaviour
         }
         this.aimControl = base.gameObject.AddComponent<AimControl>();
         base.gameObject.AddComponent<ColliderTest>();
-        Transform transform2 = base.transform.Find("AimNode");
-        if (transform2 == null)
+        Transform aimNode = base.transform.Find("AimNode");
+        if (aimNode == null)
         {
-            transform2 = (Instantiate(Resources.Load("weapons/Aims/AimNode")) as GameObject).transform;
-            transform2.SetParent(base.transform);
-            transform2.name = "AimNode";
+            aimNode = (Instantiate(Resources.Load("weapons/Aims/AimNode")) as GameObject).transform;
+            aimNode.SetParent(base.transform);
+            aimNode.name = "AimNode";
         }
-        this.aimControl.Init(this.cube.transform, transform2.transform, this);
+        this.aimControl.Init(this.cube.transform, aimNode.transform, this);
         this.aimControl.ResetPosition();
         this.handAnim = base.GetComponent<Animator>();
         // Saved ammo is restored only for reloadable guns without infinite ammo. A saved value of
@@ -496,19 +496,19 @@ public class Weapon : MonoBehaviour
         {
             this.ammo = Convert.ToInt32(this.data["Ammo"]);
         }
-        WeaponHelper component = base.GetComponent<WeaponHelper>();
-        if (component != null)
+        WeaponHelper helper = base.GetComponent<WeaponHelper>();
+        if (helper != null)
         {
-            component.weapon = this;
+            helper.weapon = this;
         }
         // Hand offset defaults to (-0.01, -0.05, 0) for ids missing from the tables. Z is then
         // shifted by -0.04. For example, "1001" maps to Z 0.04, which becomes 0; an unlisted id
         // ends at Z -0.04.
-        float num = Weapon.TryFindValueWithDic<float>(Weapon.HAND_X_POSITIONS, this.Id, -0.01f);
-        float num2 = Weapon.TryFindValueWithDic<float>(Weapon.HAND_Y_POSITIONS, this.Id, -0.05f);
-        float num3 = Weapon.TryFindValueWithDic<float>(Weapon.HAND_Z_POSITIONS, this.Id, 0f);
-        num3 -= 0.04f;
-        this.fromPos = (base.transform.localPosition = new Vector3(num, num2, num3));
+        float handX = Weapon.TryFindValueWithDic<float>(Weapon.HAND_X_POSITIONS, this.Id, -0.01f);
+        float handY = Weapon.TryFindValueWithDic<float>(Weapon.HAND_Y_POSITIONS, this.Id, -0.05f);
+        float handZ = Weapon.TryFindValueWithDic<float>(Weapon.HAND_Z_POSITIONS, this.Id, 0f);
+        handZ -= 0.04f;
+        this.fromPos = (base.transform.localPosition = new Vector3(handX, handY, handZ));
         // Seconds between shots, 0.3 by default. The listed ids are sped up a further 30%; for
         // example, "1026" goes from 0.201 to about 0.141 s.
         this.shootIntervel = Weapon.TryFindValueWithDic<float>(Weapon.SHOOT_SPEEDS, this.Id, 0.3f);
@@ -530,16 +530,16 @@ public class Weapon : MonoBehaviour
         }
         // Up to nine child nodes, Bullet1 to Bullet9, become the pool of short-lived bullet
         // effects shown on each shot. Missing numbers are skipped.
-        Transform transform3 = base.transform.Find("Armature/weapon/Components/Bullet");
-        if (transform3 != null)
+        Transform bulletNode = base.transform.Find("Armature/weapon/Components/Bullet");
+        if (bulletNode != null)
         {
-            transform3.localEulerAngles = new Vector3(-4f, 5f, 0f);
+            bulletNode.localEulerAngles = new Vector3(-4f, 5f, 0f);
             for (int i = 1; i < 10; i++)
             {
-                Transform transform4 = transform3.Find("Bullet" + i);
-                if (transform4 != null)
+                Transform bullet = bulletNode.Find("Bullet" + i);
+                if (bullet != null)
                 {
-                    this.bulletEffectRoot.Push(transform4);
+                    this.bulletEffectRoot.Push(bullet);
                 }
             }
         }
@@ -1744,21 +1744,21 @@ public class Weapon : MonoBehaviour
                 }
                 AnimationClip clip = currentAnimatorClipInfo[0].clip;
                 this.handAnim.speed = ((!this.isFastReload) ? this.reloadRate : ((float)Weapon.FAST_RELOAD_RATE * this.reloadRate));
-                bool flag = false;
+                bool hasEndEvent = false;
                 AnimationEvent[] events = clip.events;
                 for (int i = 0; i < events.Length; i++)
                 {
                     AnimationEvent animationEvent = events[i];
                     if (animationEvent.functionName == "OnReloadEnd")
                     {
-                        flag = true;
+                        hasEndEvent = true;
                         break;
                     }
                 }
                 // If the clip has no OnReloadEnd event, one is added at 90% of its length, and the
                 // search above prevents adding it twice. For "1062" the event fires at the start
                 // of the clip.
-                if (!flag)
+                if (!hasEndEvent)
                 {
                     AnimationEvent e = new AnimationEvent
                     {
@@ -1807,23 +1807,23 @@ public class Weapon : MonoBehaviour
                     return;
                 }
                 AnimationClip clip = currentAnimatorClipInfo[0].clip;
-                bool flag = false;
+                bool hasEndEvent = false;
                 AnimationEvent[] events = clip.events;
                 for (int i = 0; i < events.Length; i++)
                 {
                     AnimationEvent animationEvent = events[i];
                     if (animationEvent.functionName == "OnReloadEnd")
                     {
-                        flag = true;
+                        hasEndEvent = true;
                         break;
                     }
                 }
-                if (!flag)
+                if (!hasEndEvent)
                 {
-                    AnimationEvent animationEvent2 = new AnimationEvent();
-                    animationEvent2.time = clip.length * 0.9f;
-                    animationEvent2.functionName = "OnReloadEnd";
-                    clip.AddEvent(animationEvent2);
+                    AnimationEvent endEvent = new AnimationEvent();
+                    endEvent.time = clip.length * 0.9f;
+                    endEvent.functionName = "OnReloadEnd";
+                    clip.AddEvent(endEvent);
                 }
             }
         }
@@ -1841,12 +1841,12 @@ public class Weapon : MonoBehaviour
         {
             return;
         }
-        Vector3? vector3 = Weapon.TryFindValueWithDic<Vector3?>(Weapon.RELOAD_HAND_POS, this.Id, null);
-        if (!vector3.HasValue)
+        Vector3? reloadPos = Weapon.TryFindValueWithDic<Vector3?>(Weapon.RELOAD_HAND_POS, this.Id, null);
+        if (!reloadPos.HasValue)
         {
             return;
         }
-        base.transform.localPosition = vector3.Value;
+        base.transform.localPosition = reloadPos.Value;
         this.isSetedReloadPos = true;
     }
     public virtual void TryResetReloadPos()
@@ -1998,10 +1998,10 @@ public class Weapon : MonoBehaviour
 
         yield return new WaitForSeconds(two);
         WeaponManager.Instance.UsedSpecialWeapon(this.Id);
-        int num = Weapon.UsedWeaponList.Count;
-        Weapon.UsedWeaponList.RemoveAt(num - 1);
-        string weaponId = Weapon.UsedWeaponList[num - 2];
-        Weapon.UsedWeaponList.RemoveAt(num - 2);
+        int count = Weapon.UsedWeaponList.Count;
+        Weapon.UsedWeaponList.RemoveAt(count - 1);
+        string weaponId = Weapon.UsedWeaponList[count - 2];
+        Weapon.UsedWeaponList.RemoveAt(count - 2);
         Weapon.ChangeWeapon(weaponId, false);
         yield break;
     }
@@ -2016,19 +2016,19 @@ public class Weapon : MonoBehaviour
         {
             return;
         }
-        string text = "Effects/RawArts/1001/effects_1001_04";
-        if (text.Length > 0)
+        string commonPath = "Effects/RawArts/1001/effects_1001_04";
+        if (commonPath.Length > 0)
         {
-            GameObject gameObject = Instantiate(Resources.Load(text)) as GameObject;
+            GameObject gameObject = Instantiate(Resources.Load(commonPath)) as GameObject;
             gameObject.transform.SetParent(muscle.transform);
             gameObject.transform.localPosition = Vector3.zero;
         }
-        string str = this.data["HitActorName"];
-        if (str.Length > 0 && str != text)
+        string hitActorName = this.data["HitActorName"];
+        if (hitActorName.Length > 0 && hitActorName != commonPath)
         {
-            GameObject gameObject2 = Instantiate(Resources.Load(str)) as GameObject;
-            gameObject2.transform.SetParent(muscle.transform);
-            gameObject2.transform.localPosition = Vector3.zero;
+            GameObject hitActorEffect = Instantiate(Resources.Load(hitActorName)) as GameObject;
+            hitActorEffect.transform.SetParent(muscle.transform);
+            hitActorEffect.transform.localPosition = Vector3.zero;
         }
     }
 
@@ -2062,10 +2062,10 @@ public class Weapon : MonoBehaviour
     }
     public virtual void ShowHitSceneEffect(Transform parent)
     {
-        string text = this.data.ContainsKey("HitSceneName") ? this.data["HitSceneName"] : "";
-        if (text.Length > 0)
+        string hitSceneName = this.data.ContainsKey("HitSceneName") ? this.data["HitSceneName"] : "";
+        if (hitSceneName.Length > 0)
         {
-            GameObject gameObject = Instantiate(Resources.Load(text)) as GameObject;
+            GameObject gameObject = Instantiate(Resources.Load(hitSceneName)) as GameObject;
             gameObject.transform.SetParent(parent);
             gameObject.transform.localPosition = Vector3.zero;
             if (Weapon.HIT_SCENE_HAS_ATK_IDS.Contains(this.Id))
@@ -2146,7 +2146,7 @@ public class Weapon : MonoBehaviour
             // Flying targets are told apart only by "zombie_fly" in the GameObject name.
             if (target.gameObject.name.IndexOf("zombie_fly") != -1)
             {
-                ((BalloonControl)(object)target).Hurt(this);
+                ((BalloonControl)target).Hurt(this);
             }
             else
             {
@@ -2164,9 +2164,9 @@ public class Weapon : MonoBehaviour
 
         else if (!Weapon.SHOTGUN_IDS.Contains(this.Id))
         {
-            GameObject gameObject2 = Instantiate(Resources.Load("weapons/WeaponHelper/FalseBullet")) as GameObject;
-            Bullet bullet = gameObject2.AddComponent<Bullet>();
-            gameObject2.GetComponent<FalseBulletColliderListen>().FromWeapon = this;
+            GameObject falseBullet = Instantiate(Resources.Load("weapons/WeaponHelper/FalseBullet")) as GameObject;
+            Bullet bullet = falseBullet.AddComponent<Bullet>();
+            falseBullet.GetComponent<FalseBulletColliderListen>().FromWeapon = this;
             float speed = 1f;
             // Guns firing every 0.3 s or faster get slower false bullets (0.3 rather than 1).
             if (this.shootIntervel <= 0.3f)
@@ -2177,12 +2177,11 @@ public class Weapon : MonoBehaviour
         }
         else
         {
-            GameObject gameObject3 = Instantiate(Resources.Load("weapons/WeaponHelper/ShotgunBox")) as GameObject;
-            UnityEngine.Object.Destroy(gameObject3.GetComponent<ShotgunBulletColliderListen>());
-            Bullet bullet2 = gameObject3.AddComponent<Bullet>();
-            ShotgunBulletMoveColliderListen shotgunBulletMoveColliderListen = gameObject3.AddComponent<ShotgunBulletMoveColliderListen>();
-            shotgunBulletMoveColliderListen.FromWeapon = this;
-            bullet2.Init(this.bulletRoot, this, 0.3f, true);
+            GameObject shotgunBox = Instantiate(Resources.Load("weapons/WeaponHelper/ShotgunBox")) as GameObject;
+            UnityEngine.Object.Destroy(shotgunBox.GetComponent<ShotgunBulletColliderListen>());
+            Bullet bullet = shotgunBox.AddComponent<Bullet>();
+            shotgunBox.AddComponent<ShotgunBulletMoveColliderListen>().FromWeapon = this;
+            bullet.Init(this.bulletRoot, this, 0.3f, true);
         }
     }
 

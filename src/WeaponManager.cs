@@ -138,9 +138,9 @@ public class WeaponManager
             {
                 JsonData data = allWeaponsLvData[weaponTypeKey][i];//当前等级的数据
 
-                JsonData data_ = allWeaponsDic[_key];
+                JsonData weaponData = allWeaponsDic[_key];
                 //武器类型为主要武器类型
-                if (data_.ContainsKey("SlotLimit") && (int)data_["SlotLimit"][0] == WeaponCategory.MainWeapons)
+                if (weaponData.ContainsKey("SlotLimit") && (int)weaponData["SlotLimit"][0] == WeaponCategory.MainWeapons)
                 {
                     double _attack = double.Parse(data["Attack"].ToString()) * 90 / 100;
                     _attack = System.Math.Round(_attack, 0);
@@ -282,7 +282,7 @@ public class WeaponManager
 
         for (int i = 0; i < allWeaponsData.Count; ++i)
         {
-            JsonData data = (JsonData)allWeaponsData[i];
+            JsonData data = allWeaponsData[i];
             string weaponId = data["ID"].ToString();
             WeaponSaveData saveData = new WeaponSaveData();
             saveData.ID = data["ID"].ToString();      // "1001"
