@@ -73,8 +73,7 @@ public class CoinPrefabControl : MonoBehaviour
     private bool CoinMoveToPanel()
     {
         Vector3 viewPortPoint = targetCamera.WorldToViewportPoint(transform.position);
-        Vector2 tempV2 = new Vector2(viewPortPoint.x, viewPortPoint.y);
-        Vector2 presentPoint = new Vector2(tempV2.x * Screen.width, tempV2.y * Screen.height);
+        Vector2 presentPoint = new Vector2(viewPortPoint.x * Screen.width, viewPortPoint.y * Screen.height);
 
         // Arrival means at or above the icon's y and with |x| at most 200 px beyond |targetPos.x|.
         if (presentPoint.y >= targetPos.y && Mathf.Abs(presentPoint.x)-Mathf.Abs(targetPos.x) <= 200)
@@ -102,9 +101,9 @@ public class CoinPrefabControl : MonoBehaviour
         }
         transform.position = targetCamera.ScreenToWorldPoint(pos);
         transform.position = new Vector3(transform.position.x, transform.position.y, -12.0f);
-        Vector3 tempVec3;
-        RectTransformUtility.ScreenPointToWorldPointInRectangle(this.gameObject.GetComponent<RectTransform>(), pos, targetCamera, out tempVec3);
-        transform.position = tempVec3;
+        Vector3 worldPos;
+        RectTransformUtility.ScreenPointToWorldPointInRectangle(this.gameObject.GetComponent<RectTransform>(), pos, targetCamera, out worldPos);
+        transform.position = worldPos;
     }
 
     /// <summary>

@@ -66,8 +66,7 @@ public class DiamondPrefabControl : MonoBehaviour
     private bool DiamondMoveToPanel()
     {
         Vector3 viewPortPoint = targetCamera.WorldToViewportPoint(transform.position);
-        Vector2 tempV2 = new Vector2(viewPortPoint.x, viewPortPoint.y);
-        Vector2 presentPoint = new Vector2(tempV2.x * Screen.width, tempV2.y * Screen.height);
+        Vector2 presentPoint = new Vector2(viewPortPoint.x * Screen.width, viewPortPoint.y * Screen.height);
 
         // Arrival means at or above the icon's y and with |x| at most 200 px beyond |targetPos.x|.
         if (presentPoint.y >= targetPos.y && Mathf.Abs(presentPoint.x) - Mathf.Abs(targetPos.x) <= 200)

@@ -39,11 +39,11 @@ public class GroupWeaponList : MonoBehaviour{
         // Each character of datas fills the placeholder with the same index, so every value takes
         // exactly one character. For example, with "{0}/{1}" and datas "25", the result is "2/5".
         for (int i = 0; i < datas.Length; i++){
-            int a = str.IndexOf("{" + i + "}");
-            if (a != -1){
+            int pos = str.IndexOf("{" + i + "}");
+            if (pos != -1){
                 // The cut after the match skips three characters, which is the length of "{i}"
                 // when i is a single digit.
-                str = str.Substring(0, a) + datas[i].ToString() + str.Substring(a + 3);
+                str = str.Substring(0, pos) + datas[i].ToString() + str.Substring(pos + 3);
             }
         }
         return str;
@@ -59,19 +59,19 @@ public class GroupWeaponList : MonoBehaviour{
         CurSelectGunStyle = SlotLimit;
         ArrayList ItemList = new ArrayList();
         string CurSelectGunId ="";
-        if (SlotLimit == 0){
+        if (SlotLimit == WeaponCategory.MainWeapons){
             ItemList = WeaponManager.Instance.MainWeapons;
             CurSelectGunId = GameDataManager.Instance.MainWeaponId.ToString();
             // While a trial is active for this slot, the trial weapon is treated as the current
             // one in place of the saved equipped id.
             if (WeaponManager.Instance.CanTryWeapon&& WeaponManager.Instance.TryWeaponType==SlotLimit) CurSelectGunId = WeaponManager.Instance.TryWeaponId;
         }
-        else if (SlotLimit == 1){
+        else if (SlotLimit == WeaponCategory.Pistols){
             ItemList = WeaponManager.Instance.Pistols;
             CurSelectGunId = GameDataManager.Instance.PistolId.ToString();
             if (WeaponManager.Instance.CanTryWeapon && WeaponManager.Instance.TryWeaponType == SlotLimit) CurSelectGunId = WeaponManager.Instance.TryWeaponId;
         }
-        else if (SlotLimit == 2){
+        else if (SlotLimit == WeaponCategory.SecondaryWeapons){
             ItemList = WeaponManager.Instance.SecondaryWeapons;
             CurSelectGunId = GameDataManager.Instance.SecondaryWeaponId.ToString();
             if (WeaponManager.Instance.CanTryWeapon && WeaponManager.Instance.TryWeaponType == SlotLimit)  CurSelectGunId = WeaponManager.Instance.TryWeaponId;
@@ -119,21 +119,21 @@ public class GroupWeaponList : MonoBehaviour{
                 GradePath = "uiassets/weaponlistpanelnew/icon16";
                 // Grade badges have a separate "_CN" sprite for every language other than 1.
                 // Elsewhere in the class, language 0 selects the CN names and descriptions.
-                GradePath = GameDataManager.Instance.LanguageSelect==1?GradePath:GradePath+"_CN";
+                GradePath = GameDataManager.Instance.LanguageSelect==LanguageType.EN?GradePath:GradePath+"_CN";
                 colorBg = new Color(132f / 255, 213f / 255, 245f / 255);
                 colorOutline = new Color(141f / 255, 254f / 255, 1);
             }
             else if (itemData.ContainsKey("Grade") && itemData["Grade"].ToString().Equals("Epic")){
                 GradeName = LanguageManager.Instance.GetStringForId("1010");
                 GradePath = "uiassets/weaponlistpanelnew/icon05";
-                GradePath = GameDataManager.Instance.LanguageSelect == 1 ? GradePath : GradePath + "_CN";
+                GradePath = GameDataManager.Instance.LanguageSelect == LanguageType.EN ? GradePath : GradePath + "_CN";
                 colorBg = new Color(164f / 255, 108f / 255, 181f / 255);
                 colorOutline = new Color(245f / 255, 217f / 255, 254f / 255);
             }
             else {
                 GradeName = LanguageManager.Instance.GetStringForId("1011");
                 GradePath = "uiassets/weaponlistpanelnew/icon07";
-                GradePath = GameDataManager.Instance.LanguageSelect == 1 ? GradePath : GradePath + "_CN";
+                GradePath = GameDataManager.Instance.LanguageSelect == LanguageType.EN ? GradePath : GradePath + "_CN";
                 colorBg = new Color(64f / 255, 167f / 255, 81f / 255);
                 colorOutline = new Color(110f / 255, 246f / 255, 73f / 255);
             }
@@ -144,7 +144,7 @@ public class GroupWeaponList : MonoBehaviour{
             go.transform.Find("GunInfo/AniGunBg").GetComponent<Image>().color = colorBg;
             go.transform.Find("GunInfo/GunBg/GunOutLine").GetComponent<Image>().color = colorOutline;
 
-            string HasEquippedPath = GameDataManager.Instance.LanguageSelect==1?"uiassets/weaponlistpanelnew/yizhuangbei":"uiassets/weaponlistpanelnew/yizhuangbei_CN";
+            string HasEquippedPath = GameDataManager.Instance.LanguageSelect==LanguageType.EN?"uiassets/weaponlistpanelnew/yizhuangbei":"uiassets/weaponlistpanelnew/yizhuangbei_CN";
             go.transform.Find("ImgEquipped").GetComponent<Image>().sprite = Resources.Load(HasEquippedPath, typeof(Sprite)) as Sprite;
             #endregion
             int Level = int.Parse(itemData["LV"].ToString());
@@ -161,7 +161,7 @@ public class GroupWeaponList : MonoBehaviour{
                 go.transform.Find("ImgTrialNow").gameObject.SetActive(true);
 
                 go.transform.Find("GroupTrial").gameObject.SetActive(true);
-                go.transform.Find("GroupTrial/Name").gameObject.GetComponent<Text>().text = 0 == GameDataManager.Instance.LanguageSelect ? itemData["CNName"].ToString() : itemData["Name"].ToString();
+                go.transform.Find("GroupTrial/Name").gameObject.GetComponent<Text>().text = LanguageType.CN == GameDataManager.Instance.LanguageSelect ? itemData["CNName"].ToString() : itemData["Name"].ToString();
                 go.transform.Find("GroupTrial/Level").gameObject.GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1012") + Level;
                 go.transform.Find("GroupTrial/CanTry").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1014");
                 go.transform.Find("GroupTrial/ImgMaxLevelFreeTrial/Text").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1044");
@@ -173,7 +173,7 @@ public class GroupWeaponList : MonoBehaviour{
             else if (UnLock){
                 go.transform.Find("GroupNoUnlocked").gameObject.SetActive(false);
                 go.transform.Find("GroupOwnedInfo").gameObject.SetActive(true);
-                go.transform.Find("GroupOwnedInfo/Name").gameObject.GetComponent<Text>().text = 0 == GameDataManager.Instance.LanguageSelect ? itemData["CNName"].ToString() : itemData["Name"].ToString();
+                go.transform.Find("GroupOwnedInfo/Name").gameObject.GetComponent<Text>().text = LanguageType.CN == GameDataManager.Instance.LanguageSelect ? itemData["CNName"].ToString() : itemData["Name"].ToString();
                 go.transform.Find("GroupOwnedInfo/Level").gameObject.GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1012") + Level;
                 go.transform.Find("GroupOwnedInfo/HaveText").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1013");
 
@@ -183,7 +183,7 @@ public class GroupWeaponList : MonoBehaviour{
                 // children of the hidden Stars group.
                 go.transform.Find("GunInfo/Stars").gameObject.SetActive(false);
                 if (itemData.ContainsKey("UnlockType")){
-                    go.transform.Find("GroupNoUnlocked/Name").gameObject.GetComponent<Text>().text = 0 == GameDataManager.Instance.LanguageSelect ? itemData["CNName"].ToString() : itemData["Name"].ToString();
+                    go.transform.Find("GroupNoUnlocked/Name").gameObject.GetComponent<Text>().text = LanguageType.CN == GameDataManager.Instance.LanguageSelect ? itemData["CNName"].ToString() : itemData["Name"].ToString();
                     go.transform.Find("GroupNoUnlocked/TobeUnlock/Tip").gameObject.GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1089");
                     go.transform.Find("GroupNoUnlocked/TobeUnlock/MoneyInfo").gameObject.SetActive(false);
                     
@@ -192,7 +192,7 @@ public class GroupWeaponList : MonoBehaviour{
                     string UnlockType = itemData["UnlockType"].ToString();
 
                     if (UnlockType.Equals("LoginReward")){
-                        string desc = 0 == GameDataManager.Instance.LanguageSelect
+                        string desc = LanguageType.CN == GameDataManager.Instance.LanguageSelect
                             ? itemData["UnlockDescCN"].ToString()
                             : itemData["UnlockDesc"].ToString();
                         go.transform.Find("GroupNoUnlocked/TobeUnlock/SignImg").GetComponent<Image>().sprite=Resources.Load("uiassets/weaponlistpanelnew/lock", typeof(Sprite)) as Sprite;
@@ -230,7 +230,7 @@ public class GroupWeaponList : MonoBehaviour{
                                      int.Parse(itemData["Coins"].ToString()) <= GameDataManager.Instance.Coins;
                         }
                     }else if (UnlockType.Equals("ADTimes")){
-                        string desc = 0 == GameDataManager.Instance.LanguageSelect
+                        string desc = LanguageType.CN == GameDataManager.Instance.LanguageSelect
                             ? itemData["UnlockDescCN"].ToString()
                             : itemData["UnlockDesc"].ToString();
                         string times = itemData["UnlockADTimes"].ToString();
@@ -359,17 +359,17 @@ public class GroupWeaponList : MonoBehaviour{
         if (weaponData.ContainsKey("Grade") && weaponData["Grade"].ToString().Equals("Rare")){
             GradeName = LanguageManager.Instance.GetStringForId("1009");
             GradePath = "uiassets/weaponlistpanelnew/icon16";
-            GradePath = GameDataManager.Instance.LanguageSelect==1?GradePath:GradePath+"_CN";
+            GradePath = GameDataManager.Instance.LanguageSelect==LanguageType.EN?GradePath:GradePath+"_CN";
         }
         else if (weaponData.ContainsKey("Grade") && weaponData["Grade"].ToString().Equals("Epic")){
             GradeName = LanguageManager.Instance.GetStringForId("1010");
             GradePath = "uiassets/weaponlistpanelnew/icon05";
-            GradePath = GameDataManager.Instance.LanguageSelect == 1 ? GradePath : GradePath + "_CN";
+            GradePath = GameDataManager.Instance.LanguageSelect == LanguageType.EN ? GradePath : GradePath + "_CN";
         }
         else {
             GradeName = LanguageManager.Instance.GetStringForId("1011");
             GradePath = "uiassets/weaponlistpanelnew/icon07";
-            GradePath = GameDataManager.Instance.LanguageSelect == 1 ? GradePath : GradePath + "_CN";
+            GradePath = GameDataManager.Instance.LanguageSelect == LanguageType.EN ? GradePath : GradePath + "_CN";
         }
         trans.Find("ImgBG").gameObject.SetActive(true);
         trans.Find("GunInfo").gameObject.SetActive(true);
@@ -392,7 +392,7 @@ public class GroupWeaponList : MonoBehaviour{
         if (id.Equals(WeaponManager.Instance.TryWeaponId)) {
             trans.Find("ImgTrialNow").gameObject.SetActive(true);
             trans.Find("GroupTrial").gameObject.SetActive(true);
-            trans.Find("GroupTrial/Name").gameObject.GetComponent<Text>().text = 0 == GameDataManager.Instance.LanguageSelect ? weaponData["CNName"].ToString() : weaponData["Name"].ToString();
+            trans.Find("GroupTrial/Name").gameObject.GetComponent<Text>().text = LanguageType.CN == GameDataManager.Instance.LanguageSelect ? weaponData["CNName"].ToString() : weaponData["Name"].ToString();
             trans.Find("GroupTrial/Level").gameObject.GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1012") + Level;
             trans.Find("GroupTrial/CanTry").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1014");
             trans.Find("GroupTrial/ImgMaxLevelFreeTrial/Text").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1044");
@@ -406,7 +406,7 @@ public class GroupWeaponList : MonoBehaviour{
         else if (UnLock){
             trans.Find("GroupNoUnlocked").gameObject.SetActive(false);
             trans.Find("GroupOwnedInfo").gameObject.SetActive(true);
-            trans.Find("GroupOwnedInfo/Name").gameObject.GetComponent<Text>().text = 0 == GameDataManager.Instance.LanguageSelect ? weaponData["CNName"].ToString() : weaponData["Name"].ToString();
+            trans.Find("GroupOwnedInfo/Name").gameObject.GetComponent<Text>().text = LanguageType.CN == GameDataManager.Instance.LanguageSelect ? weaponData["CNName"].ToString() : weaponData["Name"].ToString();
             trans.Find("GroupOwnedInfo/Level").gameObject.GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1012") + Level;
             trans.Find("GroupOwnedInfo/HaveText").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1013");
 
@@ -414,14 +414,14 @@ public class GroupWeaponList : MonoBehaviour{
         else{
             trans.Find("GunInfo/Stars").gameObject.SetActive(false);
             if (weaponData.ContainsKey("UnlockType")){
-                trans.Find("GroupNoUnlocked/Name").gameObject.GetComponent<Text>().text = 0 == GameDataManager.Instance.LanguageSelect ? weaponData["CNName"].ToString() : weaponData["Name"].ToString();
+                trans.Find("GroupNoUnlocked/Name").gameObject.GetComponent<Text>().text = LanguageType.CN == GameDataManager.Instance.LanguageSelect ? weaponData["CNName"].ToString() : weaponData["Name"].ToString();
                 trans.Find("GroupNoUnlocked/TobeUnlock/Tip").gameObject.GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1089");
                 trans.Find("GroupNoUnlocked/TobeUnlock/MoneyInfo").gameObject.SetActive(false);
-                trans.Find("GroupNoUnlocked/TobeUnlock/Name").gameObject.GetComponent<Text>().text = 0 == GameDataManager.Instance.LanguageSelect ? weaponData["CNName"].ToString() : weaponData["Name"].ToString();
+                trans.Find("GroupNoUnlocked/TobeUnlock/Name").gameObject.GetComponent<Text>().text = LanguageType.CN == GameDataManager.Instance.LanguageSelect ? weaponData["CNName"].ToString() : weaponData["Name"].ToString();
 
                 string UnlockType = weaponData["UnlockType"].ToString();
                 if (UnlockType.Equals("LoginReward")){
-                    string desc = 0 == GameDataManager.Instance.LanguageSelect
+                    string desc = LanguageType.CN == GameDataManager.Instance.LanguageSelect
                         ? weaponData["UnlockDescCN"].ToString()
                         : weaponData["UnlockDesc"].ToString();
                     trans.Find("GroupNoUnlocked/TobeUnlock/SignImg").GetComponent<Image>().sprite=Resources.Load("uiassets/weaponlistpanelnew/lock", typeof(Sprite)) as Sprite;
@@ -453,7 +453,7 @@ public class GroupWeaponList : MonoBehaviour{
                                  int.Parse(weaponData["Coins"].ToString()) <= GameDataManager.Instance.Coins;
                     }
                 }else if (UnlockType.Equals("ADTimes")){
-                    string desc = 0 == GameDataManager.Instance.LanguageSelect
+                    string desc = LanguageType.CN == GameDataManager.Instance.LanguageSelect
                         ? weaponData["UnlockDescCN"].ToString()
                         : weaponData["UnlockDesc"].ToString();
                     string times = weaponData["UnlockADTimes"].ToString();
@@ -481,11 +481,11 @@ public class GroupWeaponList : MonoBehaviour{
                 rect.content.GetChild(i).Find("ImgEquipped").gameObject.SetActive(false);
                 rect.content.GetChild(i).Find("GunInfo/AniGunBg").GetComponent<Animation>().Stop();
             }
-            if (CurSelectGunStyle == 0){
+            if (CurSelectGunStyle == WeaponCategory.MainWeapons){
                 GameDataManager.Instance.MainWeaponId = CurSelectGunId;
-            }else if(CurSelectGunStyle == 1){
+            }else if(CurSelectGunStyle == WeaponCategory.Pistols){
                 GameDataManager.Instance.PistolId = CurSelectGunId;
-            }else if(CurSelectGunStyle == 2){
+            }else if(CurSelectGunStyle == WeaponCategory.SecondaryWeapons){
                 GameDataManager.Instance.SecondaryWeaponId = CurSelectGunId;
             }
             trans.Find("ImgUsed").gameObject.SetActive(true);
@@ -518,18 +518,18 @@ public class GroupWeaponList : MonoBehaviour{
         Color colorOutline;
         if (weaponData.ContainsKey("Grade") && weaponData["Grade"].Equals("Rare")){
             gradePath = "uiassets/weaponlistpanelnew/icon16";
-            gradePath = GameDataManager.Instance.LanguageSelect==1?gradePath:gradePath+"_CN";
+            gradePath = GameDataManager.Instance.LanguageSelect==LanguageType.EN?gradePath:gradePath+"_CN";
             colorBg = new Color(132f / 255, 213f / 255, 245f / 255);
             colorOutline = new Color(141f / 255, 254f / 255, 1);
 
         }else if (weaponData.ContainsKey("Grade") && weaponData["Grade"].Equals("Epic")){
             gradePath = "uiassets/weaponlistpanelnew/icon05";
-            gradePath = GameDataManager.Instance.LanguageSelect == 1 ? gradePath : gradePath + "_CN";
+            gradePath = GameDataManager.Instance.LanguageSelect == LanguageType.EN ? gradePath : gradePath + "_CN";
             colorBg = new Color(164f / 255, 108f / 255, 181f / 255);
             colorOutline = new Color(245f / 255, 217f / 255, 254f / 255);
         }else{
             gradePath = "uiassets/weaponlistpanelnew/icon07";
-            gradePath = GameDataManager.Instance.LanguageSelect == 1 ? gradePath : gradePath + "_CN";
+            gradePath = GameDataManager.Instance.LanguageSelect == LanguageType.EN ? gradePath : gradePath + "_CN";
             colorBg = new Color(64f / 255, 167f / 255, 81f / 255);
             colorOutline = new Color(110f / 255, 246f / 255, 73f / 255);
         }
@@ -541,13 +541,13 @@ public class GroupWeaponList : MonoBehaviour{
         trans.Find("BtnUnlock/TextUnlock").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1045");
         trans.Find("BtnUnlockNow/TextUpgradeMoney").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1046");
         trans.Find("GroupCantUnlock/TextUnlock").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1039");
-        string startUpImgPath = GameDataManager.Instance.LanguageSelect==0?"uiassets/weaponinfopanelnew/icon03":"uiassets/weaponinfopanelnew/icon04";
+        string startUpImgPath = GameDataManager.Instance.LanguageSelect==LanguageType.CN?"uiassets/weaponinfopanelnew/icon03":"uiassets/weaponinfopanelnew/icon04";
         trans.Find("BtnStarUp/GroupMoney/ImgStarUp").GetComponent<Image>().sprite = Resources.Load(startUpImgPath, typeof(Sprite)) as Sprite;
 
         trans.Find("ImgIconOutLine").GetComponent<Image>().sprite = Resources.Load(outlineIconPath, typeof(Sprite)) as Sprite;
         trans.Find("ImgIcon").GetComponent<Image>().sprite = Resources.Load(iconPath, typeof(Sprite)) as Sprite;
         trans.Find("ImgGrade").GetComponent<Image>().sprite = Resources.Load(gradePath, typeof(Sprite)) as Sprite;
-        trans.Find("TextName").GetComponent<Text>().text = 0== GameDataManager.Instance.LanguageSelect?weaponData["CNName"].ToString():weaponData["Name"].ToString();
+        trans.Find("TextName").GetComponent<Text>().text = LanguageType.CN== GameDataManager.Instance.LanguageSelect?weaponData["CNName"].ToString():weaponData["Name"].ToString();
         trans.Find("ImgIconBG").GetComponent<Image>().color = colorBg;
         trans.Find("ImgIconOutLine").GetComponent<Image>().color = colorOutline;
         
@@ -602,8 +602,7 @@ public class GroupWeaponList : MonoBehaviour{
                 percent = 1f - (float.Parse(starUpPercent.ToString())/10f);
             }else if (Level > 0){
                 starUpPercent = 5 - Level;
-                float num = float.Parse(starUpPercent.ToString())/5f;
-                percent = 1f - num;
+                percent = 1f - (float.Parse(starUpPercent.ToString())/5f);
             }
         }
 
@@ -619,7 +618,7 @@ public class GroupWeaponList : MonoBehaviour{
         // When no levels are left (levels 5, 15, 30 and 60, or 0 outside the bands), the plain
         // star-up text replaces the "{0} levels" text.
         trans.Find("ImgStarProgressBG/TextLevelStarUp").GetComponent<Text>().text = starUpPercent==0?textstr:eqStr ;
-        string keyDesc = 0== GameDataManager.Instance.LanguageSelect?"CNDesc":"Desc";
+        string keyDesc = LanguageType.CN== GameDataManager.Instance.LanguageSelect?"CNDesc":"Desc";
         trans.Find("TextDesc").GetComponent<Text>().text = weaponData.ContainsKey(keyDesc)?weaponData[keyDesc].ToString():"";
         
         var curData = weaponLvData[Level.ToString()];
@@ -643,11 +642,11 @@ public class GroupWeaponList : MonoBehaviour{
             int nextCurValue = Level >= 100?0:int.Parse(weaponLvData[(Level+1).ToString()]["Attack"].ToString())-curValue;
             string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+nextCurValue+"</color>";
 
-            float fValue1 = float.Parse(curData["Attack"].ToString());
+            float curLevelValue = float.Parse(curData["Attack"].ToString());
             // Every attribute bar uses the level-100 row as its full length. A level-100 value of
             // 0 would make the fill NaN or infinite.
-            float fValue2 = float.Parse(weaponLvData[100.ToString()]["Attack"].ToString());
-            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = fValue1/fValue2;
+            float maxLevelValue = float.Parse(weaponLvData[100.ToString()]["Attack"].ToString());
+            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = curLevelValue/maxLevelValue;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrNumber").GetComponent<Text>().text = nextStr;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrName").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1019");
 
@@ -659,8 +658,8 @@ public class GroupWeaponList : MonoBehaviour{
             trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().sprite=Resources.Load("uiassets/weaponlistpanelnew/icon13_01", typeof(Sprite)) as Sprite;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG").GetComponent<Image>().sprite=Resources.Load("uiassets/weaponlistpanelnew/icon13", typeof(Sprite)) as Sprite;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgAttrBG/ImgIcon").GetComponent<Image>().sprite=Resources.Load("uiassets/weaponlistpanelnew/Attr_Reload", typeof(Sprite)) as Sprite;
-            float fValue1 = float.Parse(weaponData["ReloadDuration"].ToString());
-            float fValue2 = float.Parse(curData["Reload"].ToString());
+            float reloadDuration = float.Parse(weaponData["ReloadDuration"].ToString());
+            float reloadValue = float.Parse(curData["Reload"].ToString());
             // Reload is shown as the weapon's base ReloadDuration divided by the level's Reload
             // value, times 100. This turns a shorter reload into a larger number. For example, a
             // base of 2 over 1.6 gives 125.
@@ -672,20 +671,20 @@ public class GroupWeaponList : MonoBehaviour{
 
             // Truncating to an int and then dividing by 100 keeps two decimals. For example, 125.7
             // becomes 1.25.
-            float fValue1f = ((int)curData1)/100f;
-            float fValue2f = (Level < 100 ? ((int) nextData)/100f : fValue1f);
+            float curReload = ((int)curData1)/100f;
+            float nextReload = (Level < 100 ? ((int) nextData)/100f : curReload);
 
-            float aa = fValue2f * 100;
-            float bb = fValue1f * 100;
+            float nextScaled = nextReload * 100;
+            float curScaled = curReload * 100;
 
-            int value1 = (int) (aa);
-            int value2 = (int) (bb);
+            int nextHundredths = (int) (nextScaled);
+            int curHundredths = (int) (curScaled);
             // The gain is the difference of the two truncated values, so it is 0 at level 100,
             // where both sides are equal.
-            float cc = (value1 - value2);
-            cc = cc / 100f;
-            int fulLevel = (int) (fValue2f * 100 - fValue1f * 100)/100;
-            string fulLevelStr = "<color=#4f682a>("+ fValue1f + ")</color> <color=#d0301b>"+cc+"</color>";
+            float gain = (nextHundredths - curHundredths);
+            gain = gain / 100f;
+            int fulLevel = (int) (nextReload * 100 - curReload * 100)/100;
+            string fulLevelStr = "<color=#4f682a>("+ curReload + ")</color> <color=#d0301b>"+gain+"</color>";
             // The fill is scaled between the level-1 value (empty) and the level-100 value (full),
             // and then inverted. If both rows held the same Reload, the range would be zero.
             trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = 1- (curData1-max)/(min-max);
@@ -708,13 +707,12 @@ public class GroupWeaponList : MonoBehaviour{
             // Probabilities are stored as fractions. The gain is scaled to a percentage and
             // rounded to one decimal. For example, 0.12 to 0.135 shows "+1.5%".
             double value = System.Math.Round((nextCurValue - curValue) * 100, 1, MidpointRounding.AwayFromZero);
-            var value1 = value;
-            string per = Level < 100 ? value1+"%":"0";
+            string per = Level < 100 ? value+"%":"0";
             string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+per+"</color>";
             
-            float fValue1 = float.Parse(curData["BulletBuffProb"].ToString());
-            float fValue2 = float.Parse(weaponLvData[100.ToString()]["BulletBuffProb"].ToString());
-            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = fValue1/fValue2;
+            float curLevelValue = float.Parse(curData["BulletBuffProb"].ToString());
+            float maxLevelValue = float.Parse(weaponLvData[100.ToString()]["BulletBuffProb"].ToString());
+            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = curLevelValue/maxLevelValue;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrNumber").GetComponent<Text>().text = nextStr;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrName").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1021");
 
@@ -731,9 +729,9 @@ public class GroupWeaponList : MonoBehaviour{
             int nextCurValue = Level >= 100?0:int.Parse(weaponLvData[(Level+1).ToString()]["BulletCount"].ToString())-curValue;
             string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+nextCurValue+"</color>";
             
-            float fValue1 = float.Parse(curData["BulletCount"].ToString());
-            float fValue2 = float.Parse(weaponLvData[100.ToString()]["BulletCount"].ToString());
-            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = fValue1/fValue2;
+            float curLevelValue = float.Parse(curData["BulletCount"].ToString());
+            float maxLevelValue = float.Parse(weaponLvData[100.ToString()]["BulletCount"].ToString());
+            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = curLevelValue/maxLevelValue;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrNumber").GetComponent<Text>().text = nextStr;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrName").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1022");
 
@@ -753,9 +751,9 @@ public class GroupWeaponList : MonoBehaviour{
             string number = Level < 100 ? nextCurValue.ToString():"0";
             string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+number+"</color>";
             
-            float fValue1 = float.Parse(curData["BulletScale"].ToString());
-            float fValue2 = float.Parse(weaponLvData[100.ToString()]["BulletScale"].ToString());
-            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = fValue1/fValue2;
+            float curLevelValue = float.Parse(curData["BulletScale"].ToString());
+            float maxLevelValue = float.Parse(weaponLvData[100.ToString()]["BulletScale"].ToString());
+            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = curLevelValue/maxLevelValue;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrNumber").GetComponent<Text>().text = nextStr;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrName").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1023");
 
@@ -771,13 +769,13 @@ public class GroupWeaponList : MonoBehaviour{
             double curValue = double.Parse(curData["BulletTraceProb"].ToString());
 
             double nextCurValue = Level >= 100?curValue:double.Parse(weaponLvData[(Level+1).ToString()]["BulletTraceProb"].ToString());
-            double num1 = System.Math.Round((nextCurValue - curValue) * 100, 1, MidpointRounding.AwayFromZero);
-            string perSign = Level < 100 ? num1+"%":"0";
+            double gainPercent = System.Math.Round((nextCurValue - curValue) * 100, 1, MidpointRounding.AwayFromZero);
+            string perSign = Level < 100 ? gainPercent+"%":"0";
             string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+perSign+"</color>";
             
-            float fValue1 = float.Parse(curData["BulletTraceProb"].ToString());
-            float fValue2 = float.Parse(weaponLvData[100.ToString()]["BulletTraceProb"].ToString());
-            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = fValue1/fValue2;
+            float curLevelValue = float.Parse(curData["BulletTraceProb"].ToString());
+            float maxLevelValue = float.Parse(weaponLvData[100.ToString()]["BulletTraceProb"].ToString());
+            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = curLevelValue/maxLevelValue;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrNumber").GetComponent<Text>().text = nextStr;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrName").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1024");
 
@@ -795,9 +793,9 @@ public class GroupWeaponList : MonoBehaviour{
             int nextCurValue = Level >= 100?0:int.Parse(weaponLvData[(Level+1).ToString()]["BulletTraceMaxTimes"].ToString())-curValue;
             string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+nextCurValue+"</color>";
             
-            float fValue1 = float.Parse(curData["BulletTraceMaxTimes"].ToString());
-            float fValue2 = float.Parse(weaponLvData[100.ToString()]["BulletTraceMaxTimes"].ToString());
-            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = fValue1/fValue2;
+            float curLevelValue = float.Parse(curData["BulletTraceMaxTimes"].ToString());
+            float maxLevelValue = float.Parse(weaponLvData[100.ToString()]["BulletTraceMaxTimes"].ToString());
+            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = curLevelValue/maxLevelValue;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrNumber").GetComponent<Text>().text = nextStr;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrName").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1025");
 
@@ -815,9 +813,9 @@ public class GroupWeaponList : MonoBehaviour{
             int nextCurValue = Level >= 100?0:int.Parse(weaponLvData[(Level+1).ToString()]["PenetrateCount"].ToString())-curValue;
             string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+nextCurValue+"</color>";
 
-            float fValue1 = float.Parse(curData["PenetrateCount"].ToString());
-            float fValue2 = float.Parse(weaponLvData[100.ToString()]["PenetrateCount"].ToString());
-            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = fValue1/fValue2;
+            float curLevelValue = float.Parse(curData["PenetrateCount"].ToString());
+            float maxLevelValue = float.Parse(weaponLvData[100.ToString()]["PenetrateCount"].ToString());
+            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = curLevelValue/maxLevelValue;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrNumber").GetComponent<Text>().text = nextStr;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrName").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1026");
 
@@ -832,12 +830,12 @@ public class GroupWeaponList : MonoBehaviour{
 
             int curValue = int.Parse(curData["PenetrateRadius"].ToString());
 
-            string num2 =(Level >= 100)?"0": (int.Parse(weaponLvData[(Level+1).ToString()]["PenetrateRadius"].ToString()) - curValue).ToString();
-            string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+num2+"</color>";
+            string gainStr =(Level >= 100)?"0": (int.Parse(weaponLvData[(Level+1).ToString()]["PenetrateRadius"].ToString()) - curValue).ToString();
+            string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+gainStr+"</color>";
             
-            float fValue1 = float.Parse(curData["PenetrateRadius"].ToString());
-            float fValue2 = float.Parse(weaponLvData[100.ToString()]["PenetrateRadius"].ToString());
-            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = fValue1/fValue2;
+            float curLevelValue = float.Parse(curData["PenetrateRadius"].ToString());
+            float maxLevelValue = float.Parse(weaponLvData[100.ToString()]["PenetrateRadius"].ToString());
+            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = curLevelValue/maxLevelValue;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrNumber").GetComponent<Text>().text = nextStr;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrName").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1027");
 
@@ -853,13 +851,13 @@ public class GroupWeaponList : MonoBehaviour{
             double curValue = double.Parse(curData["AdsorptionStrength"].ToString());
 
             double nextCurValue = Level >= 100?curValue:double.Parse(weaponLvData[(Level+1).ToString()]["AdsorptionStrength"].ToString());
-            double num1 = System.Math.Round((nextCurValue - curValue) * 100, 1, MidpointRounding.AwayFromZero);
-            string perSign = Level < 100 ? num1+"%":"0";
+            double gainPercent = System.Math.Round((nextCurValue - curValue) * 100, 1, MidpointRounding.AwayFromZero);
+            string perSign = Level < 100 ? gainPercent+"%":"0";
             string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+perSign+"</color>";
             
-            float fValue1 = float.Parse(curData["AdsorptionStrength"].ToString());
-            float fValue2 = float.Parse(weaponLvData[100.ToString()]["AdsorptionStrength"].ToString());
-            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = fValue1/fValue2;
+            float curLevelValue = float.Parse(curData["AdsorptionStrength"].ToString());
+            float maxLevelValue = float.Parse(weaponLvData[100.ToString()]["AdsorptionStrength"].ToString());
+            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = curLevelValue/maxLevelValue;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrNumber").GetComponent<Text>().text = nextStr;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrName").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1028");
 
@@ -875,13 +873,13 @@ public class GroupWeaponList : MonoBehaviour{
             double curValue = double.Parse(curData["AdsorptionRadius"].ToString());
 
             double nextCurValue = System.Math.Round((Level >= 100 ? curValue : double.Parse(weaponLvData[(Level + 1).ToString()]["AdsorptionRadius"].ToString()))-curValue,1,MidpointRounding.AwayFromZero);
-            string num2 = Level < 100 ? nextCurValue.ToString():"0";
+            string gainStr = Level < 100 ? nextCurValue.ToString():"0";
 
-            string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+num2+"</color>";
+            string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+gainStr+"</color>";
             
-            float fValue1 = float.Parse(curData["AdsorptionRadius"].ToString());
-            float fValue2 = float.Parse(weaponLvData[100.ToString()]["AdsorptionRadius"].ToString());
-            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = fValue1/fValue2;
+            float curLevelValue = float.Parse(curData["AdsorptionRadius"].ToString());
+            float maxLevelValue = float.Parse(weaponLvData[100.ToString()]["AdsorptionRadius"].ToString());
+            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = curLevelValue/maxLevelValue;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrNumber").GetComponent<Text>().text = nextStr;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrName").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1029");
 
@@ -897,13 +895,13 @@ public class GroupWeaponList : MonoBehaviour{
             double curValue = double.Parse(curData["AdsorptionDuration"].ToString());
 
             double nextCurValue = System.Math.Round((Level >= 100 ? curValue : double.Parse(weaponLvData[(Level + 1).ToString()]["AdsorptionDuration"].ToString()))-curValue,1,MidpointRounding.AwayFromZero);
-            string num2 = Level < 100 ? nextCurValue.ToString():"0";
+            string gainStr = Level < 100 ? nextCurValue.ToString():"0";
 
-            string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+num2+"</color>";
+            string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+gainStr+"</color>";
             
-            float fValue1 = float.Parse(curData["AdsorptionDuration"].ToString());
-            float fValue2 = float.Parse(weaponLvData[100.ToString()]["AdsorptionDuration"].ToString());
-            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = fValue1/fValue2;
+            float curLevelValue = float.Parse(curData["AdsorptionDuration"].ToString());
+            float maxLevelValue = float.Parse(weaponLvData[100.ToString()]["AdsorptionDuration"].ToString());
+            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = curLevelValue/maxLevelValue;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrNumber").GetComponent<Text>().text = nextStr;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrName").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1030");
 
@@ -919,15 +917,15 @@ public class GroupWeaponList : MonoBehaviour{
             double curValue = double.Parse(curData["BulletBuffProb"].ToString());
 
             double nextCurValue = Level >= 100?curValue:double.Parse(weaponLvData[(Level+1).ToString()]["BulletBuffProb"].ToString());
-            double num1 = System.Math.Round((nextCurValue - curValue) * 100, 1, MidpointRounding.AwayFromZero);
-            string num2 = Level < 100 ? num1+"%":"0";
+            double gainPercent = System.Math.Round((nextCurValue - curValue) * 100, 1, MidpointRounding.AwayFromZero);
+            string gainStr = Level < 100 ? gainPercent+"%":"0";
 
 
-            string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+num2+"</color>";
+            string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+gainStr+"</color>";
             
-            float fValue1 = float.Parse(curData["BulletBuffProb"].ToString());
-            float fValue2 = float.Parse(weaponLvData[100.ToString()]["BulletBuffProb"].ToString());
-            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = fValue1/fValue2;
+            float curLevelValue = float.Parse(curData["BulletBuffProb"].ToString());
+            float maxLevelValue = float.Parse(weaponLvData[100.ToString()]["BulletBuffProb"].ToString());
+            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = curLevelValue/maxLevelValue;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrNumber").GetComponent<Text>().text = nextStr;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrName").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1031");
 
@@ -943,15 +941,15 @@ public class GroupWeaponList : MonoBehaviour{
             double curValue = double.Parse(curData["PlasmaProb"].ToString());
 
             double nextCurValue = Level >= 100?curValue:double.Parse(weaponLvData[(Level+1).ToString()]["PlasmaProb"].ToString());
-            double num1 = System.Math.Round((nextCurValue - curValue) * 100, 1, MidpointRounding.AwayFromZero);
-            string num2 = Level < 100 ? num1+"%":"0";
+            double gainPercent = System.Math.Round((nextCurValue - curValue) * 100, 1, MidpointRounding.AwayFromZero);
+            string gainStr = Level < 100 ? gainPercent+"%":"0";
 
 
-            string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+num2+"</color>";
+            string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+gainStr+"</color>";
             
-            float fValue1 = float.Parse(curData["PlasmaProb"].ToString());
-            float fValue2 = float.Parse(weaponLvData[100.ToString()]["PlasmaProb"].ToString());
-            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = fValue1/fValue2;
+            float curLevelValue = float.Parse(curData["PlasmaProb"].ToString());
+            float maxLevelValue = float.Parse(weaponLvData[100.ToString()]["PlasmaProb"].ToString());
+            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = curLevelValue/maxLevelValue;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrNumber").GetComponent<Text>().text = nextStr;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrName").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1032");
 
@@ -969,15 +967,15 @@ public class GroupWeaponList : MonoBehaviour{
             // At level 100 this holds the current value rather than a gain, but the text below
             // shows "0" for that case.
             double nextCurValue = Level >= 100?curValue:double.Parse(weaponLvData[(Level+1).ToString()]["PlasmaRadius"].ToString())-curValue;
-            double num = System.Math.Round(nextCurValue, 1, MidpointRounding.AwayFromZero);
+            double gain = System.Math.Round(nextCurValue, 1, MidpointRounding.AwayFromZero);
 
-            string num2 = Level < 100 ? num.ToString():"0";
+            string gainStr = Level < 100 ? gain.ToString():"0";
 
-            string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+num2+"</color>";
+            string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+gainStr+"</color>";
             
-            float fValue1 = float.Parse(curData["PlasmaRadius"].ToString());
-            float fValue2 = float.Parse(weaponLvData[100.ToString()]["PlasmaRadius"].ToString());
-            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = fValue1/fValue2;
+            float curLevelValue = float.Parse(curData["PlasmaRadius"].ToString());
+            float maxLevelValue = float.Parse(weaponLvData[100.ToString()]["PlasmaRadius"].ToString());
+            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = curLevelValue/maxLevelValue;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrNumber").GetComponent<Text>().text = nextStr;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrName").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1033");
 
@@ -993,15 +991,15 @@ public class GroupWeaponList : MonoBehaviour{
             double curValue = double.Parse(curData["BulletExplodeProb"].ToString());
 
             double nextCurValue = Level >= 100?curValue:double.Parse(weaponLvData[(Level+1).ToString()]["BulletExplodeProb"].ToString());
-            double num1 = System.Math.Round((nextCurValue - curValue) * 100, 1, MidpointRounding.AwayFromZero);
-            string num2 = Level < 100 ? num1+"%":"0";
+            double gainPercent = System.Math.Round((nextCurValue - curValue) * 100, 1, MidpointRounding.AwayFromZero);
+            string gainStr = Level < 100 ? gainPercent+"%":"0";
              
 
-            string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+num2+"</color>";
+            string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+gainStr+"</color>";
             
-            float fValue1 = float.Parse(curData["BulletExplodeProb"].ToString());
-            float fValue2 = float.Parse(weaponLvData[100.ToString()]["BulletExplodeProb"].ToString());
-            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = fValue1/fValue2;
+            float curLevelValue = float.Parse(curData["BulletExplodeProb"].ToString());
+            float maxLevelValue = float.Parse(weaponLvData[100.ToString()]["BulletExplodeProb"].ToString());
+            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = curLevelValue/maxLevelValue;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrNumber").GetComponent<Text>().text = nextStr;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrName").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1034");
 
@@ -1018,13 +1016,13 @@ public class GroupWeaponList : MonoBehaviour{
             // At level 100 this holds the current value rather than a gain, but the rounding below
             // uses 0 instead.
             double nextCurValue = Level >= 100?curValue:double.Parse(weaponLvData[(Level+1).ToString()]["BulletExplodeRadius"].ToString())-curValue;
-            double num2 =System.Math.Round(Level < 100 ? nextCurValue : 0, 1, MidpointRounding.AwayFromZero);
+            double gain =System.Math.Round(Level < 100 ? nextCurValue : 0, 1, MidpointRounding.AwayFromZero);
 
-            string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+num2+"</color>";
+            string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+gain+"</color>";
             
-            float fValue1 = float.Parse(curData["BulletExplodeRadius"].ToString());
-            float fValue2 = float.Parse(weaponLvData[100.ToString()]["BulletExplodeRadius"].ToString());
-            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = fValue1/fValue2;
+            float curLevelValue = float.Parse(curData["BulletExplodeRadius"].ToString());
+            float maxLevelValue = float.Parse(weaponLvData[100.ToString()]["BulletExplodeRadius"].ToString());
+            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = curLevelValue/maxLevelValue;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrNumber").GetComponent<Text>().text = nextStr;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrName").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1035");
 
@@ -1042,9 +1040,9 @@ public class GroupWeaponList : MonoBehaviour{
             int nextCurValue = Level >= 100?0:int.Parse(weaponLvData[(Level+1).ToString()]["LaserCount"].ToString())-curValue;
             string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+nextCurValue+"</color>";
             
-            float fValue1 = float.Parse(curData["LaserCount"].ToString());
-            float fValue2 = float.Parse(weaponLvData[100.ToString()]["LaserCount"].ToString());
-            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = fValue1/fValue2;
+            float curLevelValue = float.Parse(curData["LaserCount"].ToString());
+            float maxLevelValue = float.Parse(weaponLvData[100.ToString()]["LaserCount"].ToString());
+            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = curLevelValue/maxLevelValue;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrNumber").GetComponent<Text>().text = nextStr;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrName").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1036");
 
@@ -1060,14 +1058,14 @@ public class GroupWeaponList : MonoBehaviour{
             double curValue = double.Parse(curData["LaserRadius"].ToString());
 
             double nextCurValue = Level >= 100?curValue:double.Parse(weaponLvData[(Level+1).ToString()]["LaserRadius"].ToString());
-            double num1 = System.Math.Round((nextCurValue - curValue) * 100,1,MidpointRounding.AwayFromZero);
-            string num2 = Level < 100 ? num1+"%":"0";
+            double gainPercent = System.Math.Round((nextCurValue - curValue) * 100,1,MidpointRounding.AwayFromZero);
+            string gainStr = Level < 100 ? gainPercent+"%":"0";
 
-            string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+num2+"</color>";
+            string nextStr="<color=#4f682a>("+ curValue + ")</color> <color=#d0301b>+"+gainStr+"</color>";
             
-            float fValue1 = float.Parse(curData["LaserRadius"].ToString());
-            float fValue2 = float.Parse(weaponLvData[100.ToString()]["LaserRadius"].ToString());
-            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = fValue1/fValue2;
+            float curLevelValue = float.Parse(curData["LaserRadius"].ToString());
+            float maxLevelValue = float.Parse(weaponLvData[100.ToString()]["LaserRadius"].ToString());
+            trans.Find("GroupAttrs").GetChild(curAttr).Find("ImgProgressBG/ImgProgressFG").GetComponent<Image>().fillAmount = curLevelValue/maxLevelValue;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrNumber").GetComponent<Text>().text = nextStr;
             trans.Find("GroupAttrs").GetChild(curAttr).Find("TextAttrName").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1037");
 
@@ -1147,7 +1145,7 @@ public class GroupWeaponList : MonoBehaviour{
             if (weaponData.ContainsKey("UnlockType")){
                 string UnlockType = weaponData["UnlockType"].ToString();
                 if (UnlockType.Equals("LoginReward")){
-                    string desc = 0 == GameDataManager.Instance.LanguageSelect
+                    string desc = LanguageType.CN == GameDataManager.Instance.LanguageSelect
                         ? weaponData["UnlockDescCN"].ToString()
                         : weaponData["UnlockDesc"].ToString();
                     trans.Find("GroupCantUnlock").gameObject.SetActive(true); 
@@ -1297,11 +1295,11 @@ public class GroupWeaponList : MonoBehaviour{
             return;
         }
         else if (WeaponManager.Instance.allWeaponsDic[weaponId]["Unlock"].ToString().Equals("true")){
-            if (CurSelectGunStyle == 0){
+            if (CurSelectGunStyle == WeaponCategory.MainWeapons){
                 GameDataManager.Instance.MainWeaponId = weaponId;
-            }else if(CurSelectGunStyle == 1){
+            }else if(CurSelectGunStyle == WeaponCategory.Pistols){
                 GameDataManager.Instance.PistolId = weaponId;
-            }else if(CurSelectGunStyle == 2){
+            }else if(CurSelectGunStyle == WeaponCategory.SecondaryWeapons){
                 GameDataManager.Instance.SecondaryWeaponId = weaponId;
             }
             foreach (Transform child in rt){

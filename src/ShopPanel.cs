@@ -38,7 +38,7 @@ public class ShopPanel : MonoBehaviour
 
     public void InitScrollView()
     {
-        var arr = WeaponManager.Instance.SpecialWeapons;
+        var specialWeapons = WeaponManager.Instance.SpecialWeapons;
         // Old item rows are destroyed first so that calling InitScrollView again does not
         // duplicate the list; Destroy takes effect at frame end, so indexing by i still works.
         for (int i = 0; i < rect.content.childCount; i++)
@@ -48,28 +48,28 @@ public class ShopPanel : MonoBehaviour
         transform.Find("ImgBG/GroupDesc/BtnBuy/Text").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1047");
         transform.Find("ImgBG/GroupDesc/TextWarningTip").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1048");
         transform.Find("ImgBG/GroupDesc/TextMaxTip").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1049");
-        for (int i = 0; i < arr.Count; i++)
+        for (int i = 0; i < specialWeapons.Count; i++)
         {
-            GameObject obj1 = Instantiate(Item);
-            JsonData weapon = (JsonData)arr[i];
+            GameObject row = Instantiate(Item);
+            JsonData weapon = (JsonData)specialWeapons[i];
             var id = weapon["ID"].ToString();
-            obj1.SetActive(true);
-            obj1.transform.parent = rect.content.transform;
-            obj1.transform.localScale = new Vector3(1, 1, 1);
+            row.SetActive(true);
+            row.transform.parent = rect.content.transform;
+            row.transform.localScale = new Vector3(1, 1, 1);
             var picPath = "uiassets/weapons/" + weapon["ID"];
-            obj1.transform.Find("Gun").GetComponent<Image>().sprite = Resources.Load(picPath, typeof(Sprite)) as Sprite;
+            row.transform.Find("Gun").GetComponent<Image>().sprite = Resources.Load(picPath, typeof(Sprite)) as Sprite;
             // The index is copied into a local so each click listener keeps its own row number
             // rather than the shared loop variable.
             int temp = i;
-            obj1.transform.Find("SelectImage").gameObject.SetActive(false);
+            row.transform.Find("SelectImage").gameObject.SetActive(false);
             // The first weapon starts selected and fills the description area; an empty list
             // leaves curSelectItemId unset.
             if (temp == 0)
             {
                 RefreshInfoView(id);
-                obj1.transform.Find("SelectImage").gameObject.SetActive(true);
+                row.transform.Find("SelectImage").gameObject.SetActive(true);
             }
-            obj1.GetComponent<Button>().onClick.AddListener(delegate () {
+            row.GetComponent<Button>().onClick.AddListener(delegate () {
                 ButtonItemClick(temp, id);
             }); //为按钮添加事件
         }
@@ -88,7 +88,7 @@ public class ShopPanel : MonoBehaviour
             transform.Find("TextWarningTip").gameObject.SetActive(true);
         }
         // LanguageSelect 0 shows CNName; every other value shows Name.
-        transform.Find("TextName").GetComponent<Text>().text = GameDataManager.Instance.LanguageSelect == 0 ? WeaponManager.Instance.allWeaponsDic[id]["CNName"].ToString() : WeaponManager.Instance.allWeaponsDic[id]["Name"].ToString();
+        transform.Find("TextName").GetComponent<Text>().text = GameDataManager.Instance.LanguageSelect == LanguageType.CN ? WeaponManager.Instance.allWeaponsDic[id]["CNName"].ToString() : WeaponManager.Instance.allWeaponsDic[id]["Name"].ToString();
         transform.Find("TextPrice").GetComponent<Text>().text = WeaponManager.Instance.allWeaponsDic[id]["Diamond"].ToString();
         if (int.Parse(WeaponManager.Instance.allWeaponsDic[id]["Diamond"].ToString()) <= GameDataManager.Instance.Diamond)
         {

@@ -120,7 +120,7 @@ public class SlotButtons : MonoBehaviour
     /// </summary>
     public void RefreshLanguageView()
     {
-        string imgStr = GameDataManager.Instance.LanguageSelect == 0 ? "uiassets/main/OnTrial_CN" : "uiassets/main/OnTrial";
+        string imgStr = GameDataManager.Instance.LanguageSelect == LanguageType.CN ? "uiassets/main/OnTrial_CN" : "uiassets/main/OnTrial";
         Transform UI = transform;
         for (int i = 0; i < UI.childCount; i++)
         {
@@ -266,9 +266,9 @@ public class SlotButtons : MonoBehaviour
                 reverse = false;
             }
         }
-        // num2 is the slot before i, wrapping 0 to 2. For i = 1: num2 = 0, placed at pos0.
-        int num2 = i - 1 < 0 ? 2 : i - 1;
-        int num3 = i + i > 2 ? 0 : i + 1;
+        // prevSlot is the slot before i, wrapping 0 to 2. For i = 1: prevSlot = 0, placed at pos0.
+        int prevSlot = i - 1 < 0 ? 2 : i - 1;
+        int nextSlot = i + i > 2 ? 0 : i + 1;
 
 
         string slotStr = "BtnSlot";
@@ -277,32 +277,32 @@ public class SlotButtons : MonoBehaviour
 
             // A higher sibling index is drawn later, so the centred slot is always on top.
             transform.Find(slotStr + i).SetSiblingIndex(2);
-            transform.Find(slotStr + num2).SetSiblingIndex(1);
-            transform.Find(slotStr + num3).SetSiblingIndex(0);
+            transform.Find(slotStr + prevSlot).SetSiblingIndex(1);
+            transform.Find(slotStr + nextSlot).SetSiblingIndex(0);
         }
         else
         {
             transform.Find(slotStr + i).SetSiblingIndex(2);
-            transform.Find(slotStr + num2).SetSiblingIndex(0);
-            transform.Find(slotStr + num3).SetSiblingIndex(1);
+            transform.Find(slotStr + prevSlot).SetSiblingIndex(0);
+            transform.Find(slotStr + nextSlot).SetSiblingIndex(1);
         }
         if (isInit)
         {
             transform.Find(slotStr + i).position = pos1;
             transform.Find(slotStr + i).localScale = new Vector3(1, 1, 1);
-            transform.Find(slotStr + num2).position = pos0;
-            transform.Find(slotStr + num2).localScale = new Vector3(0.8f, 0.8f, 0.8f);
-            transform.Find(slotStr + num3).position = pos2;
-            transform.Find(slotStr + num3).localScale = new Vector3(0.8f, 0.8f, 0.8f);
+            transform.Find(slotStr + prevSlot).position = pos0;
+            transform.Find(slotStr + prevSlot).localScale = new Vector3(0.8f, 0.8f, 0.8f);
+            transform.Find(slotStr + nextSlot).position = pos2;
+            transform.Find(slotStr + nextSlot).localScale = new Vector3(0.8f, 0.8f, 0.8f);
         }
         else
         {
             transform.Find(slotStr + i).DOMove(pos1, 0.5f);
             transform.Find(slotStr + i).DOScale(1, 0.5f);
-            transform.Find(slotStr + num2).DOMove(pos0, 0.5f);
-            transform.Find(slotStr + num2).DOScale(0.8f, 0.5f);
-            transform.Find(slotStr + num3).DOMove(pos2, 0.5f);
-            transform.Find(slotStr + num3).DOScale(0.8f, 0.5f);
+            transform.Find(slotStr + prevSlot).DOMove(pos0, 0.5f);
+            transform.Find(slotStr + prevSlot).DOScale(0.8f, 0.5f);
+            transform.Find(slotStr + nextSlot).DOMove(pos2, 0.5f);
+            transform.Find(slotStr + nextSlot).DOScale(0.8f, 0.5f);
         }
 
     }
