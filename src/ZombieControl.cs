@@ -56,12 +56,12 @@ public class ZombieControl : MonoBehaviour {
             // The controller and NavMeshAgent stay off while the parent drops 20 units.
             zombieControlFly_.enabled = false;
             zombieControlFly_.transform.parent.GetComponent<NavMeshAgent>().enabled = false;
-            // Used as the tween duration, 0.5 to 1.5 seconds.
-            float speed = Random.Range(0.5f, 1.5f);
+            // The drop lasts 0.5 to 1.5 seconds.
+            float duration = Random.Range(0.5f, 1.5f);
 
             // A parent at y 25 lands at y 5.
             float destY = zombieControlFly_.transform.parent.position.y - 20.0f;
-            zombieControlFly_.transform.parent.DOMoveY(destY, speed).OnComplete(delegate()
+            zombieControlFly_.transform.parent.DOMoveY(destY, duration).OnComplete(delegate()
             {
                 // If it died during the drop, the controller and agent stay disabled and it never
                 // starts running.
@@ -80,19 +80,19 @@ public class ZombieControl : MonoBehaviour {
     }
 
     //初始化头信息
-    public void SetHead(GameObject obj) {
+    public void SetHead(GameObject headObj) {
         // Reached from ZombieBody.Start on the head joint, so a controller must already be set by
         // then.
         if (actorType == ActorType.Normal)
         {
-            zombieControl_.SetHead(obj);
+            zombieControl_.SetHead(headObj);
         }
         else if (actorType == ActorType.Fly) {
-            zombieControlFly_.SetHead(obj);
+            zombieControlFly_.SetHead(headObj);
         }
         else if (actorType == ActorType.Bomb)
         {
-            zombieControlBomb_.SetHead(obj);
+            zombieControlBomb_.SetHead(headObj);
         }
     }
 

@@ -305,8 +305,7 @@ namespace Assets
             {
                 // Spawn clips are timed at normal speed, so the wait is divided by anim.speed.
                 // Clip 0 at speed 1.5 waits 3.3 / 1.5 = 2.2 s. At speed 0.5 it waits 6.6 s.
-                float waitTime = 3.3f / anim.speed;
-                yield return new WaitForSeconds(waitTime);
+                yield return new WaitForSeconds(3.3f / anim.speed);
                 // A zombie frozen or stunned while it rose stays still. The agent is still
                 // switched on so it can resume later.
                 if (curState != State.FREEZE && 
@@ -326,8 +325,7 @@ namespace Assets
             }
             else if (index == 1)
             {
-                float waitTime = 0.5f / anim.speed;
-                yield return new WaitForSeconds(waitTime);
+                yield return new WaitForSeconds(0.5f / anim.speed);
                 if (curState != State.FREEZE &&
                     curState != State.YUNXUAN &&
                     curState != State.AWAKE)
@@ -344,8 +342,7 @@ namespace Assets
             }
             else if (index == 2)
             {
-                float waitTime = 2.2f / anim.speed;
-                yield return new WaitForSeconds(waitTime);
+                yield return new WaitForSeconds(2.2f / anim.speed);
                 if (curState != State.FREEZE &&
                     curState != State.YUNXUAN &&
                     curState != State.AWAKE)
@@ -414,9 +411,9 @@ namespace Assets
         }
 
         //***********************death interface*****************
-        public void SetHead(GameObject obj)
+        public void SetHead(GameObject headObj)
         {
-            head = obj;
+            head = headObj;
         }
 
         protected void HeadBoom()
@@ -823,16 +820,16 @@ namespace Assets
         /// <summary>
         /// ui is dropped only when the zombie itself is destroyed, not some other object passed in.
         /// </summary>
-        protected IEnumerator DestroyLater(GameObject obj, float time)
+        protected IEnumerator DestroyLater(GameObject target, float time)
         {
             yield return new WaitForSeconds(time);
 
-            if (obj == this.gameObject)
+            if (target == this.gameObject)
             {
                 ui = null;
             }
 
-            Destroy(obj);
+            Destroy(target);
         }
 
         //***********************bomb************************
@@ -1375,8 +1372,8 @@ namespace Assets
                         }
                         else
                         {
-                            int num = UnityEngine.Random.Range(2, 8);
-                            zm.GetComponent<Rigidbody>().AddForce(new Vector3(0, 0, -num * shotGuns), ForceMode.VelocityChange);
+                            int push = UnityEngine.Random.Range(2, 8);
+                            zm.GetComponent<Rigidbody>().AddForce(new Vector3(0, 0, -push * shotGuns), ForceMode.VelocityChange);
                         }
                         // A hit on a limb also nudges the spine, so the whole body leans back and
                         // not just the struck part.

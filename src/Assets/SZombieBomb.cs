@@ -31,14 +31,14 @@ namespace Assets
 			Rigidbody[] componentsInChildren = base.GetComponentsInChildren<Rigidbody>();
 			for (int i = 0; i < componentsInChildren.Length; i++)
 			{
-				GameObject gameObject = componentsInChildren[i].transform.gameObject;
+				GameObject node = componentsInChildren[i].transform.gameObject;
 				// The gas bottle has its own rigidbody but is not a body part, so it gets no
 				// muscle and takes no hits.
-				if (gameObject.name != "GasBottle")
+				if (node.name != "GasBottle")
 				{
-					SZombieMuscle szombieMuscle = gameObject.AddComponent<SZombieMuscle>();
-					szombieMuscle.Init(this, gameObject);
-					allZM.Add(szombieMuscle);
+					SZombieMuscle muscle = node.AddComponent<SZombieMuscle>();
+					muscle.Init(this, node);
+					allZM.Add(muscle);
 				}
 			}
 			spineZM = base.FindMuscleWithType(SZombieMuscle.MuscleType.Spine);
@@ -56,20 +56,19 @@ namespace Assets
 			int randIndex = this.beginAnimIndex = UnityEngine.Random.Range(0, 3);
 			this.anim.Play("Spawn_" + randIndex, 0);
 			// Walking speed is half of the data Speed; a Speed of 4 gives an agent speed of 2.
-			float speedTemp = 0.5f * (float)this.zombieData.Speed;
+			float speedTemp = 0.5f * this.zombieData.Speed;
 			this.agent.speed = speedTemp;
-			float[] array = new float[] { 0.5f, 1f, 1.5f, 2f, 2.5f };
-			int num = UnityEngine.Random.Range(0, 5);
-			Debug.Log("speedTemp:" + array[num]);
+			float[] animSpeeds = new float[] { 0.5f, 1f, 1.5f, 2f, 2.5f };
+			int speedIndex = UnityEngine.Random.Range(0, 5);
+			Debug.Log("speedTemp:" + animSpeeds[speedIndex]);
 			// A random playback rate of 0.5 to 2.5 is picked for the spawn clip, and every wait
 			// below divides by it.
-			this.anim.speed = array[num];
+			this.anim.speed = animSpeeds[speedIndex];
 			if (randIndex == 0)
 			{
 				// The clip length is scaled by the rate, so at 1.5 this waits 3.3 / 1.5 = 2.2
 				// seconds before the agent starts.
-				float num2 = 3.3f / this.anim.speed;
-				yield return new WaitForSeconds(num2);
+				yield return new WaitForSeconds(3.3f / this.anim.speed);
 				// A freeze, stun or awake state set during the spawn wait must not be overridden,
 				// so the agent gets speed 0.
 				if (this.curState != SZombie.State.FREEZE && this.curState != SZombie.State.YUNXUAN && this.curState != SZombie.State.AWAKE)
@@ -87,8 +86,7 @@ namespace Assets
 			}
 			else if (randIndex == 1)
 			{
-				float num3 = 0.5f / this.anim.speed;
-				yield return new WaitForSeconds(num3);
+				yield return new WaitForSeconds(0.5f / this.anim.speed);
 				if (this.curState != SZombie.State.FREEZE && this.curState != SZombie.State.YUNXUAN && this.curState != SZombie.State.AWAKE)
 				{
 					this.agent.speed = speedTemp;
@@ -102,8 +100,7 @@ namespace Assets
 			}
 			else if (randIndex == 2)
 			{
-				float num4 = 2.2f / this.anim.speed;
-				yield return new WaitForSeconds(num4);
+				yield return new WaitForSeconds(2.2f / this.anim.speed);
 				if (this.curState != SZombie.State.FREEZE && this.curState != SZombie.State.YUNXUAN && this.curState != SZombie.State.AWAKE)
 				{
 					this.agent.speed = speedTemp;
@@ -120,16 +117,16 @@ namespace Assets
 
 		protected override void AddZombieBodyInChild(Transform transform_)
 		{
-			foreach (Transform transform in transform_.GetComponentsInChildren<Transform>())
+			foreach (Transform child in transform_.GetComponentsInChildren<Transform>())
 			{
-				if (transform.GetComponent<BoxCollider>() != null || transform.GetComponent<CapsuleCollider>() != null || transform.GetComponent<SphereCollider>() != null)
+				if (child.GetComponent<BoxCollider>() != null || child.GetComponent<CapsuleCollider>() != null || child.GetComponent<SphereCollider>() != null)
 				{
 					// The gas bottle collider is left untagged so shots and blasts do not count it
 					// as the enemy's body.
-					if (transform.name != "GasBottle")
+					if (child.name != "GasBottle")
 					{
-						transform.gameObject.AddComponent<ZombieBody>();
-						transform.tag = "Enemy";
+						child.gameObject.AddComponent<ZombieBody>();
+						child.tag = "Enemy";
 					}
 				}
 			}
@@ -233,7 +230,7 @@ namespace Assets
 						}
 						if (this.curState != SZombie.State.FREEZE && this.curState != SZombie.State.YUNXUAN && this.curState != SZombie.State.AWAKE)
 						{
-							this.agent.speed = 0.5f * (float)this.zombieData.Speed * (this.HaveBuff(SZombie.Buff.SPEED_UP) || base.transform.Find("speedUp") != null ? 2 : 1);
+							this.agent.speed = 0.5f * this.zombieData.Speed * (this.HaveBuff(SZombie.Buff.SPEED_UP) || base.transform.Find("speedUp") != null ? 2 : 1);
 						}
 						this.hurtDownTime = 0f;
 						return;
@@ -247,7 +244,7 @@ namespace Assets
 					}
 					if (this.curState != SZombie.State.FREEZE && this.curState != SZombie.State.YUNXUAN && this.curState != SZombie.State.AWAKE)
 					{
-						this.agent.speed = 0.5f * (float)this.zombieData.Speed * (this.HaveBuff(SZombie.Buff.SPEED_UP) || base.transform.Find("speedUp") != null ? 2 : 1);
+						this.agent.speed = 0.5f * this.zombieData.Speed * (this.HaveBuff(SZombie.Buff.SPEED_UP) || base.transform.Find("speedUp") != null ? 2 : 1);
 					}
 				}
 			}
@@ -264,15 +261,15 @@ namespace Assets
 				return;
 			}
 			// Hits closer than 0.1 seconds apart are ignored, so one burst counts once.
-			if ((double)(Time.realtimeSinceStartup - this.lastSubHpTime) < 0.1)
+			if (Time.realtimeSinceStartup - this.lastSubHpTime < 0.1)
 			{
 				return;
 			}
 			this.lastSubHpTime = Time.realtimeSinceStartup;
 			this.zombieData.Hp -= atk;
-			// The flag is true for "_big" enemies unless the climbing controller is in use.
-			bool flag = base.gameObject.name.IndexOf("_big") != -1 && this.anim.runtimeAnimatorController.name != "Zombies_climb_5.0";
-			this.ui.UpdateHpPanel(atk, (float)this.zombieData.Hp / (float)this.zombieData.MaxHp, zm.Info.Type == SZombieMuscle.MuscleType.Head, flag);
+			// isBigBomb is true for "_big" enemies unless the climbing controller is in use.
+			bool isBigBomb = base.gameObject.name.IndexOf("_big") != -1 && this.anim.runtimeAnimatorController.name != "Zombies_climb_5.0";
+			this.ui.UpdateHpPanel(atk, (float)this.zombieData.Hp / (float)this.zombieData.MaxHp, zm.Info.Type == SZombieMuscle.MuscleType.Head, isBigBomb);
 			this.hurtInfoList.Add(new KeyValuePair<float, int>(Time.realtimeSinceStartup, atk));
 			// Death also happens when head HP runs out, even if body HP is left.
 			if (this.zombieData.Hp <= 0 || this.zombieData.HeadHp <= 0)
@@ -295,11 +292,11 @@ namespace Assets
 				}
 				this.ClearAllRigidbodyVelocity();
 				ColliderTest.Instance.OnEnemyDead(base.gameObject.GetInstanceID());
-				foreach (SZombieMuscle szombieMuscle in this.allZM)
+				foreach (SZombieMuscle muscle in this.allZM)
 				{
 					// Untagging the muscles stops later shots from treating the corpse as an
 					// enemy.
-					szombieMuscle.transform.tag = "Untagged";
+					muscle.transform.tag = "Untagged";
 				}
 				if (zm.Info.Type == SZombieMuscle.MuscleType.Head)
 				{
@@ -346,29 +343,29 @@ namespace Assets
 					{
 						this.br.IsConnected = false;
 					}
-					Vector3 vector = Vector3.zero;
+					Vector3 knockForce = Vector3.zero;
 					if (zm.Info.Dir == SZombieMuscle.MuscleDirection.Up)
 					{
-						vector = new Vector3(0f, 0f, -30f);
+						knockForce = new Vector3(0f, 0f, -30f);
 					}
 					else
 					{
-						vector = new Vector3(0f, 0f, 30f);
+						knockForce = new Vector3(0f, 0f, 30f);
 					}
 					if (this.br.IsConnected)
 					{
-						this.headZM.GetComponent<Rigidbody>().AddForce(vector, ForceMode.VelocityChange);
+						this.headZM.GetComponent<Rigidbody>().AddForce(knockForce, ForceMode.VelocityChange);
 					}
 					this.hurtDownUpState = zm.Info.Dir;
 					return;
 				}
 				// A hit that does not knock down slows the enemy to half walking speed and pushes
 				// it back, at most every 0.3 seconds.
-				if ((double)(Time.realtimeSinceStartup - this.lastHurtTime) > 0.3)
+				if (Time.realtimeSinceStartup - this.lastHurtTime > 0.3)
 				{
 					if (this.agent.speed != 0f)
 					{
-						this.agent.speed = 0.5f * (float)this.zombieData.Speed / 2f;
+						this.agent.speed = 0.5f * this.zombieData.Speed / 2f;
 					}
 					this.lastHurtTime = Time.realtimeSinceStartup;
 					if (this.br.IsConnected)
@@ -381,8 +378,8 @@ namespace Assets
 						}
 						else
 						{
-							int num = UnityEngine.Random.Range(2, 8);
-							zm.GetComponent<Rigidbody>().AddForce(new Vector3(0f, 0f, (float)(-(float)num)), ForceMode.VelocityChange);
+							int push = UnityEngine.Random.Range(2, 8);
+							zm.GetComponent<Rigidbody>().AddForce(new Vector3(0f, 0f, -push), ForceMode.VelocityChange);
 						}
 						if (zm.Info.Type != SZombieMuscle.MuscleType.Spine)
 						{
@@ -395,12 +392,12 @@ namespace Assets
 
 		private void Boom()
 		{
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("effects/rawarts/common/effects_gas_03"));
+			GameObject blast = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("effects/rawarts/common/effects_gas_03"));
 			// The bottle is hidden so it disappears as the blast effect appears.
 			base.transform.Find("SA_Character/ragdollRoot/Hips_jnt/Spine_jnt/GasBottle").gameObject.SetActive(false);
-			gameObject.transform.localPosition = base.transform.position;
-			gameObject.transform.localEulerAngles = Vector3.zero;
-			gameObject.AddComponent<BulletColliderListen>().Type = BulletColliderListen.Mode.ZOMBIE_BOOM;
+			blast.transform.localPosition = base.transform.position;
+			blast.transform.localEulerAngles = Vector3.zero;
+			blast.AddComponent<BulletColliderListen>().Type = BulletColliderListen.Mode.ZOMBIE_BOOM;
 			SAudio.Instance().PlayEffect("explosion-3.ogg", 1f, -1);
 		}
 	}

@@ -161,8 +161,7 @@ namespace Assets
             int offsetX = Random.Range(-3, 4);
             // The target is one of four random anchor points; offsetX and the position passed in
             // are not used.
-            Vector3 pos2 = GetRecentPosition(transform.position);
-            agent.SetDestination(pos2);
+            agent.SetDestination(GetRecentPosition(transform.position));
         }
 
         protected override IEnumerator InitAnimator()

@@ -44,9 +44,9 @@ namespace Assets
 
         void UpdateHpPanelPos()
         {
-            Vector3 v3 = Camera.main.transform.eulerAngles;
+            Vector3 cameraAngles = Camera.main.transform.eulerAngles;
             // Turns the bar as the camera is turned, so it faces the camera.
-            this.hpPanel.transform.eulerAngles = v3;
+            this.hpPanel.transform.eulerAngles = cameraAngles;
         }
 
         public void UpdateHpPanel(int atk, float rate, bool isDeadly, bool isBig)
