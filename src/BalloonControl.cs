@@ -53,8 +53,7 @@ public class BalloonControl : SZombieMuscle
         if (flyType == "ZhuQingTing") return;
         if (parent_ == null) return;
         if (((Assets.SZombieFly)Parent).GetIsInvincible()) return;
-        int atk = weapon.Atk;
-        hp = hp - atk;
+        hp = hp - weapon.Atk;
         if (hp <= 0)
         {
             // The loot spawns at the zombie's position before DeadCall runs.
@@ -152,8 +151,7 @@ public class BalloonControl : SZombieMuscle
         {
             effectsBalloon.transform.SetParent(transform.parent);
         }
-        Vector3 destV = new Vector3(transform.localPosition.x, transform.localPosition.y + 2, transform.localPosition.z);
-        effectsBalloon.transform.localPosition = destV;
+        effectsBalloon.transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y + 2, transform.localPosition.z);
 
         //自动销毁控制
         effectsBalloon.AddComponent<destroySelf>();

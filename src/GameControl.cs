@@ -115,7 +115,6 @@ public class GameControl : MonoBehaviour
     }
     public int GetZombieCount(int waveCount)
     {
-        int count = GameObject.Find("zombiePanel/Wave" + waveCount).transform.childCount;
-        return count;
+        return GameObject.Find("zombiePanel/Wave" + waveCount).transform.childCount;
     }
 }

@@ -35,8 +35,7 @@ public class HeadShotControl : MonoBehaviour
             headEffect.transform.SetParent(this.transform.parent);
         }
         
-        Vector3 pos = new Vector3(this.transform.transform.position.x, this.transform.transform.position.y + 2.3f, this.transform.transform.position.z);
-        headEffect.transform.position = pos;
+        headEffect.transform.position = new Vector3(this.transform.transform.position.x, this.transform.transform.position.y + 2.3f, this.transform.transform.position.z);
         transform.Find("SA_Character" + extraPath + "/Hips_jnt/Spine_jnt/Spine_jnt 1/Chest_jnt/Neck_jnt/effect1/effect").gameObject.SetActive(true);
         transform.Find("SA_Character" + extraPath + "/Hips_jnt/Spine_jnt/Spine_jnt 1/Chest_jnt/Neck_jnt/effect2/effect").gameObject.SetActive(true);
 

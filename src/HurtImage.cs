@@ -12,8 +12,7 @@ public class HurtImage : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector3 viewer = Camera.main.transform.eulerAngles;
-        transform.eulerAngles = viewer;
+        transform.eulerAngles = Camera.main.transform.eulerAngles;
 
     }
     public void Show(Transform enemy,float hurtNum,bool isDeadly,bool isBigZombie)

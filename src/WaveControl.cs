@@ -257,8 +257,7 @@ public class WaveControl : MonoBehaviour {
         {
             // The count includes the hidden zombies too, since every one of them is already a
             // child of a wave container.
-            int count = GetAllZombiesCount();
-            HUD.instance.InitAllEnemy(count);
+            HUD.instance.InitAllEnemy(GetAllZombiesCount());
             curZombieCount = GetAllZombiesCount();
             StartCoroutine(UpdateEnemyNum());
         }
@@ -280,8 +279,7 @@ public class WaveControl : MonoBehaviour {
     private IEnumerator ShowNewZombie()
     {
         // Waits 2 to 4 whole seconds, because the integer Range excludes 5.
-        int wait = Random.Range(2, 5);
-        yield return new WaitForSeconds(wait);
+        yield return new WaitForSeconds(Random.Range(2, 5));
 
         //取出当前波的额外隐藏僵尸并开始运动
         Transform curWave = GameObject.Find("zombiePanel/Wave" + waveCount).transform;
@@ -342,8 +340,7 @@ public class WaveControl : MonoBehaviour {
         }
 
         //剩下的僵尸全部出现完毕
-        int num = totalShowCount - GetCurShowCount();
-        StartCoroutine(ShowZombie(num));
+        StartCoroutine(ShowZombie(totalShowCount - GetCurShowCount()));
 
         StartCoroutine(UpdateEnemyNum());
 
@@ -367,7 +364,7 @@ public class WaveControl : MonoBehaviour {
     }
 
 
-    private IEnumerator ShowZombie(int num, bool wait = false, bool lastWave = false)
+    private IEnumerator ShowZombie(int count, bool wait = false, bool lastWave = false)
     {
         // Once the boss wave has started, every reveal may draw from wave 3 and uses the shorter
         // gaps.
@@ -378,17 +375,15 @@ public class WaveControl : MonoBehaviour {
 
         if (wait)
         {
-            float time1 = Random.Range(2f, 4.5f);
-            yield return new WaitForSeconds(time1);
+            yield return new WaitForSeconds(Random.Range(2f, 4.5f));
         }
 
-        int showCount = num;
+        int showCount = count;
 
         // Stops at the cap, because ShowOneZombie returns false only then.
         while (showCount > 0)
         {
-            bool showed = ShowOneZombie(lastWave);
-            if (!showed)
+            if (!ShowOneZombie(lastWave))
             {
                 break;
             }
@@ -781,8 +776,7 @@ public class WaveControl : MonoBehaviour {
         {
             yield return new WaitForSeconds((float)Random.Range(2, 6));            
 
-            int rand = Random.Range(0, 2);
-            if (rand == 0)
+            if (Random.Range(0, 2) == 0)
             {
                 PlaneControl plane = PlaneControl.CreatePlane();
                 plane.GiveItem();
@@ -822,12 +816,12 @@ public class WaveControl : MonoBehaviour {
         dataList = new ArrayList();
         var res = Resources.Load("datas/Waves") as TextAsset;
         JsonData wavesDatas = JsonMapper.ToObject(res.text);
-        int rrr = Random.Range(1, 6);
+        int randLevel = Random.Range(1, 6);
         foreach (JsonData data in wavesDatas)
         {
             if (gameControl.Level > 5)
             {
-                if ((int)data["Level"] == rrr)
+                if ((int)data["Level"] == randLevel)
                 {
                     dataList.Add(data);
                 }
@@ -1066,22 +1060,19 @@ public class WaveControl : MonoBehaviour {
 
         // The feet and hips must exist at these exact bone paths in every prefab, because the
         // ragdoll is attached to them.
-        Rigidbody rigid_1 = zombie.transform.Find("SA_Character/Hips_jnt/UpperLeg_Left_jnt/LowerLeg_Left_jnt/Foot_Left_jnt").GetComponent<Rigidbody>();
-        Rigidbody rigid_2 = zombie.transform.Find("SA_Character/Hips_jnt/UpperLeg_Right_jnt/LowerLeg_Right_jnt/Foot_Right_jnt").GetComponent<Rigidbody>();
+        Rigidbody leftFoot = zombie.transform.Find("SA_Character/Hips_jnt/UpperLeg_Left_jnt/LowerLeg_Left_jnt/Foot_Left_jnt").GetComponent<Rigidbody>();
+        Rigidbody rightFoot = zombie.transform.Find("SA_Character/Hips_jnt/UpperLeg_Right_jnt/LowerLeg_Right_jnt/Foot_Right_jnt").GetComponent<Rigidbody>();
 
-        Rigidbody[] rigids = { rigid_1, rigid_2 };
+        Rigidbody[] rigids = { leftFoot, rightFoot };
 
         //爆头效果
         GameObject e1 = (GameObject)Instantiate(Resources.Load("effects/rawarts/common/effects_HeadShot_01"));
         GameObject e2 = (GameObject)Instantiate(Resources.Load("effects/rawarts/common/effects_HeadShot_02"));
         e1.transform.SetParent(zombie.transform.Find("SA_Character/Hips_jnt/Spine_jnt/Spine_jnt 1/Chest_jnt/Neck_jnt"));
         e2.transform.SetParent(zombie.transform.Find("SA_Character/Hips_jnt/Spine_jnt/Spine_jnt 1/Chest_jnt/Neck_jnt"));
-        Vector3 position1 = new Vector3(0, 0, 0);
-        e1.transform.localPosition = position1;
-        Vector3 position2 = new Vector3(0, 0, 0);
-        e2.transform.localPosition = position2;
-        Vector3 position3 = new Vector3(0, 0, 90);
-        e2.transform.localEulerAngles = position3;
+        e1.transform.localPosition = new Vector3(0, 0, 0);
+        e2.transform.localPosition = new Vector3(0, 0, 0);
+        e2.transform.localEulerAngles = new Vector3(0, 0, 90);
 
         e1.transform.Find("effect").gameObject.SetActive(false);
         e2.transform.Find("effect").gameObject.SetActive(false);
@@ -1137,8 +1128,7 @@ public class WaveControl : MonoBehaviour {
             {
                 GameObject zhu = CreateZhuQingTing(zombie);
                 zhu.transform.SetParent(zombieParent.transform.Find("Wave" + curWaveNum));
-                Vector3 y = new Vector3(position.x, position.y + 26.7f, position.z);
-                zhu.transform.position = y;
+                zhu.transform.position = new Vector3(position.x, position.y + 26.7f, position.z);
                 zhu.SetActive(false);
                 zhu.name = "zombie_fly";
 
@@ -1157,8 +1147,7 @@ public class WaveControl : MonoBehaviour {
             {
                 GameObject balloon = CreateBalloon(zombie);
                 balloon.transform.SetParent(zombieParent.transform.Find("Wave" + curWaveNum));
-                Vector3 x = new Vector3(position.x, position.y + 26.7f, position.z);
-                balloon.transform.position = x;
+                balloon.transform.position = new Vector3(position.x, position.y + 26.7f, position.z);
                 balloon.SetActive(false);
                 balloon.name = "zombie_fly";
 

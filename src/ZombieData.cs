@@ -65,7 +65,7 @@ public class ZombieData : MonoBehaviour
         get
         {
             // Type 3 reads at twice the stored speed. The setter stores the value unchanged.
-            if (actorType == 3)
+            if (actorType == (int)Actor.IBalloonControl)
             {
                 return (float)(speed * 2);
             }

@@ -116,12 +116,12 @@ public class ZombieThrowItemControl : MonoBehaviour {
         // Needs a child named midPoint. Viewport (0.5, 0.5) on a 1920x1080 screen gives (960,
         // 540).
         Vector3 pos = gameCamera.WorldToViewportPoint(this.transform.Find("midPoint").position);
-        Vector2 vec = new Vector2(pos.x, pos.y);
-        Vector2 vec1 = new Vector2(vec.x * Screen.width, vec.y * Screen.height);
+        Vector2 viewportPos = new Vector2(pos.x, pos.y);
+        Vector2 screenPos = new Vector2(viewportPos.x * Screen.width, viewportPos.y * Screen.height);
 
         if (gameObject.name.IndexOf("GasBottleRigidBody") != -1)
         {
-            HUD.instance.BrokenScreen(vec1);
+            HUD.instance.BrokenScreen(screenPos);
         }
         else {
             HUD.instance.SplashScreen();
