@@ -312,44 +312,44 @@ public class AimControl : MonoBehaviour
         //相机旋转
         if (isMoveCamera)
         {
-            Vector3 v3 = mainCamera.transform.eulerAngles;//初始x是15度 y初始180度
+            Vector3 cameraAngles = mainCamera.transform.eulerAngles;//初始x是15度 y初始180度
             //限制==左右角度155-205
-            if (offset.y < 0 && v3.y <= (155))
+            if (offset.y < 0 && cameraAngles.y <= (155))
             {
                 fy = 0;
             }
-            else if (offset.y > 0 && v3.y >= (205))
+            else if (offset.y > 0 && cameraAngles.y >= (205))
             {
                 fy = 0;
             }
 
             //限制==上下角度-25到35
-            if (offset.x < 0 && v3.x > 180 && v3.x <= 335)
+            if (offset.x < 0 && cameraAngles.x > 180 && cameraAngles.x <= 335)
             {
                 fx = 0;
             }
-            else if (offset.x > 0 && v3.x < 180 && v3.x >= 35)
+            else if (offset.x > 0 && cameraAngles.x < 180 && cameraAngles.x >= 35)
             {
                 fx = 0;
             }
         }
         else//手绕着相机
         {
-            Vector3 v3 = mainCamera.transform.eulerAngles;
-            if (offset.x < 0 && v3.x <= 5)
+            Vector3 cameraAngles = mainCamera.transform.eulerAngles;
+            if (offset.x < 0 && cameraAngles.x <= 5)
             {
                 fx = 0;
             }
-            else if (offset.x > 0 && v3.x >= 24)
+            else if (offset.x > 0 && cameraAngles.x >= 24)
             {
                 fx = 0;
             }
-            if (offset.y < 0 && v3.y < 180 && v3.y <= 170)
+            if (offset.y < 0 && cameraAngles.y < 180 && cameraAngles.y <= 170)
             {
                 fy = 0;
             }
 
-            else if (offset.y > 0 && v3.y > 180 && v3.y >= 190)
+            else if (offset.y > 0 && cameraAngles.y > 180 && cameraAngles.y >= 190)
             {
                 fy = 0;
             }
@@ -367,8 +367,8 @@ public class AimControl : MonoBehaviour
         float factor = Weapon.TryFindValueWithDic(Weapon.HAND_MOVE_Y_WITH_AROUND, weapon.Id, 0.0f);//默认值0 不作缩放
         if (factor != 0)//这个值为0的默认没有缩放
         {
-            Vector3? v3 = Weapon.TryFindValueWithDic<Vector3?>(Weapon.RELOAD_HAND_POS, weapon.Id, null);
-            if (!v3.HasValue || !weapon.IsSetedReloadPos)
+            Vector3? reloadHandPos = Weapon.TryFindValueWithDic<Vector3?>(Weapon.RELOAD_HAND_POS, weapon.Id, null);
+            if (!reloadHandPos.HasValue || !weapon.IsSetedReloadPos)
             {
                 Vector3 eulerAngles = weapon.transform.localEulerAngles;
                 if (eulerAngles.x > 300)

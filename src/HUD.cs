@@ -82,34 +82,34 @@ public class HUD : MonoBehaviour
         // The starting weapon comes from the selected slot: 0 main, 1 pistol, 2 secondary. An
         // active trial weapon replaces it only when its type matches that slot.
         string weaponid = "";
-        if (GameDataManager.Instance.CurSelectWeaponType == 0)
+        if (GameDataManager.Instance.CurSelectWeaponType == WeaponCategory.MainWeapons)
         {
             weaponid = GameDataManager.Instance.MainWeaponId;
             if (WeaponManager.Instance.CanTryWeapon)
             {
-                if (WeaponManager.Instance.TryWeaponType == 0)
+                if (WeaponManager.Instance.TryWeaponType == WeaponCategory.MainWeapons)
                 {
                     weaponid = WeaponManager.Instance.TryWeaponId;
                 }
             }
         }
-        else if (GameDataManager.Instance.CurSelectWeaponType == 1)
+        else if (GameDataManager.Instance.CurSelectWeaponType == WeaponCategory.Pistols)
         {
             weaponid = GameDataManager.Instance.PistolId;
             if (WeaponManager.Instance.CanTryWeapon)
             {
-                if (WeaponManager.Instance.TryWeaponType == 1)
+                if (WeaponManager.Instance.TryWeaponType == WeaponCategory.Pistols)
                 {
                     weaponid = WeaponManager.Instance.TryWeaponId;
                 }
             }
         }
-        else if (GameDataManager.Instance.CurSelectWeaponType == 2)
+        else if (GameDataManager.Instance.CurSelectWeaponType == WeaponCategory.SecondaryWeapons)
         {
             weaponid = GameDataManager.Instance.SecondaryWeaponId;
             if (WeaponManager.Instance.CanTryWeapon)
             {
-                if (WeaponManager.Instance.TryWeaponType == 2)
+                if (WeaponManager.Instance.TryWeaponType == WeaponCategory.SecondaryWeapons)
                 {
                     weaponid = WeaponManager.Instance.TryWeaponId;
                 }
@@ -125,7 +125,7 @@ public class HUD : MonoBehaviour
         }
         else if (GameDataManager.Instance.Level == 5)
         {
-            if (GameDataManager.Instance.CurSelectWeaponType == 1)
+            if (GameDataManager.Instance.CurSelectWeaponType == WeaponCategory.Pistols)
             {
                 // On level 5 this switches to the main weapon slot first, so the tutorial step
                 // shown next has it selected.
@@ -191,29 +191,29 @@ public class HUD : MonoBehaviour
 
     private void RefreshViewForLanguage()
     {
-        string reloadImgName = GameDataManager.Instance.LanguageSelect == 0 ? "uiassets/battle/reload_CN" : "uiassets/battle/reload";
+        string reloadImgName = GameDataManager.Instance.LanguageSelect == LanguageType.CN ? "uiassets/battle/reload_CN" : "uiassets/battle/reload";
         transform.Find("BtnReloadWeapon").GetComponent<Image>().sprite = Resources.Load(reloadImgName, typeof(Sprite)) as Sprite;
 
-        string warningImgName = GameDataManager.Instance.LanguageSelect == 0 ? "uiassets/battle/boss_level_tips_CN" : "uiassets/battle/boss_level_tips";
+        string warningImgName = GameDataManager.Instance.LanguageSelect == LanguageType.CN ? "uiassets/battle/boss_level_tips_CN" : "uiassets/battle/boss_level_tips";
         transform.Find("BossWarning/Image").GetComponent<Image>().sprite = Resources.Load(warningImgName, typeof(Sprite)) as Sprite;
 
-        string autoOnImgName = GameDataManager.Instance.LanguageSelect == 0 ? "uiassets/battle/lianshe_CN" : "uiassets/battle/lianshe";
+        string autoOnImgName = GameDataManager.Instance.LanguageSelect == LanguageType.CN ? "uiassets/battle/lianshe_CN" : "uiassets/battle/lianshe";
         transform.Find("BtnAUTOFire").GetComponent<Image>().sprite = Resources.Load(autoOnImgName, typeof(Sprite)) as Sprite;
 
 
-        string autoOffImgName = GameDataManager.Instance.LanguageSelect == 0 ? "uiassets/battle/lianshe_CN_1" : "uiassets/battle/lianshe_1";
+        string autoOffImgName = GameDataManager.Instance.LanguageSelect == LanguageType.CN ? "uiassets/battle/lianshe_CN_1" : "uiassets/battle/lianshe_1";
         transform.Find("BtnAUTOFire/BtnAUTOFire").GetComponent<Image>().sprite = Resources.Load(autoOffImgName, typeof(Sprite)) as Sprite;
 
 
-        string fixedImgName = GameDataManager.Instance.LanguageSelect == 0 ? "uiassets/battle/gensui_h_CN" : "uiassets/battle/gensui_h";
+        string fixedImgName = GameDataManager.Instance.LanguageSelect == LanguageType.CN ? "uiassets/battle/gensui_h_CN" : "uiassets/battle/gensui_h";
         transform.Find("BtnGenSui").GetComponent<Image>().sprite = Resources.Load(fixedImgName, typeof(Sprite)) as Sprite;
 
 
-        string fixedOnImgName = GameDataManager.Instance.LanguageSelect == 0 ? "uiassets/battle/gensui_CN" : "uiassets/battle/gensui";
+        string fixedOnImgName = GameDataManager.Instance.LanguageSelect == LanguageType.CN ? "uiassets/battle/gensui_CN" : "uiassets/battle/gensui";
         transform.Find("BtnGenSui/Image").GetComponent<Image>().sprite = Resources.Load(fixedOnImgName, typeof(Sprite)) as Sprite;
 
 
-        string hpImgName = GameDataManager.Instance.LanguageSelect == 0 ? "uiassets/battle/life_2_CN" : "uiassets/battle/life_2";
+        string hpImgName = GameDataManager.Instance.LanguageSelect == LanguageType.CN ? "uiassets/battle/life_2_CN" : "uiassets/battle/life_2";
         transform.Find("GroupLife").GetComponent<Image>().sprite = Resources.Load(hpImgName, typeof(Sprite)) as Sprite;
 
         this.transform.Find("BuffTimerGroup/InfinityAmmoGroup/TextInfinityAmmo").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1051");
@@ -611,10 +611,10 @@ public class HUD : MonoBehaviour
 
     private int GetAllZombiesCount()
     {
-        int a1 = GameObject.Find("zombiePanel/Wave1").transform.childCount;
-        int a2 = GameObject.Find("zombiePanel/Wave2").transform.childCount;
-        int a3 = GameObject.Find("zombiePanel/Wave3").transform.childCount;
-        return a1 + a2 + a3;
+        int wave1Count = GameObject.Find("zombiePanel/Wave1").transform.childCount;
+        int wave2Count = GameObject.Find("zombiePanel/Wave2").transform.childCount;
+        int wave3Count = GameObject.Find("zombiePanel/Wave3").transform.childCount;
+        return wave1Count + wave2Count + wave3Count;
     }
 
     bool isInitLosePanel = false;
@@ -677,14 +677,14 @@ public class HUD : MonoBehaviour
         float allf = this.allEnemyNum;
         float per = curf / allf;
         // The cast truncates, so 0.999 shows 99%.
-        int xx = (int)(per * 100);
+        int percent = (int)(per * 100);
 
         this.transform.Find("GroupEnemyRemain/ImgRemain").GetComponent<Image>().fillAmount = per;
-        if (xx <= 0)
+        if (percent <= 0)
         {
-            xx = 0;
+            percent = 0;
         }
-        this.transform.Find("GroupEnemyRemain/TextRemain").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1050") + xx + "%";
+        this.transform.Find("GroupEnemyRemain/TextRemain").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1050") + percent + "%";
         RectTransform rt = this.transform.Find("GroupEnemyRemain/Zombie").GetComponent<RectTransform>();
         float targetY = -512.0f * (1 - per);
         Vector3 p = new Vector3(this.transform.Find("GroupEnemyRemain/Zombie").GetComponent<RectTransform>().anchoredPosition3D.x, targetY, this.transform.Find("GroupEnemyRemain/Zombie").GetComponent<RectTransform>().anchoredPosition3D.z);
@@ -737,7 +737,7 @@ public class HUD : MonoBehaviour
         float curPer = 1;
         if (isInfiniteAmmo)
         {
-            AmmoStr = GameDataManager.Instance.LanguageSelect == 0 ? "无限\n弹药" : "Infinite\nAmmo";
+            AmmoStr = GameDataManager.Instance.LanguageSelect == LanguageType.CN ? "无限\n弹药" : "Infinite\nAmmo";
 
         }
         else
@@ -856,8 +856,7 @@ public class HUD : MonoBehaviour
         {
             return;
         }
-        bool flag = Weapon.CurUseWeapon.IsMaxAmmo();
-        if (flag)
+        if (Weapon.CurUseWeapon.IsMaxAmmo())
         {
             return;
         }
@@ -890,11 +889,11 @@ public class HUD : MonoBehaviour
     public void ButtonThrowAway()
     {
         string weaponid;
-        if (GameDataManager.Instance.CurSelectWeaponType == 0)
+        if (GameDataManager.Instance.CurSelectWeaponType == WeaponCategory.MainWeapons)
         {
             weaponid = GameDataManager.Instance.MainWeaponId;
         }
-        else if (GameDataManager.Instance.CurSelectWeaponType == 1)
+        else if (GameDataManager.Instance.CurSelectWeaponType == WeaponCategory.Pistols)
         {
             weaponid = GameDataManager.Instance.PistolId;
         }
@@ -966,7 +965,7 @@ public class HUD : MonoBehaviour
         panelTrans.gameObject.SetActive(true);
         panelTrans.Find("Next").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1060");
 
-        string spinImgName = GameDataManager.Instance.LanguageSelect == 0 ? "uiassets/doubleReward/btn_8_CN" : "uiassets/doubleReward/btn_8";
+        string spinImgName = GameDataManager.Instance.LanguageSelect == LanguageType.CN ? "uiassets/doubleReward/btn_8_CN" : "uiassets/doubleReward/btn_8";
         panelTrans.Find("BtnSpinWheel/ImgBtn").GetComponent<Image>().sprite = Resources.Load(spinImgName, typeof(Sprite)) as Sprite;
 
         float lifef = this.life;
@@ -1055,7 +1054,7 @@ public class HUD : MonoBehaviour
         this.PerspectiveIsCanMove = false;
         Transform panelTrans = MainCanvas.transform.Find("LosePanel");
         panelTrans.gameObject.SetActive(true);
-        string dieImageName = GameDataManager.Instance.LanguageSelect == 0 ? "uiassets/battle/die_txt_CN" : "uiassets/battle/die_txt";
+        string dieImageName = GameDataManager.Instance.LanguageSelect == LanguageType.CN ? "uiassets/battle/die_txt_CN" : "uiassets/battle/die_txt";
         panelTrans.Find("ImgDie").GetComponent<Image>().sprite = Resources.Load(dieImageName, typeof(Sprite)) as Sprite;
 
         panelTrans.Find("Image/Text").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1061");
@@ -1066,10 +1065,10 @@ public class HUD : MonoBehaviour
         float curf = this.curEnemyNum;
         float allf = this.allEnemyNum;
         float per = curf / allf;
-        int xx = (int)(per * 100);
+        int percent = (int)(per * 100);
 
         panelTrans.Find("GroupEnemyRemain/ImgRemain").GetComponent<Image>().fillAmount = per;
-        panelTrans.Find("GroupEnemyRemain/TextRemain").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1050") + xx + "%";
+        panelTrans.Find("GroupEnemyRemain/TextRemain").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1050") + percent + "%";
 
         Debug.Log(" hud  lose panel ");
         SAudio.Instance().PlayEffect("lose.ogg", 1, -1);

@@ -222,11 +222,10 @@ public class TeachingControl : MonoBehaviour
             // Assumes the grandparent carries the Camera and that a current weapon exists; that
             // holds in battle, where this branch runs.
             Vector2 viewpos = this.transform.parent.parent.GetComponent<Camera>().WorldToViewportPoint(Weapon.CurUseWeapon.aimControl.aimPoint.position);
-            Vector2 v2 = new Vector2(viewpos.x, viewpos.y);
             // Viewport 0..1 is scaled to pixels. Example: (0.5, 0.25) on 1920x1080 gives (960,
             // 270). Assigning that as position matches only when the canvas maps screen pixels to
             // world units.
-            Vector2 proportionalPos = new Vector2(v2.x * Screen.width, v2.y * Screen.height);//准星视口坐标
+            Vector2 proportionalPos = new Vector2(viewpos.x * Screen.width, viewpos.y * Screen.height);//准星视口坐标
             this.transform.Find("Teaching3/img_aim").position = proportionalPos;
             this.transform.Find("Teaching3/img_aim_out").position = proportionalPos;
 
@@ -271,7 +270,7 @@ public class TeachingControl : MonoBehaviour
     /// </summary>
     void ChangeLanguage()
     {
-        if(GameDataManager.Instance.LanguageSelect == 1)
+        if(GameDataManager.Instance.LanguageSelect == LanguageType.EN)
         {
             this.transform.Find("Teaching1/img_level_out/curLevel").GetComponent<Text>().text = "Current Level";
             this.transform.Find("Teaching1/img_rewardCoin_out/coin").GetComponent<Text>().text = "Get Coin";

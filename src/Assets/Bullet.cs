@@ -100,19 +100,19 @@ namespace Assets
 		{
 			if (!IsStop)
 			{
-				Vector3 vector = diffPos * (Time.deltaTime / needTime);
-				Vector3 vector2 = diffRota * (Time.deltaTime / needTime);
+				Vector3 posStep = diffPos * (Time.deltaTime / needTime);
+				Vector3 rotaStep = diffRota * (Time.deltaTime / needTime);
 				// If one step would move further along z than the collider is deep, position and
 				// rotation are scaled down together so triggers are not skipped. For example, a
 				// depth of 2 and a z step of 5 gives 2.5, so the step becomes 2.
-				float num = Mathf.Abs(vector.z / boxWidth);
-				if (num > 1f)
+				float stepScale = Mathf.Abs(posStep.z / boxWidth);
+				if (stepScale > 1f)
 				{
-					vector /= num;
-					vector2 /= num;
+					posStep /= stepScale;
+					rotaStep /= stepScale;
 				}
-				base.transform.localPosition += vector;
-				base.transform.localEulerAngles += vector2;
+				base.transform.localPosition += posStep;
+				base.transform.localEulerAngles += rotaStep;
 			}
 		}
 

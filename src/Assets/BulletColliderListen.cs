@@ -51,18 +51,18 @@ namespace Assets
 					FromWeapon.ShowHitSceneEffect(base.transform);
 					if (FromWeapon.Id == "1062" || FromWeapon.Id == "1071")
 					{
-						MeshRenderer component = base.transform.GetComponent<MeshRenderer>();
-						if (component != null)
+						MeshRenderer meshRenderer = base.transform.GetComponent<MeshRenderer>();
+						if (meshRenderer != null)
 						{
-							component.enabled = false;
+							meshRenderer.enabled = false;
 						}
 					}
 					else if (FromWeapon.Id == "1091" || FromWeapon.Id == "1093")
 					{
-						MeshRenderer component2 = base.transform.Find("GameObject").GetComponent<MeshRenderer>();
-						if (component2 != null)
+						MeshRenderer meshRenderer = base.transform.Find("GameObject").GetComponent<MeshRenderer>();
+						if (meshRenderer != null)
 						{
-							component2.enabled = false;
+							meshRenderer.enabled = false;
 						}
 					}
 					else
@@ -108,9 +108,9 @@ namespace Assets
 			{
 				if (ColliderTest.IsEnemyCollider(collider) && updateTime < 10)
 				{
-					SZombieMuscle sZombieMuscle2 = ColliderTest.GetSZombieMuscle(collider);
-					FromWeapon.ShowHitActorEffect(sZombieMuscle2);
-					FromWeapon.ShowHitExplodeEffect(sZombieMuscle2);
+					SZombieMuscle sZombieMuscle = ColliderTest.GetSZombieMuscle(collider);
+					FromWeapon.ShowHitActorEffect(sZombieMuscle);
+					FromWeapon.ShowHitExplodeEffect(sZombieMuscle);
 					FromWeapon.TryPlayBulletBoomAudio();
 					Object.Destroy(Root.transform.gameObject);
 				}
@@ -119,20 +119,20 @@ namespace Assets
 			{
 				if (ColliderTest.IsEnemyCollider(collider))
 				{
-					SZombieMuscle sZombieMuscle3 = ColliderTest.GetSZombieMuscle(collider);
-					int instanceID2 = sZombieMuscle3.Parent.gameObject.GetInstanceID();
+					SZombieMuscle sZombieMuscle = ColliderTest.GetSZombieMuscle(collider);
+					int instanceID = sZombieMuscle.Parent.gameObject.GetInstanceID();
 					// The boom modes also hurt each zombie once. ZOMBIE_BOOM damage grows with
 					// level: at level 3 it is 500 + 300 = 800.
-					if (!boomTargets.ContainsKey(instanceID2))
+					if (!boomTargets.ContainsKey(instanceID))
 					{
-						boomTargets[instanceID2] = sZombieMuscle3;
+						boomTargets[instanceID] = sZombieMuscle;
 						if (Type == Mode.ZOMBIE_BOOM)
 						{
-							sZombieMuscle3.Hurt(500 + 100 * GameDataManager.Instance.Level, true);
+							sZombieMuscle.Hurt(500 + 100 * GameDataManager.Instance.Level, true);
 						}
 						else
 						{
-							sZombieMuscle3.Hurt(FromWeapon);
+							sZombieMuscle.Hurt(FromWeapon);
 						}
 					}
 				}
@@ -164,8 +164,8 @@ namespace Assets
 				{
 					if (longHurtBoomTargets.ContainsKey(boomTarget.Key))
 					{
-						int num = longHurtBoomTargets[boomTarget.Key]++;
-						if (num % 15 == 0)
+						int counter = longHurtBoomTargets[boomTarget.Key]++;
+						if (counter % 15 == 0)
 						{
 							boomTarget.Value.Hurt(FromWeapon);
 						}

@@ -78,8 +78,8 @@ namespace Assets
 				// Invalid muscles are skipped but stay tracked until exit or Clear.
 				if (STools.IsValid(target.Value.muscle))
 				{
-					int num = longHurtTargets[target.Key]++;
-					if (num % 5 == 0)
+					int counter = longHurtTargets[target.Key]++;
+					if (counter % 5 == 0)
 					{
 						target.Value.muscle.Hurt(FromWeapon);
 					}

@@ -12,10 +12,10 @@ namespace Assets
 			{
 				// The prefab must carry ShotgunBulletColliderListen. Parenting it to the hit
 				// collider makes it follow the zombie.
-				GameObject obj = (GameObject)Object.Instantiate(Resources.Load("weapons/WeaponHelper/ShotgunBox"));
-				obj.GetComponent<ShotgunBulletColliderListen>().FromWeapon = FromWeapon;
-				obj.transform.parent = collider.transform;
-				obj.transform.localPosition = Vector3.zero;
+				GameObject shotgunBox = (GameObject)Object.Instantiate(Resources.Load("weapons/WeaponHelper/ShotgunBox"));
+				shotgunBox.GetComponent<ShotgunBulletColliderListen>().FromWeapon = FromWeapon;
+				shotgunBox.transform.parent = collider.transform;
+				shotgunBox.transform.localPosition = Vector3.zero;
 				// Destroy is deferred, so the thrown-item check below still runs in this call.
 				Object.Destroy(base.gameObject);
 			}
