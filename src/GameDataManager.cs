@@ -236,7 +236,7 @@ public class GameDataManager
         gameSaveData.ShockOpen = true;
         gameSaveData.Sensitivity = 1.7f;
         gameSaveData.SecondaryIsUnlock = false;
-        gameSaveData.LanguageSelect = 0;
+        gameSaveData.LanguageSelect = LanguageType.CN;
         gameSaveData.FirstLoginTime = System.DateTime.Now;
         gameSaveData.LastLoginTime = gameSaveData.FirstLoginTime;
         gameSaveData.LoginDataIndex = 0;
@@ -291,21 +291,21 @@ public class GameDataManager
     {
         List<string> weaponIds = new List<string>();
         string mainWeapon = this.MainWeaponId;
-        if (WeaponManager.Instance.CanTryWeapon && WeaponManager.Instance.TryWeaponType == 0) //是否拥有试用武器
+        if (WeaponManager.Instance.CanTryWeapon && WeaponManager.Instance.TryWeaponType == WeaponCategory.MainWeapons) //是否拥有试用武器
         {
             mainWeapon = WeaponManager.Instance.TryWeaponId;
         }
         weaponIds.Add(mainWeapon);
 
         string secWeapon = this.PistolId;
-        if (WeaponManager.Instance.CanTryWeapon && WeaponManager.Instance.TryWeaponType == 1) //是否拥有试用武器
+        if (WeaponManager.Instance.CanTryWeapon && WeaponManager.Instance.TryWeaponType == WeaponCategory.Pistols) //是否拥有试用武器
         {
             secWeapon = WeaponManager.Instance.TryWeaponId;
         }
         weaponIds.Add(secWeapon);
 
         string specialWeapon = this.SecondaryWeaponId;
-        if (WeaponManager.Instance.CanTryWeapon && WeaponManager.Instance.TryWeaponType == 2) //是否拥有试用武器
+        if (WeaponManager.Instance.CanTryWeapon && WeaponManager.Instance.TryWeaponType == WeaponCategory.SecondaryWeapons) //是否拥有试用武器
         {
             specialWeapon = WeaponManager.Instance.TryWeaponId;
         }

@@ -40,7 +40,7 @@ public class LanguageManager
     }
     public string GetStringForId(string id)
     {
-        string str = GameDataManager.Instance.LanguageSelect == 0 ? "CnName" : "EnName";
-        return languageDic[id][str].ToString();
+        string nameKey = GameDataManager.Instance.LanguageSelect == LanguageType.CN ? "CnName" : "EnName";
+        return languageDic[id][nameKey].ToString();
     }
 }

@@ -15,11 +15,11 @@ public class Loading : MonoBehaviour
         WeaponManager.Instance.Init();
         SceneInfoManager.Instance.init();
         LanguageManager.Instance.Init();
-        if (GameDataManager.Instance.LanguageSelect == 0 && isHaiWaiVer)
+        if (GameDataManager.Instance.LanguageSelect == LanguageType.CN && isHaiWaiVer)
         {
             GameObject.Find("Canvas/Title").GetComponent<Image>().sprite = Resources.Load("uiassets/loadingLogo_cn_haiwai", typeof(Sprite)) as Sprite;
         }
-        else if (GameDataManager.Instance.LanguageSelect == 0 && !isHaiWaiVer)
+        else if (GameDataManager.Instance.LanguageSelect == LanguageType.CN && !isHaiWaiVer)
         {
             GameObject.Find("Canvas/Title").GetComponent<Image>().sprite = Resources.Load("uiassets/loadingLogo_cn", typeof(Sprite)) as Sprite;
         }

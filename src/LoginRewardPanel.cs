@@ -39,7 +39,7 @@ public class LoginRewardPanel : MonoBehaviour {
             ",{ 'Type': 'Diamond', 'Num': 1000, 'CnName': '第五天','EnName': 'day 5' }" +
             ",{ 'Type': 'Weapon', 'Num': 10332, 'CnName': '第六天','EnName': 'day 6' }" +
             ",{ 'Type': 'Weapon', 'Num': 10310, 'CnName': '第七天','EnName': 'day 7' }]";
-        data = (JsonData)JsonMapper.ToObject(daystr);
+        data = JsonMapper.ToObject(daystr);
 
         for (int i = 0; i < data.Count; ++i)
         {
@@ -62,24 +62,24 @@ public class LoginRewardPanel : MonoBehaviour {
             Color yellowColor = new Color(136f / 255, 97f / 255, 61f / 255);
             Color yellowColor2 = new Color(78f / 255, 38f / 255, 27f / 255);
             Color whiteColor = new Color(255f / 255, 255f / 255, 255f / 255);
-            if (((JsonData)data[i])["Type"].ToString() == "Weapon")
+            if (data[i]["Type"].ToString() == "Weapon")
             { 
-                string weaponid = ((JsonData)data[i])["Num"].ToString();
-                JsonData obj = WeaponManager.Instance.allWeaponsDic[weaponid];
+                string weaponid = data[i]["Num"].ToString();
+                JsonData weaponData = WeaponManager.Instance.allWeaponsDic[weaponid];
 
                 iconUrl = "uiassets/weapons/"+weaponid;
 
                 iconUrlOutline = "uiassets/weapons/"+ weaponid + "_OutLine";
 
-                countStr = GameDataManager.Instance.LanguageSelect == 0 ? obj["CNName"].ToString() : obj["Name"].ToString();
+                countStr = GameDataManager.Instance.LanguageSelect == LanguageType.CN ? weaponData["CNName"].ToString() : weaponData["Name"].ToString();
             }
             else
             {
                 // Only weapon rewards keep the icon background, and coin and diamond icons reuse
                 // one sprite as their outline.
                 trans.Find("ImgIconBG").gameObject.SetActive(false);
-                countStr = "X"+ ((JsonData)data[i])["Num"].ToString();
-                if (((JsonData)data[i])["Type"].ToString() == "Diamond")
+                countStr = "X"+ data[i]["Num"].ToString();
+                if (data[i]["Type"].ToString() == "Diamond")
                 {
                     iconUrl = "uiassets/main/dimond_icon";
                     iconUrlOutline = iconUrl;
@@ -90,7 +90,7 @@ public class LoginRewardPanel : MonoBehaviour {
                     iconUrlOutline = iconUrl;
                 }
             }
-            trans.Find("TextDay").GetComponent<Text>().text = GameDataManager.Instance.LanguageSelect == 0 ? ((JsonData)data[i])["CnName"].ToString() : ((JsonData)data[i])["EnName"].ToString();
+            trans.Find("TextDay").GetComponent<Text>().text = GameDataManager.Instance.LanguageSelect == LanguageType.CN ? data[i]["CnName"].ToString() : data[i]["EnName"].ToString();
             trans.Find("TextDay").GetComponent<Text>().color = blackColor;
             trans.Find("TextCount").GetComponent<Text>().text = countStr;
             // Days already claimed, the current day and future days each get their own colour.
@@ -114,20 +114,20 @@ public class LoginRewardPanel : MonoBehaviour {
     /// </summary>
     public void ButtonGetReward()
     {
-        if (((JsonData)data[GameDataManager.Instance.LoginDataIndex])["Type"].ToString() == "Weapon")
+        if (data[GameDataManager.Instance.LoginDataIndex]["Type"].ToString() == "Weapon")
         {
-            string weaponid = ((JsonData)data[GameDataManager.Instance.LoginDataIndex])["Num"].ToString();
+            string weaponid = data[GameDataManager.Instance.LoginDataIndex]["Num"].ToString();
             WeaponManager.Instance.ChangeWeaponPropertyData(weaponid, "Unlock", "true");
         }
-        else if (((JsonData)data[GameDataManager.Instance.LoginDataIndex])["Type"].ToString() == "Coins")
+        else if (data[GameDataManager.Instance.LoginDataIndex]["Type"].ToString() == "Coins")
         {
-            int coins = int.Parse(((JsonData)data[GameDataManager.Instance.LoginDataIndex])["Num"].ToString());
+            int coins = int.Parse(data[GameDataManager.Instance.LoginDataIndex]["Num"].ToString());
             CoinAndDiamondGroup.instance.RefreshCoinData(coins, "+", true,true);
         }
         else
         {
-            int num = int.Parse(((JsonData)data[GameDataManager.Instance.LoginDataIndex])["Num"].ToString());
-            CoinAndDiamondGroup.instance.RefreshDiamondData(num, "+", true);
+            int diamonds = int.Parse(data[GameDataManager.Instance.LoginDataIndex]["Num"].ToString());
+            CoinAndDiamondGroup.instance.RefreshDiamondData(diamonds, "+", true);
         }
         // The claim is recorded and the index advanced before saving, so the saved state points at
         // the next day. Claiming day 3 (index 2), for example, stores "login2" and leaves the

@@ -96,13 +96,13 @@ public class MapPageview : MonoBehaviour, IBeginDragHandler, IEndDragHandler {
 
     private void InitScrollview()
     {
-        ArrayList ret = SceneInfoManager.Instance.sceneDataArr;
-        for (int i = 0; i < ret.Count; i++)
+        ArrayList scenes = SceneInfoManager.Instance.sceneDataArr;
+        for (int i = 0; i < scenes.Count; i++)
         {
             GameObject showItem = GameObject.Instantiate(Item);
             showItem.transform.parent = rect.content.transform;//拖动界面的面板
             showItem.transform.localScale = new Vector3(1,1,1);
-            JsonData nowdata = (JsonData)ret[i];
+            JsonData nowdata = (JsonData)scenes[i];
             string urlstr = "uiassets/main/maps/" + nowdata["ShowIconName"];
             showItem.transform.Find("Image").GetComponent<Image>().sprite = (Sprite)Resources.Load(urlstr, typeof(Sprite));
             showItem.transform.Find("Image").GetComponent<Image>().color = new Color(255f, 255f, 255f);
@@ -186,7 +186,7 @@ public class MapPageview : MonoBehaviour, IBeginDragHandler, IEndDragHandler {
         // The selected scene follows the visible page, including pages that are locked or already
         // cleared.
         GameDataManager.Instance.CurSelectSceneName = nowdata["SceneName"].ToString();
-        MapName.text = GameDataManager.Instance.LanguageSelect == 0 ? nowdata["CNShowName"].ToString() : nowdata["ShowName"].ToString();
+        MapName.text = GameDataManager.Instance.LanguageSelect == LanguageType.CN ? nowdata["CNShowName"].ToString() : nowdata["ShowName"].ToString();
 
         string unlocklevel = LanguageManager.Instance.GetStringForId("1007");
         MapUnLockLevel.text = FormatStr(unlocklevel, nowdata["UnlockLevel"].ToString());

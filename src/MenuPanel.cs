@@ -422,36 +422,36 @@ public class MenuPanel : MonoBehaviour
             gradeUrl = "uiassets/weaponlistpanelnew/icon16";
             // LanguageSelect 1 keeps the base sprite path; any other value loads the "_CN"
             // variant. The weapon name below uses CNName only when LanguageSelect is 0.
-            gradeUrl = GameDataManager.Instance.LanguageSelect == 1 ? gradeUrl : gradeUrl + "_CN";
+            gradeUrl = GameDataManager.Instance.LanguageSelect == LanguageType.EN ? gradeUrl : gradeUrl + "_CN";
             bgColor = new Color(132/255f, 213/255f, 245/255f, 255/255f);
             borderColor = new Color(141/255f, 254/255f, 1, 255/255f);
         }
         else if (nowweaponData.ContainsKey("Grade") && nowweaponData["Grade"].ToString().Equals("Epic"))
         {
             gradeUrl = "uiassets/weaponlistpanelnew/icon05";
-            gradeUrl = GameDataManager.Instance.LanguageSelect == 1 ? gradeUrl : gradeUrl + "_CN";
+            gradeUrl = GameDataManager.Instance.LanguageSelect == LanguageType.EN ? gradeUrl : gradeUrl + "_CN";
             bgColor = new Color(164/255f,108/255f,181/255f);
             borderColor = new Color(245/255f,217/255f,254/255f);
         }
         else
         {
             gradeUrl = "uiassets/weaponlistpanelnew/icon07";
-            gradeUrl = GameDataManager.Instance.LanguageSelect == 1 ? gradeUrl : gradeUrl + "_CN";
+            gradeUrl = GameDataManager.Instance.LanguageSelect == LanguageType.EN ? gradeUrl : gradeUrl + "_CN";
             bgColor = new Color(64/255f,167/255f,81/255f,255/255f);
             borderColor = new Color(110/255f,246/255f,73/255f,255/255f);
         }
         
-        Image ImgWeaponBG = (Image)panel.Find("ImgWeaponBG").GetComponent<Image>();
+        Image ImgWeaponBG = panel.Find("ImgWeaponBG").GetComponent<Image>();
         ImgWeaponBG.color = bgColor;
-        Image ImgWeaponIconOutline = (Image) panel.Find("ImgWeaponIconOutline").GetComponent<Image>();
+        Image ImgWeaponIconOutline = panel.Find("ImgWeaponIconOutline").GetComponent<Image>();
         ImgWeaponIconOutline.color = borderColor;
         ImgWeaponIconOutline.sprite = Resources.Load(weaponIconGroupName, typeof(Sprite)) as Sprite;
-        Image ImgWeaponIcon = (Image) panel.Find("ImgWeaponIcon").GetComponent<Image>();
+        Image ImgWeaponIcon = panel.Find("ImgWeaponIcon").GetComponent<Image>();
         ImgWeaponIcon.sprite = Resources.Load(weaponIconUrl, typeof(Sprite)) as Sprite;
-        Image ImgGrade = (Image) panel.Find("ImgGrade").GetComponent<Image>();
+        Image ImgGrade = panel.Find("ImgGrade").GetComponent<Image>();
         ImgGrade.sprite = Resources.Load(gradeUrl, typeof(Sprite)) as Sprite;
         var cnName = panel.Find("TextWeaponName");
-        cnName.GetComponent<Text>().text = GameDataManager.Instance.LanguageSelect==0 ? nowweaponData["CNName"].ToString() : nowweaponData["Name"].ToString();
+        cnName.GetComponent<Text>().text = GameDataManager.Instance.LanguageSelect==LanguageType.CN ? nowweaponData["CNName"].ToString() : nowweaponData["Name"].ToString();
         MainCanvas.transform.Find("SlotButtons").GetComponent<SlotButtons>()
                 .RefreshSlotButtonGun(WeaponManager.Instance.TryWeaponId, WeaponManager.Instance.TryWeaponType);
     }
@@ -509,24 +509,24 @@ public class MenuPanel : MonoBehaviour
             if (nowChangeData.ContainsKey("Grade") && nowChangeData["Grade"].ToString().Equals("Rare"))
             {
                 gradeUrl = "uiassets/weaponlistpanelnew/icon16";
-                gradeUrl = GameDataManager.Instance.LanguageSelect == 1 ? gradeUrl : gradeUrl + "_CN";
+                gradeUrl = GameDataManager.Instance.LanguageSelect == LanguageType.EN ? gradeUrl : gradeUrl + "_CN";
                 bgColor = new Color(132/255f, 213/255f, 245/255f, 255/255f);
             }
             else if (nowChangeData.ContainsKey("Grade") && nowChangeData["Grade"].ToString().Equals("Epic"))
             {
                 gradeUrl = "uiassets/weaponlistpanelnew/icon05";
-                gradeUrl = GameDataManager.Instance.LanguageSelect == 1 ? gradeUrl : gradeUrl + "_CN";
+                gradeUrl = GameDataManager.Instance.LanguageSelect == LanguageType.EN ? gradeUrl : gradeUrl + "_CN";
                 bgColor = new Color(164/255f,108/255f,181/255f);
             }
             else
             {
                 gradeUrl = "uiassets/weaponlistpanelnew/icon07";
-                gradeUrl = GameDataManager.Instance.LanguageSelect == 1 ? gradeUrl : gradeUrl + "_CN";
+                gradeUrl = GameDataManager.Instance.LanguageSelect == LanguageType.EN ? gradeUrl : gradeUrl + "_CN";
                 bgColor = new Color(64/255f,167/255f,81/255f,255/255f);
             }
             MainCanvas.transform.Find("PanelNewWeapon").gameObject.SetActive(true);
             
-            Image ImgWeaponBG = (Image)MainCanvas.transform.Find("PanelNewWeapon/ImageBG/ImgWeaponBG").GetComponent<Image>();
+            Image ImgWeaponBG = MainCanvas.transform.Find("PanelNewWeapon/ImageBG/ImgWeaponBG").GetComponent<Image>();
             ImgWeaponBG.color = bgColor;
             
             MainCanvas.transform.Find("PanelNewWeapon/ImageBG/TextTitle").GetComponent<Text>().text =
@@ -544,8 +544,8 @@ public class MenuPanel : MonoBehaviour
             string spritePath = nowChangeData.ContainsKey("Diamond") ? "uiassets/main/dimond_icon" : "uiassets/main/coin_icon";
             string moneyTypeName = nowChangeData.ContainsKey("Diamond") ? "Diamond" : "Coins";
             var cnName = MainCanvas.transform.Find("PanelNewWeapon/ImageBG/TextWeaponName");
-            cnName.GetComponent<Text>().text = GameDataManager.Instance.LanguageSelect==0 ? nowChangeData["CNName"].ToString() : nowChangeData["Name"].ToString();
-            Image ImgWeaponIcon = (Image) MainCanvas.transform.Find("PanelNewWeapon/ImageBG/ImgWeaponIcon").GetComponent<Image>();
+            cnName.GetComponent<Text>().text = GameDataManager.Instance.LanguageSelect==LanguageType.CN ? nowChangeData["CNName"].ToString() : nowChangeData["Name"].ToString();
+            Image ImgWeaponIcon = MainCanvas.transform.Find("PanelNewWeapon/ImageBG/ImgWeaponIcon").GetComponent<Image>();
             ImgWeaponIcon.sprite = Resources.Load(weaponIconUrl, typeof(Sprite)) as Sprite;
             var moneyIcon = MainCanvas.transform.Find("PanelNewWeapon/ImageBG/GroupMoneyBuy/ImgMoney");
             moneyIcon.GetComponent<Image>().sprite = Resources.Load(spritePath, typeof(Sprite)) as Sprite;
@@ -674,15 +674,15 @@ public class MenuPanel : MonoBehaviour
             MainCanvas.transform.Find("SlotButtons").GetChild(i).Find("ImgNewWeapon").gameObject.SetActive(false);
         }
 
-        if (newWeaponPanelSlot == 0)
+        if (newWeaponPanelSlot == WeaponCategory.MainWeapons)
         {
             GameDataManager.Instance.MainWeaponId = curNewWeaponId;
         }
-        else if (newWeaponPanelSlot == 1)
+        else if (newWeaponPanelSlot == WeaponCategory.Pistols)
         {
             GameDataManager.Instance.PistolId = curNewWeaponId;
         }
-        else if (newWeaponPanelSlot == 2)
+        else if (newWeaponPanelSlot == WeaponCategory.SecondaryWeapons)
         {
             GameDataManager.Instance.SecondaryWeaponId = curNewWeaponId;
         }
@@ -896,15 +896,15 @@ public class MenuPanel : MonoBehaviour
                 {
                     MainCanvas.transform.Find("SlotButtons").GetChild(k).Find("ImgNewWeapon").gameObject.SetActive(false);
                 }
-                if (newWeaponPanelSlot == 0)
+                if (newWeaponPanelSlot == WeaponCategory.MainWeapons)
                 {
                     GameDataManager.Instance.MainWeaponId = curNewWeaponId;
                 }
-                else if (newWeaponPanelSlot == 1)
+                else if (newWeaponPanelSlot == WeaponCategory.Pistols)
                 {
                     GameDataManager.Instance.PistolId = curNewWeaponId;
                 }
-                else if (newWeaponPanelSlot == 2)
+                else if (newWeaponPanelSlot == WeaponCategory.SecondaryWeapons)
                 {
                     GameDataManager.Instance.SecondaryWeaponId = curNewWeaponId;
                 }

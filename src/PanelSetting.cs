@@ -39,8 +39,8 @@ public class PanelSetting : MonoBehaviour
     {
         // LanguageSelect 0 marks the Chinese option and 1 the English option; any other value
         // leaves both markers hidden.
-        transform.Find("ImageBG/ImgBtnsBG/CnLanguage/Select").gameObject.SetActive(GameDataManager.Instance.LanguageSelect == 0);
-        transform.Find("ImageBG/ImgBtnsBG/EnLanguage/Select").gameObject.SetActive(GameDataManager.Instance.LanguageSelect == 1);
+        transform.Find("ImageBG/ImgBtnsBG/CnLanguage/Select").gameObject.SetActive(GameDataManager.Instance.LanguageSelect == LanguageType.CN);
+        transform.Find("ImageBG/ImgBtnsBG/EnLanguage/Select").gameObject.SetActive(GameDataManager.Instance.LanguageSelect == LanguageType.EN);
         // Labels are fetched again on every language change so the panel's own text follows the
         // newly chosen language at once.
         transform.Find("ImageBG/TextTitle").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1002");
@@ -69,8 +69,8 @@ public class PanelSetting : MonoBehaviour
         // A value already on a tenth keeps that tenth, and any other value is first rounded up to
         // the next tenth, so the 0.1 step lands on the grid: 1.25 becomes 1.3 and then 1.2, while
         // 1.3 becomes 1.2.
-        var temp = (int)double.Parse((sensitivity * 100).ToString("G7")) % 10 == 0 ? (int)double.Parse((sensitivity * 10).ToString("G7")) / 10d : (int)double.Parse(System.Math.Ceiling(sensitivity * 10).ToString("G7")) / 10d;
-        sensitivity = float.Parse(temp.ToString());
+        var rounded = (int)double.Parse((sensitivity * 100).ToString("G7")) % 10 == 0 ? (int)double.Parse((sensitivity * 10).ToString("G7")) / 10d : (int)double.Parse(System.Math.Ceiling(sensitivity * 10).ToString("G7")) / 10d;
+        sensitivity = float.Parse(rounded.ToString());
         sensitivity -= 0.1f;
         GameDataManager.Instance.Sensitivity = sensitivity;
         transform.Find("SliderTouchMoveFactor").GetComponent<Slider>().value = GameDataManager.Instance.Sensitivity * 100;
@@ -89,8 +89,8 @@ public class PanelSetting : MonoBehaviour
         }
         // Here the value is truncated to a tenth before stepping up, so 1.25 becomes 1.2 and then
         // 1.3.
-        var temp = (int)double.Parse((sensitivity * 10).ToString("G7")) / 10d;
-        sensitivity = float.Parse(temp.ToString());
+        var rounded = (int)double.Parse((sensitivity * 10).ToString("G7")) / 10d;
+        sensitivity = float.Parse(rounded.ToString());
         sensitivity += 0.1f;
         GameDataManager.Instance.Sensitivity = sensitivity;
         transform.Find("SliderTouchMoveFactor").GetComponent<Slider>().value = GameDataManager.Instance.Sensitivity * 100;
@@ -140,7 +140,7 @@ public class PanelSetting : MonoBehaviour
     /// </summary>
     public void ButtonChSelectClick()
     {
-        GameDataManager.Instance.LanguageSelect = 0;
+        GameDataManager.Instance.LanguageSelect = LanguageType.CN;
         GameDataManager.Instance.SaveData();
         RefreshLanguageSelect();
     }
@@ -149,7 +149,7 @@ public class PanelSetting : MonoBehaviour
     /// </summary>
     public void ButtonEnSelectClick()
     {
-        GameDataManager.Instance.LanguageSelect = 1;
+        GameDataManager.Instance.LanguageSelect = LanguageType.EN;
         GameDataManager.Instance.SaveData();
         RefreshLanguageSelect();
     }

@@ -33,9 +33,9 @@ static class STools
         }
     }
 
-    public static bool IsValid(Behaviour obj)
+    public static bool IsValid(Behaviour behaviour)
     {
-        return obj != null && obj.isActiveAndEnabled;
+        return behaviour != null && behaviour.isActiveAndEnabled;
     }
 
     /// <summary>

@@ -72,7 +72,7 @@ public class SceneInfoManager
     /// JSON array whose entries carry UnlockLevel, ClearLevel and SceneName.
     /// </summary>
     public void init() {
-        TextAsset sceneTxt = (TextAsset)Resources.Load("datas/SceneData") as TextAsset;
+        TextAsset sceneTxt = (TextAsset)Resources.Load("datas/SceneData");
         sceneJsonData = JsonMapper.ToObject(sceneTxt.text);
         sceneDataArr = new ArrayList();
         // Entries keep file order, so an index here matches position in the file.
