@@ -53,7 +53,7 @@ public class HudTests : BattleTest
         Boot();
         // As the menu's trial offer leaves it: 1033 (main) may be tried.
         WeaponManager.Instance.TryWeaponId = "1033";
-        WeaponManager.Instance.TryWeaponType = 0;
+        WeaponManager.Instance.TryWeaponType = WeaponCategory.MainWeapons;
         WeaponManager.Instance.CanTryWeapon = true;
         WinLevel();
         Assert.Equal(new[] { Lang("1056"), Lang("1057"), Lang("1058"), Lang("1059"), Lang("1060") },

@@ -95,7 +95,7 @@ public class MenuPanelTests : MenuTest
         Assert.Equal("New", GameObject.Find("Canvas/SlotButtons").transform.Find("BtnSlot0/ImgNewWeapon/Text").GetComponent<Text>().text);
 
         Restart();
-        Assert.Equal(1, Data.LanguageSelect);
+        Assert.Equal(LanguageType.EN, Data.LanguageSelect);
         Assert.Equal("Town", Host.Text(Menu + "TextMapName"));
         Click(Menu + "BtnSetting");
         Click(Settings + "ImageBG/ImgBtnsBG/CnLanguage");
@@ -283,7 +283,7 @@ public class MenuPanelTests : MenuTest
         BackToMenu(data => data.RandomTryWeapon = 3);
         WeaponManager weapons = WeaponManager.Instance;
         Assert.Equal(0, Data.RandomTryWeapon);
-        Assert.Equal(1, weapons.TryWeaponType);
+        Assert.Equal(WeaponCategory.Pistols, weapons.TryWeaponType);
         Assert.Contains(weapons.TryWeaponId, new[] { "1005", "1003", "1006" });
         Assert.Equal(Name(weapons.TryWeaponId), Host.Text(Trial + "TextWeaponName"));
         Click(Trial + "BtnTrial");

@@ -14,7 +14,7 @@ public class PauseTests : BattleTest
         Boot();
         // As the menu's trial offer leaves it: 1033 (main) may be tried.
         WeaponManager.Instance.TryWeaponId = "1033";
-        WeaponManager.Instance.TryWeaponType = 0;
+        WeaponManager.Instance.TryWeaponType = WeaponCategory.MainWeapons;
         WeaponManager.Instance.CanTryWeapon = true;
         Play();
         Assert.True(Host.Click(Hud + "BtnBack"));

@@ -14,7 +14,7 @@ public class SlotTests : WeaponTest
         Assert.True(Host.Click(Slots + "BtnSlot0"));
         Assert.True(Host.Click(Slots + "BtnSlot2"));
         Assert.False(Active(List));
-        Assert.Equal(1, GameDataManager.Instance.CurSelectWeaponType);
+        Assert.Equal(WeaponCategory.Pistols, GameDataManager.Instance.CurSelectWeaponType);
 
         StartWith(5);
         Assert.False(Active(Slots + "BtnSlot0/ImgLock"));
@@ -89,7 +89,7 @@ public class SlotTests : WeaponTest
 
         Host.Click(Slots + "BtnSlot0");
         Restart();
-        Assert.Equal(0, GameDataManager.Instance.CurSelectWeaponType);
+        Assert.Equal(WeaponCategory.MainWeapons, GameDataManager.Instance.CurSelectWeaponType);
         Assert.True(Active(Slots + "BtnSlot0/ImgUsed"));
         Assert.Empty(EngineHost.Errors);
     }

@@ -228,7 +228,7 @@ public class SpecialZombieTests : BattleTest
         {
             data.SecondaryIsUnlock = true;
             data.SecondaryWeaponId = gun;
-            data.CurSelectWeaponType = 2;
+            data.CurSelectWeaponType = WeaponCategory.SecondaryWeapons;
         });
         Transform zombie = Revealed()[0];
         Assert.True(Host.RunUntil(() => zombie.GetComponent<NavMeshAgent>().speed > 0, 7));

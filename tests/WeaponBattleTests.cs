@@ -207,7 +207,7 @@ public class WeaponBattleTests : BattleTest
         {
             data.Level = 10;
             data.SecondaryIsUnlock = true;
-            data.CurSelectWeaponType = 2;
+            data.CurSelectWeaponType = WeaponCategory.SecondaryWeapons;
         });
         Assert.Equal(Data.SecondaryWeaponId, Gun.Id);
         Assert.Equal("6/6", Ammo);
@@ -386,7 +386,7 @@ public class WeaponBattleTests : BattleTest
             data.Level = 10;
             data.SecondaryIsUnlock = true;
             data.SecondaryWeaponId = "1071";
-            data.CurSelectWeaponType = 2;
+            data.CurSelectWeaponType = WeaponCategory.SecondaryWeapons;
         }, 7);
         Transform zombie = Nearest();
         ZombieData data = zombie.GetComponent<ZombieData>();
@@ -412,7 +412,7 @@ public class WeaponBattleTests : BattleTest
         {
             data.Level = 10;
             data.SecondaryIsUnlock = true;
-            data.CurSelectWeaponType = 2;
+            data.CurSelectWeaponType = WeaponCategory.SecondaryWeapons;
         }, 7);
         Transform zombie = Nearest();
         ZombieData data = zombie.GetComponent<ZombieData>();

@@ -9,7 +9,7 @@ public class WeaponTrialTests : WeaponTest
         StartWith(5);
         // As the menu's trial offer leaves it: 1033 (main) may be tried for an ad.
         WeaponManager.Instance.TryWeaponId = "1033";
-        WeaponManager.Instance.TryWeaponType = 0;
+        WeaponManager.Instance.TryWeaponType = WeaponCategory.MainWeapons;
         Host.Click(Slots + "BtnSlot0");
         Assert.True(RowShows(3, "GroupTrial"));
         Assert.Equal(Lang("1012") + 100, RowText(3, "GroupTrial/Level"));

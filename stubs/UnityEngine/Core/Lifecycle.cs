@@ -256,8 +256,7 @@ namespace UnityEngine
                 return;
             }
             s.started = true;
-            object r = Call(mb, Table(mb.GetType()).Start);
-            IEnumerator e = r as IEnumerator;
+            IEnumerator e = Call(mb, Table(mb.GetType()).Start) as IEnumerator;
             if (e != null)
             {
                 mb.StartCoroutine(e);
